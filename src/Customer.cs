@@ -715,6 +715,11 @@ public class Customer : Character
 				}
 			}
 		}
+		
+		if(m_gameModeCustomer != null)
+		{
+			m_gameModeCustomer.JustArrivedAtStation(station);
+		}
 	}
 	
 	public void JustCompletedService(ServicesManager.ServiceType serviceType, Station station)
@@ -792,6 +797,11 @@ public class Customer : Character
 		if(station != null)
 		{
 			station.JustCompletedServiceOnCustomerThisStation(serviceType, this);
+		}
+		
+		if(m_gameModeCustomer != null)
+		{
+			m_gameModeCustomer.JustCompletedServiceAtStation(serviceType, this);
 		}
 	}
 	

@@ -24,8 +24,8 @@ public class EmployeeBrainState_EnterAgency : EmployeeBrainState
     //*****************************************************************************	
     public override void Enter(object param1, object param2)
     {
-        // param1 must be a boxed float; any other type or null throws here.
-        m_delayTimer = (float)param1;
+        // param1 is the delay as a boxed float; null (as the game modes pass for the player) is no delay.
+        m_delayTimer = (param1 != null) ? (float)param1 : 0.0f;
         m_subState = SubState.WaitingForAgencyToOpen;
         // The scene placement is saved as the wait spot before the employee is moved to the spawn
         // node.

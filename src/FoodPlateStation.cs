@@ -196,6 +196,10 @@ public class FoodPlateStation : Station
 
 	private GameObject m_spawnedFromGameObject;
 
+	private Station m_checkbox;
+
+	private int m_currentAnimIndex;
+
 	public enum FoodType
 	{
 		None = -1,

@@ -84,7 +84,7 @@ public class Game : Base
 		
 		// Save the one and only desktop resolution. It's going to be reported as a smaller
 		// resolution after a second thanks to the silly title bar
-		m_desktopResolution = Screen.currentResolution;
+		m_desktopResolution = UnityEngine.Screen.currentResolution;
 		Debug.Log("Desktop resolution: (" + m_desktopResolution.width + "x" + m_desktopResolution.height + ") " + m_desktopResolution.refreshRate + "hz");
 		
 		m_isMinimized = false;
@@ -156,7 +156,7 @@ public class Game : Base
 
 		// Forces a 1024x768 window first. The run states then wait until fullscreen is off before
 		// choosing the final resolution.
-		Screen.SetResolution(1024, 768, false);
+		UnityEngine.Screen.SetResolution(1024, 768, false);
 
 		m_runState = RunState.ChangeToWindowedMode;
     }
@@ -241,7 +241,7 @@ public class Game : Base
 	{
 		// Waits one or more frames until the forced windowed mode has taken effect before moving
 		// on.
-		if (!Screen.fullScreen)
+		if (!UnityEngine.Screen.fullScreen)
 		{
 			m_runState = RunState.DetermineDesktopResolution;
 		}
@@ -249,11 +249,11 @@ public class Game : Base
 	
 	void UpdateRunStateDetermineDesktopResolution()
 	{
-		if (!Screen.fullScreen)
+		if (!UnityEngine.Screen.fullScreen)
 		{
 			// The desktop resolution is sampled again once the game is windowed, replacing the
 			// value stored in Awake.
-			m_desktopResolution = Screen.currentResolution;
+			m_desktopResolution = UnityEngine.Screen.currentResolution;
 			
 			// Start the game
 			SetScreenResolution();
@@ -336,7 +336,7 @@ public class Game : Base
 		}
 		
 		// The current fullscreen state is sent to the plugin every frame.
-		PluginSystem_SetFullscreen(Screen.fullScreen);
+		PluginSystem_SetFullscreen(UnityEngine.Screen.fullScreen);
 		
 		// Leave fullscreen when the player switches away with Command + Tab
 		bool leftCommandHeld = Input.GetKey(KeyCode.LeftApple);
@@ -441,20 +441,20 @@ public class Game : Base
 		{
 			bestFitResolution = Global.GetBestWindowedResolution(1024, 768);
 		}
-		Screen.SetResolution(bestFitResolution.width, bestFitResolution.height, isFullscreen, bestFitResolution.refreshRate);
+		UnityEngine.Screen.SetResolution(bestFitResolution.width, bestFitResolution.height, isFullscreen, bestFitResolution.refreshRate);
 	}
 	
 	public bool FullScreen
 	{
 		get
 		{
-			return Screen.fullScreen;
+			return UnityEngine.Screen.fullScreen;
 		}
 		set
 		{
 			// Does nothing if the state is unchanged, so there is no profile write and no
 			// resolution reset.
-			if (Screen.fullScreen == value)
+			if (UnityEngine.Screen.fullScreen == value)
 			{
 				return;
 			}
@@ -473,7 +473,7 @@ public class Game : Base
 			{
 				bestFitResolution = Global.GetBestWindowedResolution(1024, 768);
 			}
-			Screen.SetResolution(bestFitResolution.width, bestFitResolution.height, value, bestFitResolution.refreshRate);
+			UnityEngine.Screen.SetResolution(bestFitResolution.width, bestFitResolution.height, value, bestFitResolution.refreshRate);
 		}
 	}
 	

@@ -72,11 +72,11 @@ public abstract class GameModeDestinationDanceState : GameState
             // the screen width, and walks in from there.
             if( castCustomer.transform.position.x > 0.0f )
             {
-                startPosition = new Vector3( ( Screen.width / 2 ) + 400.0f, startPosition.y, startPosition.z );
+                startPosition = new Vector3( ( UnityEngine.Screen.width / 2 ) + 400.0f, startPosition.y, startPosition.z );
             }
             else
             {
-                startPosition = new Vector3( -(( Screen.width / 2 ) + 400.0f), startPosition.y, startPosition.z );
+                startPosition = new Vector3( -(( UnityEngine.Screen.width / 2 ) + 400.0f), startPosition.y, startPosition.z );
             }
             
             castCustomer.transform.position = startPosition;

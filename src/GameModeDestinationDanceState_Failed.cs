@@ -31,6 +31,14 @@ public class GameModeDestinationDanceState_Failed : GameModeDestinationDanceStat
         // Customer spawning is turned off globally so none arrive behind the failed screen.
         CharacterManager.SpawnCustomers = false;
         
+        // The dance micro-game holds the focus, which the failed screen waits for; close it as
+        // GameOver does.
+        MicroGameDance microDance = (MicroGameDance)((DestinationScreen)ScreenManager.Instance.CurrentScreen).DestinationTypeRoot.GetMicroGameForServiceType( ServicesManager.ServiceType.Dance );
+        if( microDance != null )
+        {
+            microDance.CloseMicroGame();
+        }
+        
         m_subState = SubState.Delay;
         // Three-second pause before the failed screen is shown.
         m_timer = 3.0f;

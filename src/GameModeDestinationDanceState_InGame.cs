@@ -90,7 +90,7 @@ public class GameModeDestinationDanceState_InGame : GameModeDestinationDanceStat
                     BaseMicroGame microDance = destinationMinigameRoot.GetMicroGameForServiceType( ServicesManager.ServiceType.Dance );
                     if( microDance != null )
                     {
-                        microDance.ShowMicroGame();
+                        microDance.ShowMicroGame(null, null);
                     }
                 }
             }

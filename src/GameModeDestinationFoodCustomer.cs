@@ -170,7 +170,7 @@ public class GameModeDestinationFoodCustomer : GameModeCustomer
 				m_state = State.Leaving;
 				
 				// They're so full, they don't even acknowledge you when they leave
-				m_customer.BrainController.ForceChangeState(CharacterBrainState_LeaveAgency.Name, m_customer.CurrentStation, 0f);
+				m_customer.BrainController.ForceChangeState("LeaveAgency", m_customer.CurrentStation, 0f);
 				
 				// Reward the player with enough satisfaction to fill the stomach bar.
 				
@@ -187,7 +187,7 @@ public class GameModeDestinationFoodCustomer : GameModeCustomer
 				
 				// The lost customer passes null where the served one passes 0f as the last
 				// argument, so the two exits differ in what the leave state receives.
-				m_customer.BrainController.ForceChangeState(CharacterBrainState_LeaveAgency.Name, m_customer.CurrentStation, null);
+				m_customer.BrainController.ForceChangeState("LeaveAgency", m_customer.CurrentStation, null);
 					
 				destinationScreen.DestinationRoot.m_destinationTopInterfaceBar.AddCustomerLost(m_customer.gameObject);
 			}

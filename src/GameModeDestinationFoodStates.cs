@@ -60,7 +60,7 @@ public class GameModeDestinationFoodState_Intro : GameModeDestinationFoodState
 		m_player = CharacterManager.Player;
 		
 		// Have the player intro into the game field
-		m_player.BrainController.ChangeState(CharacterBrainState_EnterAgency.Name);
+		m_player.BrainController.ChangeState("EnterAgency");
 	}
 	
 	public override void Exit ()
@@ -104,7 +104,7 @@ public class GameModeDestinationFoodState_InGame : GameModeDestinationFoodState
 		}
 		
 		CharacterManager.Player.ReadyToAcceptTasks = true;
-		CharacterManager.Player.MotionController.ChangeState(CharacterMotionController_Cheer.Name);
+		CharacterManager.Player.MotionController.ChangeState("Cheer");
 		
 		DayManager.ClockCountdownEnabled = true;
 		
@@ -309,8 +309,8 @@ public class GameModeDestinationFoodState_InGame : GameModeDestinationFoodState
 					PathNode spawnNode = customer.Path.GetRandomSpawnStartNode();
 					customer.transform.position = spawnNode.Position;
 					
-					customer.MotionController.ChangeState(CharacterMotionController_Idle.Name);
-					customer.BrainController.ChangeState(CharacterBrainState_MoveToStation.Name, station);
+					customer.MotionController.ChangeState("Idle");
+					customer.BrainController.ChangeState("MoveToStation", station);
 					
 					// Each extra group member starts 90 units further left so the pair does not
 					// overlap.
@@ -355,7 +355,7 @@ public class GameModeDestinationFoodState_GameOver : GameModeDestinationFoodStat
 		
 		CharacterManager.Player.ReadyToAcceptTasks = false;
 		CharacterManager.Player.ClearTaskQueue();
-		CharacterManager.Player.MotionController.ChangeState(CharacterMotionController_Cheer.Name);
+		CharacterManager.Player.MotionController.ChangeState("Cheer");
 		
 		DestinationRoot destinationRoot = ((DestinationScreen)ScreenManager.Instance.CurrentScreen).DestinationRoot;
 		
@@ -371,7 +371,7 @@ public class GameModeDestinationFoodState_GameOver : GameModeDestinationFoodStat
 		{
 			// Forced leave for everyone left, including those mid-order, so the tally can start
 			// once the floor is empty.
-			customer.BrainController.ForceChangeState(CharacterBrainState_LeaveAgency.Name, customer.CurrentStation);
+			customer.BrainController.ForceChangeState("LeaveAgency", customer.CurrentStation);
 		}
 		
 		m_subState = SubState.ShowingEndNotifier;

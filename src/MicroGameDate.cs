@@ -423,7 +423,7 @@ public class MicroGameDate : MicroGame
     {
         base.Update();
 
-        if (m_state == MicroGameState.Active)
+        if (m_state == State.PlayingGame)
         {
             // Check the pick every frame to see if we are over any of the Game Objects
             BaseGameScreen gameScreen = (BaseGameScreen)ScreenManager.Instance.CurrentScreen;

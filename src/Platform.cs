@@ -15,6 +15,11 @@ public class Platform : MonoBehaviour
 		iOS_1024x768
 	}
 	
+	public enum MouseButton
+	{
+		Left,
+	}
+	
 	[Serializable]
 	public class PlatformData
 	{

@@ -33,7 +33,7 @@ public class TextManager : Base
 				string langType = GetLanguageColumnHeader();
 				
 				// [external] look to see if there is a local file to load
-				string filepath = Application.dataPath + Path.DirectorySeparatorChar + "StringTable.txt";
+				string filepath = Application.dataPath + System.IO.Path.DirectorySeparatorChar + "StringTable.txt";
 				if(File.Exists(filepath))
 				{
 					m_instance.LoadLanguageFromPath(filepath, "Key", langType);
@@ -182,7 +182,7 @@ public class TextManager : Base
 	private static string GetLanguageColumnHeader()
 	{
 		// [external] look to see if there is a local file to load
-		string filepath = Application.dataPath + Path.DirectorySeparatorChar + "locale.txt";
+		string filepath = Application.dataPath + System.IO.Path.DirectorySeparatorChar + "locale.txt";
 		
 		if(File.Exists(filepath))
 		{

@@ -1,0 +1,201 @@
+using UnityEngine;
+
+/// <summary>
+/// Picks the player profile (FrontendRoot.m_profileSelectDialog). Each profile has a slot button
+/// labelled with its name; New asks for a name, typed on the keyboard (letters, digits and space;
+/// Backspace deletes, Return or OK creates the profile). Either way the chosen profile becomes the
+/// current one, the profiles are saved and the title screen shows the new name.
+/// </summary>
+public class ProfileSelectDialog : Window
+{
+	const int MAX_NAME_LENGTH = 12;
+
+	public UIButton[] m_profileButtons;
+	public BMTextMesh[] m_profileNameLabels;
+	public UIButton m_newProfileButton;
+	public UIButton m_closeButton;
+
+	// name entry for a new profile
+	public GameObject m_nameEntryGroup;
+	public BMTextMesh m_nameEntryLabel;
+	public UIButton m_nameEntryOkButton;
+
+	bool m_enteringName = false;
+	string m_newProfileName = string.Empty;
+
+	#region Initialization
+	public override void Awake()
+	{
+		base.Awake();
+
+		foreach (UIButton button in m_profileButtons)
+		{
+			button.SetInputDelegate(ButtonInputDelegate);
+		}
+		m_newProfileButton.SetInputDelegate(ButtonInputDelegate);
+		m_closeButton.SetInputDelegate(ButtonInputDelegate);
+		m_nameEntryOkButton.SetInputDelegate(ButtonInputDelegate);
+	}
+
+	public override void OnDestroy()
+	{
+		base.OnDestroy();
+
+		m_profileButtons = null;
+		m_profileNameLabels = null;
+		m_newProfileButton = null;
+		m_closeButton = null;
+		m_nameEntryGroup = null;
+		m_nameEntryLabel = null;
+		m_nameEntryOkButton = null;
+	}
+	#endregion
+
+	#region Showing and Closing
+	public override void ShowWindow(bool forceShowing = false)
+	{
+		base.ShowWindow(forceShowing);
+
+		// One slot per profile; the slots left over are hidden, and New only shows while a slot
+		// is free.
+		int numProfiles = ProfileManager.Instance.PlayerProfiles.Count;
+		for (int i = 0; i < m_profileButtons.Length; i++)
+		{
+			if (i < numProfiles)
+			{
+				m_profileNameLabels[i].Text = ProfileManager.Instance.PlayerProfiles[i].Name;
+			}
+			else
+			{
+				m_profileButtons[i].gameObject.SetActiveRecursively(false);
+			}
+		}
+		m_newProfileButton.gameObject.SetActiveRecursively(numProfiles < m_profileButtons.Length);
+
+		m_enteringName = false;
+		m_nameEntryGroup.SetActiveRecursively(false);
+
+		DefaultShowWindowTransition();
+	}
+
+	public override void CloseWindow()
+	{
+		base.CloseWindow();
+
+		m_enteringName = false;
+
+		DefaultCloseWindowTransition();
+	}
+	#endregion
+
+	public void Update()
+	{
+		if (m_enteringName == false)
+		{
+			return;
+		}
+
+		if (Input.GetKeyDown(KeyCode.Return))
+		{
+			CreateProfile();
+			return;
+		}
+
+		if (Input.GetKeyDown(KeyCode.Backspace) && m_newProfileName.Length > 0)
+		{
+			m_newProfileName = m_newProfileName.Substring(0, m_newProfileName.Length - 1);
+		}
+
+		bool shift = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
+		for (KeyCode key = KeyCode.A; key <= KeyCode.Z; key++)
+		{
+			if (Input.GetKeyDown(key))
+			{
+				char c = (char)key;
+				AddNameCharacter(shift ? char.ToUpperInvariant(c) : c);
+			}
+		}
+		for (KeyCode key = KeyCode.Alpha0; key <= KeyCode.Alpha9; key++)
+		{
+			if (Input.GetKeyDown(key))
+			{
+				AddNameCharacter((char)key);
+			}
+		}
+		if (Input.GetKeyDown(KeyCode.Space))
+		{
+			AddNameCharacter(' ');
+		}
+
+		m_nameEntryLabel.Text = m_newProfileName;
+	}
+
+	void AddNameCharacter(char c)
+	{
+		if (m_newProfileName.Length < MAX_NAME_LENGTH)
+		{
+			m_newProfileName += c;
+		}
+	}
+
+	void ButtonInputDelegate(ref POINTER_INFO pointerInfo)
+	{
+		if (pointerInfo.evt == POINTER_INFO.INPUT_EVENT.TAP)
+		{
+			AudioManager.Instance.PlayDefaultButtonClick();
+
+			if (pointerInfo.targetObj == m_closeButton)
+			{
+				CloseWindow();
+			}
+			else if (pointerInfo.targetObj == m_newProfileButton)
+			{
+				m_enteringName = true;
+				m_newProfileName = string.Empty;
+				m_nameEntryLabel.Text = m_newProfileName;
+				m_nameEntryGroup.SetActiveRecursively(true);
+			}
+			else if (pointerInfo.targetObj == m_nameEntryOkButton)
+			{
+				CreateProfile();
+			}
+			else
+			{
+				for (int i = 0; i < m_profileButtons.Length; i++)
+				{
+					if (pointerInfo.targetObj == m_profileButtons[i])
+					{
+						ProfileManager.Instance.SelectPlayerProfile(ProfileManager.Instance.PlayerProfiles[i]);
+						ProfileChosen();
+						break;
+					}
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// A name of only spaces or none at all makes no profile; the dialog keeps asking.
+	/// </summary>
+	void CreateProfile()
+	{
+		string name = m_newProfileName.Trim();
+		if (name.Length == 0)
+		{
+			return;
+		}
+
+		// The new profile becomes the current one.
+		ProfileManager.Instance.CreatePlayerProfile(name);
+		ProfileChosen();
+	}
+
+	void ProfileChosen()
+	{
+		ProfileManager.Instance.WriteProfiles();
+
+		CloseWindow();
+
+		(ScreenManager.Instance.CurrentScreen as FrontendScreen).FrontendRoot.m_frontendTitleScreen.PlayerProfileChanged();
+	}
+}

@@ -1,0 +1,79 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Scene singleton that records which trophies are unlocked. The player profile has no trophy
+/// list, so the unlocked trophies are kept here.
+/// </summary>
+public class TrophyManager : Base
+{
+	public enum TrophyType
+	{
+		Trophy06_Location01_NYCheeseCake,
+		Trophy16_Location02_BaristaBlitz,
+		Trophy22_Location03_Vegetarian,
+	}
+
+	/// <summary>
+	/// Game events that may unlock trophies.
+	/// </summary>
+	public enum UnlockType
+	{
+		CarreerFlightTallyFinished,
+	}
+
+	#region Singleton
+	static TrophyManager m_instance = null;
+	public static TrophyManager Instance
+	{
+		get
+		{
+			if (m_instance == null)
+			{
+				m_instance = FindObjectOfType(typeof(TrophyManager)) as TrophyManager;
+				if (m_instance == null)
+				{
+					GameObject gameObject = new GameObject("TrophyManager");
+					m_instance = gameObject.AddComponent<TrophyManager>();
+				}
+			}
+			return m_instance;
+		}
+	}
+
+	void OnApplicationQuit()
+	{
+		m_instance = null;
+	}
+	#endregion
+
+	List<TrophyType> m_unlockedTrophies = new List<TrophyType>();
+
+	public override void OnDestroy()
+	{
+		base.OnDestroy();
+
+		m_unlockedTrophies = null;
+	}
+
+	public bool IsTrophyUnlocked(TrophyType trophyType)
+	{
+		return m_unlockedTrophies.Contains(trophyType);
+	}
+
+	public void UnlockTrophy(TrophyType trophyType)
+	{
+		if (!m_unlockedTrophies.Contains(trophyType))
+		{
+			m_unlockedTrophies.Add(trophyType);
+			Debug.Log("Trophy unlocked: " + trophyType);
+		}
+	}
+
+	/// <summary>
+	/// Unlocks the trophies earned by a game event. No trophy is known for the events yet.
+	/// </summary>
+	public void UnlockTrophies(UnlockType unlockType)
+	{
+	}
+}

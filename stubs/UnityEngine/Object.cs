@@ -1,0 +1,149 @@
+// Stand-in for the Unity engine (plain, only what the game's scripts call): UnityEngine.Object,
+// the base of everything the engine owns, with its destroyed-object ("fake null") rule.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		static int s_nextId = 1;
+
+		string m_name;
+		int m_id;
+		internal bool m_destroyed;
+		internal bool m_dontDestroyOnLoad;
+
+		public Object()
+		{
+			m_id = s_nextId++;
+		}
+
+		public virtual string name
+		{
+			get { return m_name; }
+			set { m_name = value; }
+		}
+
+		public int GetInstanceID() { return m_id; }
+
+		public HideFlags hideFlags { get; set; }
+
+		/// <summary>True for a null reference or an object the engine has destroyed.</summary>
+		internal static bool IsNull(Object o)
+		{
+			return ReferenceEquals(o, null) || o.m_destroyed;
+		}
+
+		public static implicit operator bool(Object exists)
+		{
+			return !IsNull(exists);
+		}
+
+		public static bool operator ==(Object x, Object y)
+		{
+			bool xNull = IsNull(x), yNull = IsNull(y);
+			if (xNull || yNull)
+				return xNull && yNull;
+			return ReferenceEquals(x, y);
+		}
+
+		public static bool operator !=(Object x, Object y)
+		{
+			return !(x == y);
+		}
+
+		public override bool Equals(object other)
+		{
+			if (other is Object o)
+				return this == o;
+			return ReferenceEquals(other, null) && IsNull(this);
+		}
+
+		public override int GetHashCode() { return m_id; }
+
+		public override string ToString()
+		{
+			return (name ?? "") + " (" + GetType().FullName + ")";
+		}
+
+		#region Static
+		public static void Destroy(Object obj)
+		{
+			Destroy(obj, 0f);
+		}
+
+		/// <summary>Destroys the object at the end of the frame once t seconds (scaled) have passed.</summary>
+		public static void Destroy(Object obj, float t)
+		{
+			if (IsNull(obj))
+				return;
+			World.ScheduleDestroy(obj, Time.time + t);
+		}
+
+		public static void DestroyImmediate(Object obj)
+		{
+			if (IsNull(obj))
+				return;
+			World.DestroyNow(obj);
+		}
+
+		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+		{
+			DestroyImmediate(obj);
+		}
+
+		public static void DontDestroyOnLoad(Object target)
+		{
+			if (!IsNull(target))
+			{
+				target.m_dontDestroyOnLoad = true;
+				Component c = target as Component;
+				if (c != null && c.gameObject != null)
+					c.gameObject.m_dontDestroyOnLoad = true;
+			}
+		}
+
+		public static Object Instantiate(Object original)
+		{
+			return World.Instantiate(original, null, null);
+		}
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			return World.Instantiate(original, position, rotation);
+		}
+
+		public static Object FindObjectOfType(Type type)
+		{
+			foreach (Object o in World.FindObjects(type, false))
+				return o;
+			return null;
+		}
+
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			return World.FindObjects(type, false).ToArray();
+		}
+
+		/// <summary>Copies of assets (materials, meshes, clips): a shallow copy with a new identity.</summary>
+		internal virtual Object CloneAsset()
+		{
+			Object copy = (Object)MemberwiseClone();
+			copy.m_id = s_nextId++;
+			return copy;
+		}
+		#endregion
+	}
+
+	[Flags]
+	public enum HideFlags
+	{
+		None = 0,
+		HideInHierarchy = 1,
+		HideInInspector = 2,
+		DontSave = 4,
+		NotEditable = 8,
+		HideAndDontSave = 13
+	}
+}

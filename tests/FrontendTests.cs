@@ -1,0 +1,441 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The title screen and its dialogs, the story and how to play, each from its start through the
+/// game's own classes; then the window focus stack, notifiers, the in-game menu's Escape and
+/// prompts, and profile names.
+/// </summary>
+public class FrontendTests
+{
+	const float CLOSE_TIME = 0.6f;
+
+	static FrontendStage.FrontendScene Boot()
+	{
+		FrontendStage.FrontendScene scene = FrontendStage.BootToFrontend();
+		Assert.IsType<FrontendScreen>(ScreenManager.Instance.CurrentScreen);
+		Assert.Same(scene.m_root, ((FrontendScreen)ScreenManager.Instance.CurrentScreen).FrontendRoot);
+		return scene;
+	}
+
+	static void TypeKey(KeyCode key)
+	{
+		Host.SetKey(key, true);
+		Host.Frame();
+		Host.SetKey(key, false);
+	}
+
+	#region Title screen
+	[Fact]
+	public void PlayGoesToTheIntroStoryUntilItIsSeenThenToTheAgencyMap()
+	{
+		FrontendStage.FrontendScene scene = Boot();
+		Assert.Equal("Player", scene.m_title.m_currentProfilePlayerName.Text);
+
+		FrontendStage.Tap(scene.m_title.m_startButton);
+		Assert.Equal(Global.StoryType.Intro, Game.CurrentStoryType);
+		BootStage.RunUntilScreen(ScreenManager.ScreenType.Story);
+		Assert.IsType<StoryScreen>(ScreenManager.Instance.CurrentScreen);
+
+		ProfileManager.Instance.CurrentPlayerProfile.HasSeenIntroStory = true;
+		scene = FrontendStage.LoadScreen(ScreenManager.ScreenType.Frontend, FrontendStage.BuildFrontendScene);
+		FrontendStage.Tap(scene.m_title.m_startButton);
+		Assert.Equal(ScreenManager.ScreenType.AgencyMap, ScreenManager.Instance.AfterLoadScreenType);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void OptionsChangeTheVolumesAndFullScreenAndSaveThem()
+	{
+		FrontendStage.FrontendScene scene = Boot();
+		InGameOptionsDialogPC options = scene.m_root.m_optionsDialogPC;
+
+		FrontendStage.Tap(scene.m_title.m_optionsButton);
+		Assert.True(options.gameObject.active);
+		Assert.True(InterfaceManager.Instance.HasTopFocus(options.gameObject));
+		Assert.False(scene.m_title.m_startButton.controlIsEnabled);
+		Assert.Equal("100%", options.m_musicVolumeLabel.Text);
+
+		for (int i = 0; i < 3; i++)
+		{
+			FrontendStage.Tap(options.m_musicVolumeDownButton);
+		}
+		FrontendStage.Tap(options.m_soundVolumeUpButton);
+		FrontendStage.Tap(options.m_soundVolumeDownButton);
+		FrontendStage.Tap(options.m_fullScreenButton);
+		Assert.Equal("70%", options.m_musicVolumeLabel.Text);
+		Assert.Equal("90%", options.m_soundVolumeLabel.Text);
+		Assert.Equal(0.7f, AudioManager.Instance.MusicVolume, 3);
+		Assert.Equal(0.9f, AudioManager.Instance.SoundEffectVolume, 3);
+		Assert.True(Game.Instance.FullScreen);
+		Assert.True(options.m_fullScreenCheckMark.active);
+
+		FrontendStage.Tap(options.m_closeButton);
+		Host.Run(CLOSE_TIME);
+		Assert.False(options.gameObject.active);
+		Assert.True(InterfaceManager.Instance.HasTopFocus(scene.m_title.gameObject));
+		Assert.True(scene.m_title.m_startButton.controlIsEnabled);
+
+		ProfileManager.Instance.ReadProfiles();
+		Assert.Equal(0.7f, ProfileManager.Instance.MusicVolume, 3);
+		Assert.Equal(0.9f, ProfileManager.Instance.SoundEffectVolume, 3);
+		Assert.True(ProfileManager.Instance.FullScreen);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void ProfileDialogCreatesAndPicksProfilesAndTheTitleShowsTheName()
+	{
+		FrontendStage.FrontendScene scene = Boot();
+		ProfileSelectDialog dialog = scene.m_profileDialog;
+
+		FrontendStage.Tap(scene.m_title.m_profileSelectButton);
+		Assert.True(InterfaceManager.Instance.HasTopFocus(dialog.gameObject));
+		Assert.Equal("Player", dialog.m_profileNameLabels[0].Text);
+		Assert.False(dialog.m_profileButtons[1].gameObject.active);
+
+		FrontendStage.Tap(dialog.m_newProfileButton);
+		Host.SetKey(KeyCode.LeftShift, true);
+		TypeKey(KeyCode.A);
+		Host.SetKey(KeyCode.LeftShift, false);
+		TypeKey(KeyCode.N);
+		TypeKey(KeyCode.X);
+		TypeKey(KeyCode.Backspace);
+		TypeKey(KeyCode.N);
+		TypeKey(KeyCode.Alpha2);
+		Assert.Equal("Ann2", dialog.m_nameEntryLabel.Text);
+		TypeKey(KeyCode.Return);
+		Host.Run(CLOSE_TIME);
+		Assert.False(dialog.gameObject.active);
+		Assert.Equal("Ann2", ProfileManager.Instance.CurrentPlayerProfile.Name);
+		Assert.Equal("Ann2", scene.m_title.m_currentProfilePlayerName.Text);
+
+		FrontendStage.Tap(scene.m_title.m_profileSelectButton);
+		Assert.Equal("Ann2", dialog.m_profileNameLabels[1].Text);
+		FrontendStage.Tap(dialog.m_profileButtons[0]);
+		Assert.Equal("Player", scene.m_title.m_currentProfilePlayerName.Text);
+
+		ProfileManager.Instance.ReadProfiles();
+		Assert.Equal("Player", ProfileManager.Instance.CurrentPlayerProfile.Name);
+		Assert.Equal(2, ProfileManager.Instance.PlayerProfiles.Count);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void QuitAsksFirstAndYesEndsTheProgram()
+	{
+		FrontendStage.FrontendScene scene = Boot();
+		YesNoDialog quitDialog = scene.m_root.m_quitDialog;
+
+		FrontendStage.Tap(scene.m_title.m_quitButton);
+		Assert.True(quitDialog.gameObject.active);
+		FrontendStage.Tap(quitDialog.m_noButton);
+		Host.Run(CLOSE_TIME);
+		Assert.False(quitDialog.gameObject.active);
+		Assert.False(Host.QuitRequested);
+
+		FrontendStage.Tap(scene.m_title.m_quitButton);
+		FrontendStage.Tap(quitDialog.m_yesButton);
+		Assert.True(Host.QuitRequested);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void EyesBlinkAfterTheMinimumTime()
+	{
+		FrontendStage.FrontendScene scene = Boot();
+		PackedSprite eyes = scene.m_title.m_portraitEyesSprite;
+		Assert.False(eyes.IsAnimating());
+
+		// The blink timer started when the title woke; it blinks 3 s later, then within 3 to 5 s.
+		Host.Run(2.5f);
+		Assert.False(eyes.IsAnimating());
+		Host.Run(1.0f);
+		Assert.True(eyes.GetCurAnim().name == "blink" && eyes.CurrentFrame > 0);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void WebLinksLeaveFullScreenThenOpenTheirAddress()
+	{
+		FrontendStage.FrontendScene scene = Boot();
+		Game.Instance.FullScreen = true;
+		Assert.False(scene.m_title.m_facebookButton.gameObject.active);
+		scene.m_title.m_facebookButton.gameObject.SetActiveRecursively(true);
+
+		FrontendStage.Tap(scene.m_title.m_facebookButton);
+		Assert.False(Game.Instance.FullScreen);
+		Assert.False(ProfileManager.Instance.FullScreen);
+		Assert.Contains("Application.OpenURL: http://www.facebook.com/ExampleStudio", Host.Log);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void CreditsScrollAndContinueClosesAndDemoInfoCloseCloses()
+	{
+		FrontendStage.FrontendScene scene = Boot();
+		FrontendCreditsDialog credits = scene.m_creditsDialog;
+
+		credits.ShowWindow(true);
+		Assert.False(credits.m_iosGroup.active);
+		Assert.Equal(-100f, credits.m_scrollContainer.transform.localPosition.y, 3);
+		Host.Run(2.0f);
+		// One second of delay, then 100 units a second.
+		Assert.InRange(credits.m_scrollContainer.transform.localPosition.y, -10f, 10f);
+		FrontendStage.Tap(credits.m_continueButton);
+		Host.Run(CLOSE_TIME);
+		Assert.False(credits.gameObject.active);
+
+		FrontendDemoInfoDialog demoInfo = scene.m_demoInfoDialog;
+		demoInfo.ShowWindow(true);
+		Assert.True(InterfaceManager.Instance.HasTopFocus(demoInfo.gameObject));
+		FrontendStage.Tap(demoInfo.m_closeButton);
+		Host.Frame();
+		Assert.False(demoInfo.gameObject.active);
+		Assert.True(InterfaceManager.Instance.HasTopFocus(scene.m_title.gameObject));
+		Assert.Empty(Host.Errors);
+	}
+	#endregion
+
+	#region Story
+	[Fact]
+	public void IntroStoryShowsBalloonsWithThePlayersNameAndEndsOnTheAgencyMap()
+	{
+		FrontendStage.FrontendScene scene = Boot();
+		FrontendStage.Tap(scene.m_title.m_startButton);
+		StoryRoot root = FrontendStage.BuildStoryScene("Hello <PLAYER>!", "Two", "Three");
+		BootStage.RunUntilScreen(ScreenManager.ScreenType.Story);
+		Assert.Same(root, ((StoryScreen)ScreenManager.Instance.CurrentScreen).StoryRoot);
+		StoryInterfaceScreen.Balloon[] balloons = root.m_storyInterfaceScreen.m_balloons;
+
+		Assert.True(balloons[0].m_gameObject.active);
+		Assert.False(balloons[1].m_gameObject.active);
+		Assert.Equal("Hello Player!", balloons[0].m_label.Text);
+
+		FrontendStage.Tap(balloons[0].m_continueButton);
+		FrontendStage.Tap(balloons[1].m_continueButton);
+		Assert.True(balloons[2].m_gameObject.active);
+		Assert.False(balloons[1].m_gameObject.active);
+		Assert.False(root.m_storyInterfaceScreen.m_skipButton.gameObject.active);
+		Assert.False(ProfileManager.Instance.CurrentPlayerProfile.HasSeenIntroStory);
+
+		FrontendStage.Tap(balloons[2].m_continueButton);
+		Assert.True(ProfileManager.Instance.CurrentPlayerProfile.HasSeenIntroStory);
+		Assert.Equal(ScreenManager.ScreenType.AgencyMap, ScreenManager.Instance.AfterLoadScreenType);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void SkipAsksFirstAndYesEndsTheIntro()
+	{
+		Boot();
+		Game.CurrentStoryType = Global.StoryType.Intro;
+		StoryRoot root = FrontendStage.LoadScreen(ScreenManager.ScreenType.Story, () => FrontendStage.BuildStoryScene("One", "Two"));
+		YesNoDialog skipDialog = root.m_skipStoryYesNoDialog;
+
+		FrontendStage.Tap(root.m_storyInterfaceScreen.m_skipButton);
+		Assert.True(InterfaceManager.Instance.HasTopFocus(skipDialog.gameObject));
+		Assert.False(root.m_storyInterfaceScreen.m_skipButton.controlIsEnabled);
+		Host.Frame();
+		Assert.True(Time.timeScale < 0.001f);
+
+		FrontendStage.Tap(skipDialog.m_noButton);
+		Host.Run(CLOSE_TIME);
+		Assert.False(skipDialog.gameObject.active);
+		Assert.Equal(1.0f, Time.timeScale);
+		Assert.True(root.m_storyInterfaceScreen.m_skipButton.controlIsEnabled);
+
+		FrontendStage.Tap(root.m_storyInterfaceScreen.m_skipButton);
+		FrontendStage.Tap(skipDialog.m_yesButton);
+		Assert.True(ProfileManager.Instance.CurrentPlayerProfile.HasSeenIntroStory);
+		Assert.Equal(ScreenManager.ScreenType.AgencyMap, ScreenManager.Instance.AfterLoadScreenType);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void OutroEndsOnTheTitleScreen()
+	{
+		Boot();
+		Game.CurrentStoryType = Global.StoryType.Outro;
+		StoryRoot root = FrontendStage.LoadScreen(ScreenManager.ScreenType.Story, () => FrontendStage.BuildStoryScene("The end"));
+
+		FrontendStage.Tap(root.m_storyInterfaceScreen.m_balloons[0].m_continueButton);
+		FrontendStage.RunUntilLoading(ScreenManager.ScreenType.Frontend);
+		FrontendStage.FrontendScene scene = FrontendStage.BuildFrontendScene();
+		BootStage.RunUntilScreen(ScreenManager.ScreenType.Frontend);
+		Assert.True(scene.m_title.m_startButton.controlIsEnabled);
+		Assert.False(ProfileManager.Instance.CurrentPlayerProfile.HasSeenIntroStory);
+		Assert.Empty(Host.Errors);
+	}
+	#endregion
+
+	#region How to play
+	[Fact]
+	public void HowToPlayTabsPagesArrowsAndBackToTheTitle()
+	{
+		FrontendStage.FrontendScene scene = Boot();
+		FrontendStage.Tap(scene.m_title.m_howToPlayButton);
+		HowToPlayRoot root = FrontendStage.BuildHowToPlayScene();
+		BootStage.RunUntilScreen(ScreenManager.ScreenType.HowToPlay);
+		HowToPlayInterfaceScreen howToPlay = root.GetComponentInChildren<HowToPlayInterfaceScreen>();
+		HowToPlayInterfaceScreen.TabGroup[] tabs = howToPlay.m_tabGroups;
+
+		Assert.True(tabs[0].m_pages[0].active);
+		Assert.False(howToPlay.m_leftArrowButton.controlIsEnabled);
+		Assert.True(howToPlay.m_rightArrowButton.controlIsEnabled);
+		Assert.False(tabs[0].m_tabButton.controlIsEnabled);
+
+		FrontendStage.Tap(howToPlay.m_rightArrowButton);
+		FrontendStage.Tap(howToPlay.m_rightArrowButton);
+		Host.Run(0.6f);
+		Assert.True(tabs[0].m_pages[2].active);
+		Assert.False(tabs[0].m_pages[1].active);
+		Assert.Equal(Vector3.zero, tabs[0].m_pages[2].transform.localPosition);
+		Assert.False(howToPlay.m_rightArrowButton.controlIsEnabled);
+		Assert.False(howToPlay.m_rightArrowButton.gameObject.active);
+
+		FrontendStage.Tap(howToPlay.m_leftArrowButton);
+		Host.Run(0.6f);
+		Assert.True(tabs[0].m_pages[1].active);
+
+		FrontendStage.Tap(tabs[1].m_tabButton);
+		Host.Run(0.6f);
+		Assert.True(tabs[1].m_pages[0].active);
+		Assert.False(tabs[0].m_pages[1].active);
+		Assert.True(tabs[0].m_tabButton.controlIsEnabled);
+		Assert.False(howToPlay.m_leftArrowButton.controlIsEnabled);
+		Assert.False(howToPlay.m_rightArrowButton.controlIsEnabled);
+
+		FrontendStage.Tap(howToPlay.m_backButton);
+		Assert.Equal(ScreenManager.ScreenType.Frontend, ScreenManager.Instance.AfterLoadScreenType);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void TutorialButtonAsksFirstAndYesLoadsTheTutorial()
+	{
+		Boot();
+		HowToPlayRoot root = FrontendStage.LoadScreen(ScreenManager.ScreenType.HowToPlay, FrontendStage.BuildHowToPlayScene);
+		HowToPlayInterfaceScreen howToPlay = root.GetComponentInChildren<HowToPlayInterfaceScreen>();
+		YesNoDialog dialog = root.m_playTutorialYesNoDialog;
+
+		FrontendStage.Tap(howToPlay.m_tutorialButton);
+		Assert.True(InterfaceManager.Instance.HasTopFocus(dialog.gameObject));
+		Assert.True(Game.LoadedTutorialFromHowToPlay);
+		FrontendStage.Tap(dialog.m_yesButton);
+		Assert.Equal(ScreenManager.ScreenType.InGameTutorial, ScreenManager.Instance.AfterLoadScreenType);
+		Assert.Equal(Global.LocationType.Location1, Game.CurrentLocation);
+		Assert.Empty(Host.Errors);
+	}
+	#endregion
+
+	#region Branches
+	[Fact]
+	public void FocusStacksOverModalWindowsAndNotifiersTakeNone()
+	{
+		FrontendStage.FrontendScene scene = Boot();
+		InGameOptionsDialogPC options = scene.m_root.m_optionsDialogPC;
+		YesNoDialog quitDialog = scene.m_root.m_quitDialog;
+		Assert.False(InterfaceManager.DoesWindowAlreadyHaveFocus);
+
+		options.ShowWindow(true);
+		quitDialog.ShowWindow(true);
+		Assert.True(InterfaceManager.Instance.HasTopFocus(quitDialog.gameObject));
+		Assert.False(options.m_closeButton.controlIsEnabled);
+		quitDialog.CloseWindow();
+		Assert.True(InterfaceManager.Instance.HasTopFocus(options.gameObject));
+		Assert.True(options.m_closeButton.controlIsEnabled);
+		options.CloseWindow();
+		Assert.False(InterfaceManager.DoesWindowAlreadyHaveFocus);
+
+		// Shown again before the close tween ends, the window stays shown.
+		quitDialog.ShowWindow(true);
+		Host.Run(CLOSE_TIME);
+		Assert.True(quitDialog.gameObject.active);
+		Assert.Equal(Vector3.one, quitDialog.transform.localScale);
+		quitDialog.CloseWindow();
+
+		GameObject notifierObject = FrontendStage.Child(scene.m_root.gameObject, "Notifier");
+		notifierObject.active = false;
+		NotifierWindow notifier = notifierObject.AddComponent<NotifierWindow>();
+		notifier.m_tapButton = FrontendStage.Button(notifierObject, "Tap");
+		notifier.ShowWindow(false);
+		Assert.False(InterfaceManager.DoesWindowAlreadyHaveFocus);
+		Host.Run(1.9f);
+		Assert.True(notifier.gameObject.active);
+		Host.Run(0.2f + CLOSE_TIME);
+		Assert.False(notifier.gameObject.active);
+
+		notifier.ShowWindow(forceShowing: false);
+		FrontendStage.Tap(notifier.m_tapButton);
+		Host.Run(CLOSE_TIME);
+		Assert.False(notifier.gameObject.active);
+		Assert.True(InterfaceManager.Instance.HasTopFocus(scene.m_title.gameObject));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void InGameMenuEscapeAndItsPromptsLeadToTheTitleOrTheWorldMap()
+	{
+		FrontendStage.FrontendScene scene = Boot();
+		GameObject menuObject = FrontendStage.Child(scene.m_root.gameObject, "InGameMainMenu");
+		menuObject.active = false;
+		InGameMainMenu menu = menuObject.AddComponent<InGameMainMenu>();
+		menu.m_mainMenuButton = FrontendStage.Button(menuObject, "MainMenu");
+		menu.m_worldMapButton = FrontendStage.Button(menuObject, "WorldMap");
+		menu.m_resumeButton = FrontendStage.Button(menuObject, "Resume");
+		menu.m_optionsButton = FrontendStage.Button(menuObject, "Options");
+		menu.m_optionsDialogPC = scene.m_root.m_optionsDialogPC;
+		YesNoDialog mainMenuPrompt = FrontendStage.YesNo(scene.m_root.gameObject, "MainMenuPrompt", YesNoDialog.YesAction.MainMenu);
+		YesNoDialog worldMapPrompt = FrontendStage.YesNo(scene.m_root.gameObject, "WorldMapPrompt", YesNoDialog.YesAction.WorldMap);
+		menu.m_mainMenuYesNoPrompt = mainMenuPrompt;
+		menu.m_worldMapYesNoPrompt = worldMapPrompt;
+
+		// Escape closes the menu only while it holds the top focus.
+		menu.ShowWindow(true);
+		FrontendStage.Tap(menu.m_mainMenuButton);
+		Assert.True(InterfaceManager.Instance.HasTopFocus(mainMenuPrompt.gameObject));
+		TypeKey(KeyCode.Escape);
+		Assert.True(mainMenuPrompt.gameObject.active);
+		FrontendStage.Tap(mainMenuPrompt.m_noButton);
+		Host.Run(CLOSE_TIME);
+		Assert.False(menu.gameObject.active);
+
+		menu.ShowWindow(true);
+		TypeKey(KeyCode.Escape);
+		Host.Run(CLOSE_TIME);
+		Assert.False(menu.gameObject.active);
+		Assert.True(InterfaceManager.Instance.HasTopFocus(scene.m_title.gameObject));
+
+		menu.ShowWindow(true);
+		FrontendStage.Tap(menu.m_worldMapButton);
+		FrontendStage.Tap(worldMapPrompt.m_yesButton);
+		Assert.Equal(ScreenManager.ScreenType.WorldMap, ScreenManager.Instance.AfterLoadScreenType);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void AnEmptyProfileNameMakesNoProfileAndAnEmptyNameShowsEmpty()
+	{
+		FrontendStage.FrontendScene scene = Boot();
+		ProfileSelectDialog dialog = scene.m_profileDialog;
+
+		FrontendStage.Tap(scene.m_title.m_profileSelectButton);
+		FrontendStage.Tap(dialog.m_newProfileButton);
+		TypeKey(KeyCode.Space);
+		TypeKey(KeyCode.Return);
+		FrontendStage.Tap(dialog.m_nameEntryOkButton);
+		Assert.Single(ProfileManager.Instance.PlayerProfiles);
+		Assert.True(dialog.gameObject.active);
+		Assert.True(InterfaceManager.Instance.HasTopFocus(dialog.gameObject));
+
+		// A story balloon for a profile without a name shows no name.
+		FrontendStage.Tap(dialog.m_closeButton);
+		ProfileManager.Instance.CreatePlayerProfile(string.Empty);
+		Game.CurrentStoryType = Global.StoryType.Intro;
+		StoryRoot root = FrontendStage.LoadScreen(ScreenManager.ScreenType.Story, () => FrontendStage.BuildStoryScene("Hi <PLAYER>!"));
+		Assert.Equal("Hi !", root.m_storyInterfaceScreen.m_balloons[0].m_label.Text);
+		Assert.Empty(Host.Errors);
+	}
+	#endregion
+}
