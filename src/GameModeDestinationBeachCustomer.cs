@@ -1,8 +1,10 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
-/// Per-customer logic for the beach stage: picks requests, owns a satisfaction bar, tracks which
-/// side the customer tans on, and sends the customer away when the bar is full or empty.
+/// Per-customer logic for the beach stage: the customer asks to be taken to a spot (a mat or an
+/// umbrella), then for coconut drinks and what its spot offers; it owns a satisfaction bar, tracks
+/// which side it tans on, and leaves when the bar is full or empty.
 /// </summary>
 public class GameModeDestinationBeachCustomer : GameModeCustomer
 {
@@ -105,16 +107,135 @@ public class GameModeDestinationBeachCustomer : GameModeCustomer
 		m_sunTanFlipState = SunTanFlipStates.Normal;
 	}
 
+	/// <summary>
+	/// At the waiting station the customer settles for a moment before asking for a spot; at a mat
+	/// or an umbrella it has its spot, settles and later asks for something there.
+	/// </summary>
 	public override void JustArrivedAtStation(Station station)
 	{
+		if (station.Type != Station.StationType.Waiting && station.Type != Station.StationType.BeachMat && station.Type != Station.StationType.BeachUmbrella)
+		{
+			return;
+		}
+
+		float decisionTime = Random.Range(m_minCustomerDecisionTime, m_maxCustomerDecisionTime);
+		if (station.Type == Station.StationType.Waiting)
+		{
+			// The first choice at the waiting station comes after a short 1 to 2 seconds.
+			decisionTime = Random.Range(1.0f, 2.0f);
+		}
+		else if (m_state == State.Waiting)
+		{
+			// Being brought to a spot is what the customer asked for.
+			m_satisfactionController.Satisfaction = m_satisfactionController.Satisfaction + m_serviceSatisfactionBoost;
+		}
+
+		BecomeSatisfied(decisionTime);
 	}
 
+	/// <summary>
+	/// A drink is drunk, its plate going back to the pool; any other service on a mat turns the
+	/// customer over.
+	/// </summary>
 	public override void JustCompletedServiceAtStation(ServicesManager.ServiceType serviceType, Customer customer)
 	{
+		if (serviceType == ServicesManager.ServiceType.Food)
+		{
+			FoodPlateStation drink = GetCarriedDrink(CharacterManager.Player);
+			if (drink != null)
+			{
+				CharacterManager.Player.DropItem(drink.gameObject);
+				ObjectPoolManager.Instance.DestroyPooled(drink.gameObject);
+			}
+		}
+		else if (m_customer.CurrentStation != null && m_customer.CurrentStation.Type == Station.StationType.BeachMat)
+		{
+			m_sunTanFlipState = (m_sunTanFlipState == SunTanFlipStates.Normal) ? SunTanFlipStates.Flipped : SunTanFlipStates.Normal;
+		}
+
+		m_satisfactionController.Satisfaction = m_satisfactionController.Satisfaction + m_serviceSatisfactionBoost;
+
+		BecomeSatisfied(Random.Range(m_minCustomerDecisionTime, m_maxCustomerDecisionTime));
 	}
 
+	/// <summary>
+	/// A drink can only be served with a coconut drink in hand.
+	/// </summary>
+	public override bool CanCharacterPerformThisServiceAtThisTime(Character characterPerformingService, ServicesManager.ServiceType serviceType, Station station)
+	{
+		if (serviceType == ServicesManager.ServiceType.Food)
+		{
+			return GetCarriedDrink(characterPerformingService) != null;
+		}
+		return true;
+	}
+
+	private void BecomeSatisfied(float decisionTime)
+	{
+		if (m_customer.BalloonController != null)
+		{
+			m_customer.BalloonController.HideBalloon();
+		}
+		m_customer.ClearDesiredServices();
+		m_customer.AddDesiredService(ServicesManager.ServiceType.None);
+		m_customer.WaitingToMoveToAnotherStation = false;
+		m_customer.WaitingForServiceAtStation = false;
+
+		m_satisfactionController.Show();
+
+		m_state = State.Satisfied;
+		m_satisfiedTimer = decisionTime;
+	}
+
+	/// <summary>
+	/// From the waiting station the customer asks to be taken to a spot. At a spot it asks for a
+	/// drink or for what the spot itself offers.
+	/// </summary>
 	private void ChooseNewRequest()
 	{
+		Station station = m_customer.CurrentStation;
+		if (station == null)
+		{
+			return;
+		}
+
+		m_state = State.Waiting;
+
+		if (station.Type == Station.StationType.Waiting)
+		{
+			m_customer.WaitingToMoveToAnotherStation = true;
+			m_customer.BalloonController.ShowBalloon(BalloonController.BalloonType.MoveTo_BeachMat, true);
+			return;
+		}
+
+		List<ServicesManager.ServiceType> potentialNewServices = new List<ServicesManager.ServiceType>();
+		potentialNewServices.Add(ServicesManager.ServiceType.Food);
+		foreach (ServicesManager.ServiceType serviceType in System.Enum.GetValues(typeof(ServicesManager.ServiceType)))
+		{
+			if (station.SatisfiesService(serviceType))
+			{
+				potentialNewServices.Add(serviceType);
+			}
+		}
+		ServicesManager.ServiceType chosenService = potentialNewServices[Random.Range(0, potentialNewServices.Count)];
+
+		m_customer.ClearDesiredServices();
+		m_customer.AddDesiredService(chosenService);
+		m_customer.WaitingForServiceAtStation = true;
+		m_customer.BalloonController.ShowBalloon((chosenService == ServicesManager.ServiceType.Food) ? BalloonController.BalloonType.Request_FoodPlate_Coconut : BalloonController.BalloonType.Request_Flip, false);
+	}
+
+	private static FoodPlateStation GetCarriedDrink(Character character)
+	{
+		foreach (GameObject item in character.GetItemsBeingCarried())
+		{
+			FoodPlateStation plate = item.GetComponent<FoodPlateStation>();
+			if (plate != null && plate.FoodPlateType == FoodPlateStation.FoodType.Coconut)
+			{
+				return plate;
+			}
+		}
+		return null;
 	}
 
 	#region Properties

@@ -20,9 +20,8 @@ public class InGameScreen : BaseGameScreen
 	{
 		base.Awake();
 
-		// The scene roots of the stage and the in-game interface go with the screen.
+		// The in-game interface and the managers go with the screen.
 		m_nodesToDestroyOnShutdown.Add("InGameRoot");
-		m_nodesToDestroyOnShutdown.Add("LocationRoot");
 		m_nodesToDestroyOnShutdown.Add("InterfaceManager");
 		m_nodesToDestroyOnShutdown.Add("ObjectPoolManager");
 		m_nodesToDestroyOnShutdown.Add("ParticleSystemManager");
@@ -44,6 +43,18 @@ public class InGameScreen : BaseGameScreen
 		m_menuWindow = InGameRoot.m_inGameMainMenu;
 
 		GameMode.GameStateController.ChangeState("Intro");
+	}
+	/// <summary>
+	/// The game mode goes with the screen, so its states stop running on the next one.
+	/// </summary>
+	public override void Shutdown()
+	{
+		if (GameMode != null)
+		{
+			Destroy(GameMode.gameObject);
+		}
+
+		base.Shutdown();
 	}
 	#endregion
 

@@ -92,13 +92,14 @@ public class SatisfactionController : Base
 	}
 
 	/// <summary>
-	/// A customer waits while it wants any service; a table while any customer seated at it does.
+	/// A customer waits while it wants any service or to be moved to another station; a table
+	/// while any customer seated at it wants a service.
 	/// </summary>
 	private bool IsOwnerWaitingForService()
 	{
 		if (m_owner is Customer)
 		{
-			return ((Customer)m_owner).DesiredService != ServicesManager.ServiceType.None;
+			return ((Customer)m_owner).DesiredService != ServicesManager.ServiceType.None || ((Customer)m_owner).WaitingToMoveToAnotherStation;
 		}
 
 		if (m_owner is Station)

@@ -206,7 +206,7 @@ public class Station : Prop
 
 	/// <summary>
 	/// Starts serving the customer: as a micro-game when the player serves a service that has one
-	/// and the game mode provides it, otherwise timed by m_serviceTime.
+	/// and the screen or the game mode provides it, otherwise timed by m_serviceTime.
 	/// </summary>
 	public void StartPerformingService(ServicesManager.ServiceType serviceType, Customer customer, Character characterPerformingService)
 	{
@@ -220,7 +220,16 @@ public class Station : Prop
 
 		if (characterPerformingService is Player && ServicesManager.ServiceHasMicroGame(serviceType))
 		{
-			BaseMicroGame microGame = ScreenManager.Instance.CurrentScreen.GameMode.GetMicroGameForServiceType(serviceType);
+			Screen screen = ScreenManager.Instance.CurrentScreen;
+			BaseMicroGame microGame = null;
+			if (screen is BaseGameScreen)
+			{
+				microGame = ((BaseGameScreen)screen).GetMicroGameForServiceType(serviceType);
+			}
+			if (microGame == null)
+			{
+				microGame = screen.GameMode.GetMicroGameForServiceType(serviceType);
+			}
 			if (microGame != null)
 			{
 				m_isPlayingMicroGame = true;

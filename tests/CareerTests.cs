@@ -150,6 +150,7 @@ public class CareerTests
 		Assert.Equal(ScreenManager.ScreenType.WorldMap, ScreenManager.Instance.CurrentScreenType);
 		Assert.Empty(Host.Errors);
 	}
+
 	[Fact]
 	public void EscapeOrTheMenuButtonPausesAndOpensTheMenuWhoseButtonsWork()
 	{
@@ -182,6 +183,25 @@ public class CareerTests
 		Assert.False(menu.gameObject.active);
 		Assert.Equal(1.0f, Time.timeScale);
 		Assert.Equal("InGame", CareerStage.GameState);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Theory]
+	[InlineData(true, ScreenManager.ScreenType.Frontend)]
+	[InlineData(false, ScreenManager.ScreenType.WorldMap)]
+	public void TheMenusPromptsLeaveTheDayForTheTitleScreenOrTheWorldMap(bool mainMenu, ScreenManager.ScreenType nextScreen)
+	{
+		StartCareerDay(Global.DifficultyType.Beginner, 600, 0);
+		InGameMainMenu menu = Root.m_inGameMainMenu;
+		FrontendStage.Tap(TopBar.m_menuButton);
+		FrontendStage.Tap(mainMenu ? menu.m_mainMenuButton : menu.m_worldMapButton);
+		YesNoDialog prompt = (YesNoDialog)(mainMenu ? menu.m_mainMenuYesNoPrompt : menu.m_worldMapYesNoPrompt);
+		Assert.True(prompt.gameObject.active);
+
+		FrontendStage.Tap(prompt.m_yesButton);
+		BootStage.RunUntilScreen(nextScreen);
+		Assert.Equal(nextScreen, ScreenManager.Instance.CurrentScreenType);
+		Assert.Equal(1.0f, Time.timeScale);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -391,6 +411,7 @@ public class CareerTests
 		Assert.Equal(cheats == null ? "InGame" : "GameOver", CareerStage.GameState);
 		Assert.Empty(Host.Errors);
 	}
+
 	[Theory]
 	[InlineData(false, true, ScreenManager.ScreenType.InGame)]
 	[InlineData(true, true, ScreenManager.ScreenType.Frontend)]

@@ -165,11 +165,6 @@ public class DestinationStage
 		return labelObject.AddComponent<BMTextMesh>();
 	}
 
-	public static string Text(BMTextMesh label)
-	{
-		return label.Text;
-	}
-
 	/// <summary>
 	/// Plays as the player would, one action a frame: a customer asking to be moved is dragged to
 	/// a station of the list that offers what it wants; a customer waiting at its station is

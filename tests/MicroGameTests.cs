@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// The micro-games, each opened by the desk, station or mode that opens it, played with taps and
+/// the pointer; the result reaches the station or the mode.
+/// </summary>
 public class MicroGameTests
 {
 	const int LIKE = 2;
@@ -138,6 +142,38 @@ public class MicroGameTests
 		Assert.Equal(hearts - 1, second.PatienceController.HeartsRemaining);
 		Assert.Empty(Host.Errors);
 	}
+
+	[Fact]
+	public void DatePlanner_AConflictIsNotMovedIntoABlockedDay_OntoAnotherConflict_OrOffTheCalendar()
+	{
+		MicroGameStage stage = new MicroGameStage();
+		// A two-day conflict on days 2-3 of week 1, day 4 blocked; in week 2 a conflict sits on
+		// the vacation, so no drop clears the calendar.
+		MicroGameDate date = DateWindow(stage, Calendar(
+			new[] { Entry(2, 2, MicroGameDate.EntryType.Conflict), Entry(4, 1, MicroGameDate.EntryType.Blocked) },
+			new[] { Entry(2, 1, MicroGameDate.EntryType.Vacation), Entry(2, 1, MicroGameDate.EntryType.Conflict) }));
+		Station planning;
+		DateDay(stage, date, out planning);
+		ServeDate(date, planning);
+		MicroGameDateConflict conflict = ConflictAt(date, 2, 0);
+
+		// Right into the blocked day, down onto the other conflict, up off the calendar.
+		foreach (Vector3 to in new Vector3[] { Cell(3, 0), Cell(2, 1), Cell(2, -1) })
+		{
+			MicroGameStage.Drag(Cell(2, 0), to, 2);
+			Host.Run(0.1f);
+			Assert.Equal(2, conflict.m_gridX);
+			Assert.Equal(0, conflict.m_gridY);
+		}
+		// Left it moves a day a frame, as far as the first day and no further.
+		MicroGameStage.Drag(Cell(2, 0), Cell(-2, 0), 4);
+		Host.Run(0.1f);
+		Assert.Equal(0, conflict.m_gridX);
+		Assert.Equal(0, conflict.m_gridY);
+		Assert.True(date.gameObject.active);
+		Assert.True(date.m_confirmButton.gameObject.active);
+		Assert.Empty(Host.Errors);
+	}
 	#endregion
 
 	#region Barista and slush
@@ -176,7 +212,7 @@ public class MicroGameTests
 			Host.Run(2.0f);
 			Assert.True(station.IsFinishedPerformingActionAtEmptyStation());
 			Assert.False(barista.gameObject.active);
-			Assert.Equal(2, CountChildren(stage.m_stageRoot, "Drink"));
+			Assert.Equal(2, DrinksOf(stage.m_stageRoot).Count);
 
 			foreach (Transform drink in DrinksOf(stage.m_stageRoot))
 			{
@@ -206,8 +242,8 @@ public class MicroGameTests
 		});
 		BeachDrinkMakerStation station = stage.DrinkStation<BeachDrinkMakerStation>(Station.StationType.BeachDrinkMaker);
 
-		// 1.75 s of a 2 s fill reaches 0.875, between the lines; 3 s runs over the brim.
-		foreach (float pourTime in new float[] { 1.75f, 3.0f })
+		// 1.75 s of a 2 s fill reaches 0.875, between the lines; at 2 s the cup runs over and the pour stops.
+		foreach (float pourTime in new float[] { 1.75f, 2.5f })
 		{
 			station.StartPerformingActionAtEmptyStation();
 			Host.Frame();
@@ -221,7 +257,7 @@ public class MicroGameTests
 
 			Host.Run(2.0f);
 			Assert.True(station.IsFinishedPerformingActionAtEmptyStation());
-			Assert.Equal(2, CountChildren(stage.m_stageRoot, "Drink"));
+			Assert.Equal(2, DrinksOf(stage.m_stageRoot).Count);
 
 			foreach (Transform drink in DrinksOf(stage.m_stageRoot))
 			{
@@ -245,11 +281,6 @@ public class MicroGameTests
 			}
 		}
 		return drinks;
-	}
-
-	static int CountChildren(GameObject root, string name)
-	{
-		return DrinksOf(root).Count;
 	}
 	#endregion
 

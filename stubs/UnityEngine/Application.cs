@@ -243,7 +243,11 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfTypeAll(Type type)
 		{
-			return World.FindObjects(type, true).ToArray();
+			// The engine's array has the element type asked for, so `as Employee[]` works.
+			List<Object> found = World.FindObjects(type, true);
+			Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(result);
+			return result;
 		}
 
 		public static void UnloadUnusedAssets() { }

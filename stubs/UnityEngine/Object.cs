@@ -123,7 +123,11 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			return World.FindObjects(type, false).ToArray();
+			// The engine's array has the element type asked for, so `as Employee[]` works.
+			List<Object> found = World.FindObjects(type, false);
+			Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(result);
+			return result;
 		}
 
 		/// <summary>Copies of assets (materials, meshes, clips): a shallow copy with a new identity.</summary>
