@@ -12,6 +12,12 @@ public class BaseGameScreen : Screen
     private Transform       m_dragTarget;
     private Transform       m_clickTarget;
 	protected RaycastHit[]		m_hits;
+	// The prop that took the last press; it gets the release.
+	private Prop m_pressedProp;
+	// The object under the mouse that was last sent MouseEnter.
+	private GameObject m_mouseOverObject;
+	// InGameScreen.InputEnabled: off once the day is over, so nothing more is picked.
+	protected bool m_inputEnabled = true;
 
 
 	protected Window m_menuWindow;
@@ -25,6 +31,8 @@ public class BaseGameScreen : Screen
 		m_dragTarget = null;
 		m_clickTarget = null;
 		m_hits = null;
+		m_pressedProp = null;
+		m_mouseOverObject = null;
 
 		m_menuWindow = null;
 	}
@@ -40,6 +48,68 @@ public class BaseGameScreen : Screen
 		{
 			AudioManager.Instance.PlayDefaultButtonClick();
 			m_menuWindow.ShowWindow(true);
+		}
+
+		PickUnderMouse();
+	}
+
+	/// <summary>
+	/// Picks along the mouse ray every frame (RaycastHits, which dragged items read). A left press
+	/// goes to the customer at a station under the mouse, else to the nearest prop; the prop that
+	/// took it gets the release. Nothing is picked while input is off or a window holds the focus.
+	/// </summary>
+	void PickUnderMouse()
+	{
+		if (!m_inputEnabled || InterfaceManager.DoesWindowAlreadyHaveFocus)
+		{
+			m_hits = new RaycastHit[0];
+			SetMouseOverObject(null);
+			return;
+		}
+
+		m_hits = Pick(Input.mousePosition, -1);
+
+		Transform target;
+		RaycastHit hit;
+		bool found = GetFirstCustomerAtAStation(m_hits, out target, out hit) || GetFirstHitOfType(m_hits, typeof(Prop), out target, out hit);
+
+		// Hover highlighting only while nothing is dragged; a dragged item does its own.
+		SetMouseOverObject((found && DraggingObject == null) ? target.gameObject : null);
+
+		if (Input.GetMouseButtonDown(0) && found)
+		{
+			Prop prop = target.GetComponent<Prop>();
+			if (prop != null && prop.MousePressed(0, hit.point))
+			{
+				m_pressedProp = prop;
+				ClickTarget = target;
+			}
+		}
+
+		if (Input.GetMouseButtonUp(0) && m_pressedProp != null)
+		{
+			Prop prop = m_pressedProp;
+			m_pressedProp = null;
+			ClickTarget = null;
+			prop.MouseReleased(0);
+		}
+	}
+
+	void SetMouseOverObject(GameObject mouseOverObject)
+	{
+		if (m_mouseOverObject == mouseOverObject)
+		{
+			return;
+		}
+
+		if (m_mouseOverObject != null)
+		{
+			m_mouseOverObject.SendMessage("MouseExit", SendMessageOptions.DontRequireReceiver);
+		}
+		m_mouseOverObject = mouseOverObject;
+		if (m_mouseOverObject != null)
+		{
+			m_mouseOverObject.SendMessage("MouseEnter", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	#endregion

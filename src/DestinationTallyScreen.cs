@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Popup shown at the end of a destination stage. It counts up the satisfaction earned, then the
-/// customers served, and advances the flight destination to its next stage in the profile.
+/// customers served, advances the flight destination to its next stage in the profile and adds
+/// the satisfaction to the location's.
 /// </summary>
 public class DestinationTallyScreen : Window
 {
@@ -125,6 +126,7 @@ public class DestinationTallyScreen : Window
 			playerProfile.AddFlightData(Game.CurrentLocation, Game.CurrentFlightDestination, flightData);
 		}
 		flightData.m_stageNumber++;
+		RankManager.AddSatisfaction(topInterfaceBar.Satisfaction);
 		ProfileManager.Instance.WriteProfiles();
 
 		m_satisfactionTally = new TallyController(m_satisfactionLabel, 0.0f, topInterfaceBar.Satisfaction, 2.0f, TallyController.Format.Integer);

@@ -84,6 +84,14 @@ public class GameModeDestinationSightSeeing : GameMode
     }
 
     /// <summary>
+    /// The viewfinder's Sightseeing service plays the panorama.
+    /// </summary>
+    public override BaseMicroGame GetMicroGameForServiceType(ServicesManager.ServiceType serviceType)
+    {
+        return (serviceType == ServicesManager.ServiceType.Sightseeing) ? m_panorama : null;
+    }
+
+    /// <summary>
     /// A lost life goes to the top interface bar, whose remaining count the in-game state checks
     /// every frame.
     /// </summary>

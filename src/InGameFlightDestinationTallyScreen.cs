@@ -72,7 +72,7 @@ public class InGameFlightDestinationTallyScreen : Window {
     }
 
     /// <summary>
-    /// Only destinations with new passengers get a plan. The profile is updated here, before the
+    /// Only destinations with new passengers get a plan. The profile is updated and written here, before the
     /// animation, so closing early still keeps the progress.
     /// </summary>
     public override void ShowWindow(bool modal)
@@ -130,6 +130,7 @@ public class InGameFlightDestinationTallyScreen : Window {
             seatingPlan.gameObject.SetActiveRecursively(false);
             m_seatingPlans.Add(seatingPlan);
         }
+        ProfileManager.Instance.WriteProfiles();
 
         m_continueButton.gameObject.SetActiveRecursively(false);
         transform.localPosition = new Vector3(0.0f, -1500.0f, 0.0f);

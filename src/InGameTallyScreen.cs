@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// End-of-day tally of a career day. On show it stores the day's money in the location's data of
-/// the profile, then counts up the money and then the customers served (real time, TallyController)
-/// and shows Continue, which closes it and opens the flight destination tally.
+/// End-of-day tally of a career day. On show it stores the day's money and excitement in the
+/// location's data of the profile, then counts up the money and then the customers served (real
+/// time, TallyController) and shows Continue, which closes it and opens the flight destination tally.
 /// </summary>
 public class InGameTallyScreen : Window
 {
@@ -56,9 +56,12 @@ public class InGameTallyScreen : Window
 		int money = inGameRoot.m_inGameTopInterfaceBar.MoneyEarned;
 		int customersServed = inGameRoot.m_inGameTopInterfaceBar.CustomersServed;
 
-		// The money is banked when the tally opens, so leaving early keeps it.
-		ProfileManager.PlayerProfile profile = ProfileManager.Instance.CurrentPlayerProfile;
-		profile.GetLocationData(Game.CurrentLocation).m_money += money;
+		// The money and the excitement are banked, and the location's next stage comes up, when
+		// the tally opens, so leaving early keeps them.
+		ProfileManager.PlayerProfile.LocationData locationData = ProfileManager.Instance.CurrentPlayerProfile.GetLocationData(Game.CurrentLocation);
+		locationData.m_money += money;
+		locationData.m_stageNumber++;
+		RankManager.AddExcitement(inGameRoot.m_inGameTopInterfaceBar.Excitement);
 		LeaderboardManager.Instance.PostMoneyEarnedAtLocation(Game.CurrentLocation, money);
 		ProfileManager.Instance.WriteProfiles();
 

@@ -52,6 +52,8 @@ public class ProfileManager : Base
 			public RankManager.ServiceRank m_serviceRank;
 			public int m_stageNumber;
 			public int m_appeal;
+			public int m_satisfaction;
+			public int m_excitement;
 			public int m_endlessModeHighScore;
 			public Dictionary<Global.FlightDestinationType, FlightData> m_flightData = new Dictionary<Global.FlightDestinationType, FlightData>();
 		}
@@ -72,6 +74,7 @@ public class ProfileManager : Base
 		public bool m_destinationTravelUnlocked;
 		public int m_microGameDateCalender;
 		public List<Global.TutorialType> m_tutorialsSeen = new List<Global.TutorialType>();
+		public List<TrophyManager.TrophyType> m_unlockedTrophies = new List<TrophyManager.TrophyType>();
 		public Dictionary<Global.LocationType, LocationData> m_locationData = new Dictionary<Global.LocationType, LocationData>();
 		
 		public PlayerProfile()

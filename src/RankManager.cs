@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Service ranks of a location and the three progress bars (appeal, satisfaction, excitement) that
-/// must all be full for the next rank. Appeal comes from the current location in the profile;
-/// satisfaction and excitement are gathered here as they are earned.
+/// must all be full for the next rank. All three are kept in the current location's data of the
+/// profile; satisfaction and excitement are added as the tallies bank them.
 /// </summary>
 public static class RankManager
 {
@@ -27,18 +27,15 @@ public static class RankManager
 	static readonly int[] EXCITEMENT_NEEDED = new int[] { 100, 250, 500, 1000 };
 	#endregion
 
-	static int s_satisfaction = 0;
-	static int s_excitement = 0;
-
 	#region Static Methods
 	public static void AddSatisfaction(int value)
 	{
-		s_satisfaction += value;
+		CurrentLocationData.m_satisfaction += value;
 	}
 
 	public static void AddExcitement(int value)
 	{
-		s_excitement += value;
+		CurrentLocationData.m_excitement += value;
 	}
 
 	/// <summary>
@@ -46,8 +43,8 @@ public static class RankManager
 	/// </summary>
 	public static void ResetProgress()
 	{
-		s_satisfaction = 0;
-		s_excitement = 0;
+		CurrentLocationData.m_satisfaction = 0;
+		CurrentLocationData.m_excitement = 0;
 	}
 
 	public static float GetAppealProgress()
@@ -58,18 +55,23 @@ public static class RankManager
 
 	public static float GetSatisfactionProgress()
 	{
-		return Progress(s_satisfaction, SATISFACTION_NEEDED);
+		return Progress(CurrentLocationData.m_satisfaction, SATISFACTION_NEEDED);
 	}
 
 	public static float GetExcitementProgress()
 	{
-		return Progress(s_excitement, EXCITEMENT_NEEDED);
+		return Progress(CurrentLocationData.m_excitement, EXCITEMENT_NEEDED);
 	}
 
 	static float Progress(int value, int[] needed)
 	{
 		ServiceRank rank = ProfileManager.Instance.CurrentPlayerProfile.GetServiceRank(Game.CurrentLocation);
 		return Mathf.Clamp01(value / (float)needed[(int)rank]);
+	}
+
+	static ProfileManager.PlayerProfile.LocationData CurrentLocationData
+	{
+		get { return ProfileManager.Instance.CurrentPlayerProfile.GetLocationData(Game.CurrentLocation); }
 	}
 	#endregion
 }

@@ -24,6 +24,7 @@ public class ServicesManager : Base
 		Picture,
 		Sightseeing,
 		Info,
+		Flip,
 	}
 
 	/// <summary>
@@ -100,6 +101,7 @@ public class ServicesManager : Base
 		case ServiceType.Picture:
 		case ServiceType.Sightseeing:
 		case ServiceType.Dance:
+		case ServiceType.Flip:
 			return true;
 		}
 		return false;

@@ -146,6 +146,7 @@ public class Station : Prop
 		case StationType.Photograph: return serviceType == ServicesManager.ServiceType.Picture;
 		case StationType.Viewfinder: return serviceType == ServicesManager.ServiceType.Sightseeing;
 		case StationType.FoodTable: return serviceType == ServicesManager.ServiceType.Menu || serviceType == ServicesManager.ServiceType.Food;
+		case StationType.BeachMat: return serviceType == ServicesManager.ServiceType.Flip;
 		}
 		return false;
 	}
@@ -289,8 +290,25 @@ public class Station : Prop
 		baseMicroGame.ShowMicroGame(this, customer);
 	}
 
+	/// <summary>
+	/// A flight booked in the day seats one passenger on the first of the location's flights whose
+	/// plane is not full yet (on none once all are).
+	/// </summary>
 	public virtual void JustCompletedServiceOnCustomerThisStation(ServicesManager.ServiceType serviceType, Customer customer)
 	{
+		if (serviceType != ServicesManager.ServiceType.Flight)
+		{
+			return;
+		}
+		InGameFlightDestinationTallyScreen flightTally = ((InGameScreen)ScreenManager.Instance.CurrentScreen).InGameRoot.m_inGameFlightDestinationTallyScreen;
+		foreach (Global.FlightDestinationType flightDestination in Global.GetAvailableFlightDestinationTypeArray())
+		{
+			if (flightTally.GetNumPassengersOnFlightDestination(flightDestination) < Global.GetMaxPlaneSeats())
+			{
+				flightTally.AddPassengerToFlightDestination(flightDestination, 1);
+				return;
+			}
+		}
 	}
 	#endregion
 

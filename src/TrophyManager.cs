@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Scene singleton that records which trophies are unlocked. The player profile has no trophy
-/// list, so the unlocked trophies are kept here.
+/// Scene singleton that unlocks trophies and tells which are unlocked; the unlocked trophies are
+/// kept in the current player's profile.
 /// </summary>
 public class TrophyManager : Base
 {
@@ -47,13 +47,12 @@ public class TrophyManager : Base
 	}
 	#endregion
 
-	List<TrophyType> m_unlockedTrophies = new List<TrophyType>();
-
-	public override void OnDestroy()
+	/// <summary>
+	/// The unlocked trophies are kept in the current player's profile.
+	/// </summary>
+	List<TrophyType> m_unlockedTrophies
 	{
-		base.OnDestroy();
-
-		m_unlockedTrophies = null;
+		get { return ProfileManager.Instance.CurrentPlayerProfile.m_unlockedTrophies; }
 	}
 
 	public bool IsTrophyUnlocked(TrophyType trophyType)

@@ -233,68 +233,17 @@ public class AgencyStage
 	}
 
 	/// <summary>
-	/// The career game mode and the InGameRoot, then the InGame screen, which starts the mode's
-	/// "Intro" on its first frame. The day lasts the default length.
+	/// The career game mode and the InGameRoot (CareerStage's), then the InGame screen, which starts
+	/// the mode's "Intro" on its first frame. The day lasts the default length.
 	/// </summary>
 	public void StartDay()
 	{
 		DayManager.DayDuration = DayManager.DEFAULT_DAY_DURATION;
 		m_gameMode = new GameObject("GameModeCareer").AddComponent<GameModeCareer>();
 
-		GameObject rootObject = new GameObject("InGameRoot");
-		rootObject.active = false;
-		m_inGameRoot = rootObject.AddComponent<InGameRoot>();
-
-		GameObject barObject = new GameObject("InGameTopInterfaceBar");
-		barObject.transform.parent = rootObject.transform;
-		InGameTopInterfaceBar bar = barObject.AddComponent<InGameTopInterfaceBar>();
-		bar.m_loseLifeTrailPrefab = PrefabObject("LoseLifeTrail");
-		bar.m_menuButton = new GameObject("MenuButton").AddComponent<UIButton>();
-		bar.m_moneyVariable = TextMesh("Money");
-		bar.m_customersServedVariable = TextMesh("CustomersServed");
-		bar.m_excitementBar = new GameObject("ExcitementBar").AddComponent<ProgressBarAdvanced>();
-		bar.m_clockBar = new GameObject("ClockBar").AddComponent<ProgressBarAdvanced>();
-		bar.m_clockSprite = ChildSprite(barObject, "Clock");
-		bar.m_lifeSprites = new PackedSprite[] { ChildSprite(barObject, "Life0"), ChildSprite(barObject, "Life1"), ChildSprite(barObject, "Life2") };
-		m_inGameRoot.m_inGameTopInterfaceBar = bar;
-
-		m_inGameRoot.m_gameStartNotifierWindow = RootWindow<NotifierWindow>(rootObject);
-		m_inGameRoot.m_gameEndNotifierWindow = RootWindow<NotifierWindow>(rootObject);
-		m_inGameRoot.m_inGameTallyScreen = RootWindow<Window>(rootObject);
-		m_inGameRoot.m_inGameFlightDestinationTallyScreen = RootWindow<InGameFlightDestinationTallyScreen>(rootObject, "m_continueButton");
-		m_inGameRoot.m_inGameFailedScreen = RootWindow<InGameFailedScreen>(rootObject, "m_yesButton", "m_noButton");
-		m_inGameRoot.m_inGameMainMenu = RootWindow<InGameMainMenu>(rootObject, "m_mainMenuButton", "m_worldMapButton", "m_resumeButton", "m_optionsButton");
-
-		GameObject moneyTextPrefab = PrefabObject("FloatingMoneyText");
-		moneyTextPrefab.AddComponent<MeshFilter>();
-		moneyTextPrefab.AddComponent<MeshRenderer>();
-		m_inGameRoot.m_floatingMoneyTextPrefab = moneyTextPrefab.AddComponent<BMTextMesh>();
-		moneyTextPrefab.AddComponent<TextEffect>();
-		rootObject.active = true;
+		m_inGameRoot = CareerStage.BuildInGameRoot();
 
 		ScreenManager.Instance.ChangeScreen(ScreenManager.ScreenType.InGame);
-	}
-
-	/// <summary>
-	/// A window of the InGameRoot with new buttons in the named button fields.
-	/// </summary>
-	static T RootWindow<T>(GameObject rootObject, params string[] buttonFields) where T : Window
-	{
-		GameObject windowObject = new GameObject(typeof(T).Name);
-		windowObject.transform.parent = rootObject.transform;
-		T window = windowObject.AddComponent<T>();
-		foreach (string buttonField in buttonFields)
-		{
-			UIButton button = new GameObject(buttonField).AddComponent<UIButton>();
-			button.transform.parent = windowObject.transform;
-			typeof(T).GetField(buttonField, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, button);
-		}
-		return window;
-	}
-
-	static BMTextMesh TextMesh(string name)
-	{
-		return new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer)).AddComponent<BMTextMesh>();
 	}
 
 	/// <summary>

@@ -3,7 +3,8 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// The boot scene as player/Program.cs builds it, and a fresh folder for the save data.
+/// A fresh folder for the save data, and running until a screen shows (the boot scene is
+/// player/Program.cs's BuildBootScene).
 /// </summary>
 public static class BootStage
 {
@@ -21,24 +22,6 @@ public static class BootStage
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", folder);
 		Host.Reset();
 		return folder;
-	}
-	
-	/// <summary>
-	/// The Game object made inactive, its cameras set, then activated (as the start does).
-	/// </summary>
-	public static Game BuildBootScene()
-	{
-		GameObject gameObject = new GameObject("Game");
-		gameObject.active = false;
-		Game game = gameObject.AddComponent<Game>();
-		
-		GameObject gameCameraObject = new GameObject("GameCamera", typeof(Camera));
-		GameObject guiCameraObject = new GameObject("GUICamera", typeof(Camera), typeof(AspectUtility));
-		game.m_gameCamera = gameCameraObject.camera;
-		game.m_guiCamera = guiCameraObject.camera;
-		
-		gameObject.active = true;
-		return game;
 	}
 	
 	/// <summary>

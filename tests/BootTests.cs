@@ -14,7 +14,7 @@ public class BootTests
 	public void BootGoesFromSplashToFrontend()
 	{
 		BootStage.ResetWithTempData();
-		BootStage.BuildBootScene();
+		Program.BuildBootScene();
 		
 		Host.Run(2.0f);
 		
@@ -31,7 +31,7 @@ public class BootTests
 	public void ShutdownDestroysTheScreensRootsAndSameScreenLoadsOnlyWhenCleared()
 	{
 		BootStage.ResetWithTempData();
-		BootStage.BuildBootScene();
+		Program.BuildBootScene();
 		BootStage.RunUntilScreen(ScreenManager.ScreenType.Frontend);
 		
 		ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.HowToPlay, false);
@@ -67,24 +67,34 @@ public class BootTests
 	
 	#region Pause and audio counters
 	[Fact]
-	public void PauseCountersNestAndForceResumeClearsThem()
+	public void PauseAndAudioCountersNestAndForceResumeClearsThem()
 	{
 		BootStage.ResetWithTempData();
-		BootStage.BuildBootScene();
+		Program.BuildBootScene();
 		BootStage.RunUntilScreen(ScreenManager.ScreenType.Frontend);
+		AudioManager.Instance.ChangeMusicTrack(new AudioClip(), false);
+		AudioSource music = AudioManager.Instance.GetComponent<AudioSource>();
+		Assert.True(music.isPlaying);
 		
 		Game.PauseGame();
 		Game.PauseGame();
+		Game.PauseAudio();
+		Game.PauseAudio();
 		Host.Frame();
 		Assert.True(Time.timeScale < 0.001f);
+		Assert.False(music.isPlaying);
 		
 		Game.ResumeGame();
+		Game.ResumeAudio();
 		Host.Frame();
 		Assert.True(Time.timeScale < 0.001f);
+		Assert.False(music.isPlaying);
 		
 		Game.ResumeGame();
+		Game.ResumeAudio();
 		Host.Frame();
 		Assert.Equal(1.0f, Time.timeScale);
+		Assert.True(music.isPlaying);
 		
 		// Extra resumes do not leave a debt that would swallow the next pause.
 		Game.ResumeGame();
@@ -95,39 +105,11 @@ public class BootTests
 		Game.PauseGame();
 		Game.PauseGame();
 		Game.ForceResumeGame();
-		Host.Frame();
-		Assert.Equal(1.0f, Time.timeScale);
-		Assert.Empty(Host.Errors);
-	}
-	
-	[Fact]
-	public void AudioCountersPauseAndResumeTheMusic()
-	{
-		BootStage.ResetWithTempData();
-		BootStage.BuildBootScene();
-		BootStage.RunUntilScreen(ScreenManager.ScreenType.Frontend);
-		
-		AudioManager.Instance.ChangeMusicTrack(new AudioClip(), false);
-		AudioSource music = AudioManager.Instance.GetComponent<AudioSource>();
-		Assert.True(music.isPlaying);
-		
-		Game.PauseAudio();
-		Game.PauseAudio();
-		Host.Frame();
-		Assert.False(music.isPlaying);
-		
-		Game.ResumeAudio();
-		Host.Frame();
-		Assert.False(music.isPlaying);
-		
-		Game.ResumeAudio();
-		Host.Frame();
-		Assert.True(music.isPlaying);
-		
 		Game.PauseAudio();
 		Game.PauseAudio();
 		Game.ForceResumeAudio();
 		Host.Frame();
+		Assert.Equal(1.0f, Time.timeScale);
 		Assert.True(music.isPlaying);
 		Assert.Empty(Host.Errors);
 	}
@@ -136,7 +118,7 @@ public class BootTests
 	public void FocusLossPausesGameAndAudioUntilFocusReturns()
 	{
 		BootStage.ResetWithTempData();
-		BootStage.BuildBootScene();
+		Program.BuildBootScene();
 		BootStage.RunUntilScreen(ScreenManager.ScreenType.Frontend);
 		AudioManager.Instance.ChangeMusicTrack(new AudioClip(), false);
 		AudioSource music = AudioManager.Instance.GetComponent<AudioSource>();
@@ -171,7 +153,7 @@ public class BootTests
 		profile.AddFlightData(Global.LocationType.Location2, Global.FlightDestinationType.Italy, flightData);
 		
 		// Game's full-screen switch saves the choice with the profiles.
-		BootStage.BuildBootScene();
+		Program.BuildBootScene();
 		Game.Instance.FullScreen = true;
 		Assert.True(File.Exists(ProfileManager.PathForDocumentsFile()));
 		Assert.StartsWith(folder, ProfileManager.PathForDocumentsFile());

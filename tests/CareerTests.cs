@@ -35,13 +35,6 @@ public class CareerTests
 		return stage;
 	}
 
-	static void PressKey(KeyCode key)
-	{
-		Host.SetKey(key, true);
-		Host.Frame();
-		Host.SetKey(key, false);
-	}
-
 	static Station StationOfType(Station.StationType stationType)
 	{
 		return StationManager.Instance.GetStationsOfType(stationType)[0];
@@ -121,6 +114,7 @@ public class CareerTests
 		Profile.AddFlightData(Game.CurrentLocation, Global.FlightDestinationType.NewYork, booked);
 		Root.m_inGameFlightDestinationTallyScreen.AddPassengerToFlightDestination(Global.FlightDestinationType.NewYork, 2);
 		ScreenManager.Instance.CurrentScreen.GameMode.AddToScore(40);
+		TopBar.AddToExcitement(30, TopBar.gameObject);
 
 		Host.Run(3);
 		Assert.Equal("InGame", CareerStage.GameState);
@@ -131,6 +125,8 @@ public class CareerTests
 		InGameTallyScreen tally = (InGameTallyScreen)Root.m_inGameTallyScreen;
 		Assert.True(AgencyStage.RunUntil(() => tally.gameObject.active, 5));
 		Assert.Equal(40, Profile.GetLocationData(Game.CurrentLocation).m_money);
+		Assert.Equal(1, Profile.GetLocationStageNumber(Game.CurrentLocation));
+		Assert.Contains("\"m_excitement\": 30", System.IO.File.ReadAllText(ProfileManager.PathForDocumentsFile()));
 		Assert.True(AgencyStage.RunUntil(() => tally.m_continueButton.gameObject.active, 6));
 		Assert.Equal("$40", tally.m_moneyLabel.Text);
 		Assert.Equal("0", tally.m_customersLabel.Text);
@@ -141,6 +137,7 @@ public class CareerTests
 		Assert.Equal(3, Profile.GetFlightData(Game.CurrentLocation, Global.FlightDestinationType.NewYork).m_numPassengers);
 		Assert.True(Profile.ShoppingUnlocked);
 		Assert.False(Profile.DestinationTravelUnlocked);
+		Assert.Contains("\"m_numPassengers\": 3", System.IO.File.ReadAllText(ProfileManager.PathForDocumentsFile()));
 		Assert.True(AgencyStage.RunUntil(() => flightTally.m_continueButton.gameObject.active, 10));
 		FlightSeatingPlan seatingPlan = flightTally.GetComponentInChildren<FlightSeatingPlan>();
 		Assert.Equal(3, seatingPlan.CurrentNumFullSeats);
@@ -157,12 +154,12 @@ public class CareerTests
 		StartCareerDay(Global.DifficultyType.Beginner, 600, 0);
 		InGameMainMenu menu = Root.m_inGameMainMenu;
 
-		PressKey(KeyCode.Escape);
+		FrontendStage.PressKey(KeyCode.Escape);
 		Host.Frame();
 		Assert.True(menu.gameObject.active);
 		Assert.True(Time.timeScale < 0.001f);
 
-		PressKey(KeyCode.Escape);
+		FrontendStage.PressKey(KeyCode.Escape);
 		Host.Run(1);
 		Assert.False(menu.gameObject.active);
 		Assert.Equal(1.0f, Time.timeScale);
@@ -197,6 +194,12 @@ public class CareerTests
 		FrontendStage.Tap(mainMenu ? menu.m_mainMenuButton : menu.m_worldMapButton);
 		YesNoDialog prompt = (YesNoDialog)(mainMenu ? menu.m_mainMenuYesNoPrompt : menu.m_worldMapYesNoPrompt);
 		Assert.True(prompt.gameObject.active);
+		// Escape neither bypasses the prompt nor reopens the menu over it.
+		Host.Run(1);
+		FrontendStage.PressKey(KeyCode.Escape);
+		Host.Run(1);
+		Assert.True(prompt.gameObject.active);
+		Assert.False(menu.gameObject.active);
 
 		FrontendStage.Tap(prompt.m_yesButton);
 		BootStage.RunUntilScreen(nextScreen);
@@ -209,9 +212,16 @@ public class CareerTests
 	public void PayingCustomersScoreOnTheBarWithFloatingTextAndALostCustomerCostsALife()
 	{
 		StartCareerDay(Global.DifficultyType.Beginner, 600, 1);
+		// The flight seats its passenger on the first plane not yet full.
+		ProfileManager.PlayerProfile.FlightData full = new ProfileManager.PlayerProfile.FlightData();
+		full.m_numPassengers = Global.GetMaxPlaneSeats();
+		Profile.AddFlightData(Game.CurrentLocation, Global.FlightDestinationType.NewYork, full);
 		Customer customer = RunUntilCustomerWaits();
 		ServeAt(customer, StationOfType(Station.StationType.Brochure), ServicesManager.ServiceType.Flight);
+		Assert.Equal(0, Root.m_inGameFlightDestinationTallyScreen.GetNumPassengersOnFlightDestination(Global.FlightDestinationType.Hawaii));
 		ServeAt(customer, StationOfType(Station.StationType.Destination), ServicesManager.ServiceType.Pay);
+		Assert.Equal(Global.GetMaxPlaneSeats(), Root.m_inGameFlightDestinationTallyScreen.GetNumPassengersOnFlightDestination(Global.FlightDestinationType.NewYork));
+		Assert.Equal(1, Root.m_inGameFlightDestinationTallyScreen.GetNumPassengersOnFlightDestination(Global.FlightDestinationType.Hawaii));
 		Assert.True(AgencyStage.RunUntil(() => customer.CurrentStation != null && customer.CurrentStation.Type == Station.StationType.Cash && customer.WaitingForServiceAtStation, 15));
 		AgencyStage.Click(AgencyStage.Body(customer));
 		Assert.True(AgencyStage.RunUntil(() => TopBar.MoneyEarned > 0, 15));
@@ -301,6 +311,7 @@ public class CareerTests
 		int total = (int)(seconds * 100.0f) + 500;
 		Assert.Equal(Global.ToNumberString(total), tally.m_totalScoreLabel.Text);
 		Assert.Equal(Global.ToNumberString(total), tally.m_highScoreLabel.Text);
+		Assert.Equal(TextManager.Instance.GetText("STR_BODY_NEWHIGHSCORE"), tally.m_highScoreHeader.Text);
 		Assert.Equal(total, Profile.GetLocationData(Game.CurrentLocation).m_endlessModeHighScore);
 		Assert.Contains("\"m_endlessModeHighScore\": " + total, System.IO.File.ReadAllText(ProfileManager.PathForDocumentsFile()));
 
@@ -393,7 +404,7 @@ public class CareerTests
 		Environment.SetEnvironmentVariable("GAME_CHEATS", cheats);
 		try
 		{
-			PressKey(key);
+			FrontendStage.PressKey(key);
 		}
 		finally
 		{
@@ -444,13 +455,11 @@ public class CareerTests
 		Assert.Empty(Host.Errors);
 	}
 
-	[Theory]
-	[InlineData(200, true)]
-	[InlineData(5000, false)]
-	public void OnlyAHigherEndlessScoreReplacesTheLocationsHighScore(int oldHighScore, bool newHighScore)
+	[Fact]
+	public void AnEndlessScoreBelowTheLocationsHighScoreLeavesIt()
 	{
 		AgencyStage stage = CareerStage.Boot(Global.DifficultyType.Beginner);
-		Profile.GetLocationData(Game.CurrentLocation).m_endlessModeHighScore = oldHighScore;
+		Profile.GetLocationData(Game.CurrentLocation).m_endlessModeHighScore = 5000;
 		CareerStage.LoadDay<GameModeEndless>(stage, ScreenManager.ScreenType.Endless, 0);
 		Assert.True(AgencyStage.RunUntil(() => CareerStage.GameState == "InGame", 10));
 		GameMode gameMode = ScreenManager.Instance.CurrentScreen.GameMode;
@@ -462,11 +471,9 @@ public class CareerTests
 
 		EndlessTallyScreen tally = ((EndlessScreen)ScreenManager.Instance.CurrentScreen).EndlessRoot.m_endlessTallyScreen;
 		Assert.True(AgencyStage.RunUntil(() => tally.gameObject.active && tally.m_continueButton.gameObject.active, 15));
-		EndlessTopInterfaceBar bar = ((EndlessScreen)ScreenManager.Instance.CurrentScreen).EndlessRoot.m_endlessTopInterfaceBar;
-		int highScore = newHighScore ? (int)(bar.TimeInSeconds * 100.0f) + 300 : oldHighScore;
-		Assert.Equal(highScore, Profile.GetLocationData(Game.CurrentLocation).m_endlessModeHighScore);
-		Assert.Equal(Global.ToNumberString(highScore), tally.m_highScoreLabel.Text);
-		Assert.Equal(newHighScore, tally.m_highScoreHeader.Text == TextManager.Instance.GetText("STR_BODY_NEWHIGHSCORE"));
+		Assert.Equal(5000, Profile.GetLocationData(Game.CurrentLocation).m_endlessModeHighScore);
+		Assert.Equal(Global.ToNumberString(5000), tally.m_highScoreLabel.Text);
+		Assert.NotEqual(TextManager.Instance.GetText("STR_BODY_NEWHIGHSCORE"), tally.m_highScoreHeader.Text);
 		Assert.Empty(Host.Errors);
 	}
 

@@ -38,7 +38,7 @@ public class DestinationStage
 
 		m_satisfactionPrefab = Prefab("SatisfactionBar");
 		SatisfactionController satisfactionController = m_satisfactionPrefab.AddComponent<SatisfactionController>();
-		satisfactionController.m_fillBar = Child(m_satisfactionPrefab, "Fill").transform;
+		satisfactionController.m_fillBar = FrontendStage.Child(m_satisfactionPrefab, "Fill").transform;
 
 		BuildDestinationRoot();
 	}
@@ -53,30 +53,30 @@ public class DestinationStage
 		m_root.m_beachTutorialWindow = TutorialWindow(rootObject, "BeachTutorial");
 		m_root.m_danceTutorialWindow = TutorialWindow(rootObject, "DanceTutorial");
 		m_root.m_foodTutorialWindow = TutorialWindow(rootObject, "FoodTutorial");
-		m_root.m_gameStartNotifierWindow = Child(rootObject, "GameStartNotifier").AddComponent<NotifierWindow>();
-		m_root.m_gameEndNotifierWindow = Child(rootObject, "GameEndNotifier").AddComponent<NotifierWindow>();
+		m_root.m_gameStartNotifierWindow = FrontendStage.Child(rootObject, "GameStartNotifier").AddComponent<NotifierWindow>();
+		m_root.m_gameEndNotifierWindow = FrontendStage.Child(rootObject, "GameEndNotifier").AddComponent<NotifierWindow>();
 
-		GameObject tallyObject = Child(rootObject, "DestinationTallyScreen");
+		GameObject tallyObject = FrontendStage.Child(rootObject, "DestinationTallyScreen");
 		m_tally = tallyObject.AddComponent<DestinationTallyScreen>();
-		m_tally.m_continueButton = Child(tallyObject, "Continue").AddComponent<UIButton>();
-		m_tally.m_satisfactionLabel = TextMesh(tallyObject, "Satisfaction");
-		m_tally.m_customersServedLabel = TextMesh(tallyObject, "CustomersServed");
+		m_tally.m_continueButton = FrontendStage.Child(tallyObject, "Continue").AddComponent<UIButton>();
+		m_tally.m_satisfactionLabel = MicroGameStage.Label("Satisfaction", tallyObject.transform);
+		m_tally.m_customersServedLabel = MicroGameStage.Label("CustomersServed", tallyObject.transform);
 		m_root.m_destinationTallyScreen = m_tally;
 
-		GameObject failedObject = Child(rootObject, "DestinationFailedScreen");
+		GameObject failedObject = FrontendStage.Child(rootObject, "DestinationFailedScreen");
 		m_failed = failedObject.AddComponent<DestinationFailedScreen>();
-		m_failed.m_retryButton = Child(failedObject, "Retry").AddComponent<UIButton>();
-		m_failed.m_worldMapButton = Child(failedObject, "WorldMap").AddComponent<UIButton>();
+		m_failed.m_yesButton = FrontendStage.Child(failedObject, "Retry").AddComponent<UIButton>();
+		m_failed.m_noButton = FrontendStage.Child(failedObject, "WorldMap").AddComponent<UIButton>();
 		m_root.m_destinationFailedScreen = m_failed;
 
-		GameObject barObject = Child(rootObject, "DestinationTopInterfaceBar");
+		GameObject barObject = FrontendStage.Child(rootObject, "DestinationTopInterfaceBar");
 		m_topBar = barObject.AddComponent<DestinationTopInterfaceBar>();
-		m_topBar.m_satisfactionLabel = TextMesh(barObject, "Satisfaction");
-		m_topBar.m_customersServedLabel = TextMesh(barObject, "CustomersServed");
-		m_topBar.m_customersLostLabel = TextMesh(barObject, "CustomersLost");
-		m_topBar.m_lifeSprites = new PackedSprite[] { Child(barObject, "Life0").AddComponent<PackedSprite>(), Child(barObject, "Life1").AddComponent<PackedSprite>(), Child(barObject, "Life2").AddComponent<PackedSprite>() };
-		m_topBar.m_clockSprite = Child(barObject, "Clock").AddComponent<PackedSprite>();
-		m_topBar.m_clockHand = Child(barObject, "ClockHand").transform;
+		m_topBar.m_satisfactionLabel = MicroGameStage.Label("Satisfaction", barObject.transform);
+		m_topBar.m_customersServedLabel = MicroGameStage.Label("CustomersServed", barObject.transform);
+		m_topBar.m_customersLostLabel = MicroGameStage.Label("CustomersLost", barObject.transform);
+		m_topBar.m_lifeSprites = new PackedSprite[] { FrontendStage.Child(barObject, "Life0").AddComponent<PackedSprite>(), FrontendStage.Child(barObject, "Life1").AddComponent<PackedSprite>(), FrontendStage.Child(barObject, "Life2").AddComponent<PackedSprite>() };
+		m_topBar.m_clockSprite = FrontendStage.Child(barObject, "Clock").AddComponent<PackedSprite>();
+		m_topBar.m_clockHand = FrontendStage.Child(barObject, "ClockHand").transform;
 		m_root.m_destinationTopInterfaceBar = m_topBar;
 
 		rootObject.active = true;
@@ -91,9 +91,9 @@ public class DestinationStage
 
 	static InGameTutorialInfoWindow TutorialWindow(GameObject parent, string name)
 	{
-		GameObject windowObject = Child(parent, name);
+		GameObject windowObject = FrontendStage.Child(parent, name);
 		InGameTutorialInfoWindow window = windowObject.AddComponent<InGameTutorialInfoWindow>();
-		window.m_continueButton = Child(windowObject, "Continue").AddComponent<UIButton>();
+		window.m_continueButton = FrontendStage.Child(windowObject, "Continue").AddComponent<UIButton>();
 		return window;
 	}
 
@@ -151,20 +151,6 @@ public class DestinationStage
 		return prefab;
 	}
 
-	public static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.parent = parent.transform;
-		return child;
-	}
-
-	public static BMTextMesh TextMesh(GameObject parent, string name)
-	{
-		GameObject labelObject = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer));
-		labelObject.transform.parent = parent.transform;
-		return labelObject.AddComponent<BMTextMesh>();
-	}
-
 	/// <summary>
 	/// Plays as the player would, one action a frame: a customer asking to be moved is dragged to
 	/// a station of the list that offers what it wants; a customer waiting at its station is
@@ -200,10 +186,5 @@ public class DestinationStage
 	{
 		State state = ScreenManager.Instance.CurrentScreen.GameMode.GameStateController.CurrentState;
 		return state != null ? state.Name : "";
-	}
-
-	public static bool RunUntil(Func<bool> condition, float seconds)
-	{
-		return AgencyStage.RunUntil(condition, seconds);
 	}
 }

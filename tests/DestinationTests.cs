@@ -47,9 +47,9 @@ public class DestinationTests
 	/// </summary>
 	static void AssertThreeLostFailTheStage(DestinationStage stage)
 	{
-		Assert.True(DestinationStage.RunUntil(() => DestinationStage.StateName() == "Failed", 60.0f));
+		Assert.True(AgencyStage.RunUntil(() => DestinationStage.StateName() == "Failed", 60.0f));
 		Assert.Equal(3, stage.m_topBar.CustomersLost);
-		Assert.True(DestinationStage.RunUntil(() => stage.m_failed.gameObject.active, 4.0f));
+		Assert.True(AgencyStage.RunUntil(() => stage.m_failed.gameObject.active, 4.0f));
 		Assert.Empty(Host.Errors);
 	}
 	#endregion
@@ -74,13 +74,13 @@ public class DestinationTests
 		List<Station> stations = BuildSightseeing(stage, m => { m.m_maxCustomersForStage = 2; m.m_serviceSatisfactionBoost = 0.3f; m.m_satisfactionFillDuration = 1000.0f; m.m_minCustomerDecisionTime = m.m_maxCustomerDecisionTime = 1.0f; });
 		stage.Start(4);
 
-		Assert.True(DestinationStage.RunUntil(() => { DestinationStage.PlayFrame(stations); return stage.m_tally.gameObject.active; }, 120.0f));
+		Assert.True(AgencyStage.RunUntil(() => { DestinationStage.PlayFrame(stations); return stage.m_tally.gameObject.active; }, 120.0f));
 		Assert.Equal(2, stage.m_topBar.CustomersServed);
 		Assert.Equal(0, stage.m_topBar.CustomersLost);
 		Assert.Equal(2, stage.m_topBar.Satisfaction);
 		Assert.Equal(1, ProfileManager.Instance.CurrentPlayerProfile.GetFlightDestinationStageNumber(Global.LocationType.Location1, Global.FlightDestinationType.NewYork));
 
-		Assert.True(DestinationStage.RunUntil(() => stage.m_tally.m_continueButton.gameObject.active, 10.0f));
+		Assert.True(AgencyStage.RunUntil(() => stage.m_tally.m_continueButton.gameObject.active, 10.0f));
 		Assert.Equal("2", stage.m_tally.m_satisfactionLabel.Text);
 		Assert.Equal("2", stage.m_tally.m_customersServedLabel.Text);
 		stage.m_tally.m_continueButton.Tap();
@@ -95,16 +95,16 @@ public class DestinationTests
 		BuildSightseeing(stage, m => { m.m_satisfactionFillDuration = 1000.0f; m.m_satisfactionDrainDuration = 2.0f; m.m_minCustomerSpawnTime = m.m_maxCustomerSpawnTime = 0.5f; });
 		stage.Start(4);
 
-		Assert.True(DestinationStage.RunUntil(() => stage.m_topBar.NumLivesRemaining <= 0, 30.0f));
+		Assert.True(AgencyStage.RunUntil(() => stage.m_topBar.NumLivesRemaining <= 0, 30.0f));
 		Assert.Equal(3, stage.m_topBar.CustomersLost);
 		Assert.Equal(0, stage.m_topBar.CustomersServed);
 		Host.Frame();
 		Assert.Equal("Failed", DestinationStage.StateName());
 		Host.Run(2.5f);
 		Assert.False(stage.m_failed.gameObject.active);
-		Assert.True(DestinationStage.RunUntil(() => stage.m_failed.gameObject.active, 1.0f));
+		Assert.True(AgencyStage.RunUntil(() => stage.m_failed.gameObject.active, 1.0f));
 
-		stage.m_failed.m_retryButton.Tap();
+		stage.m_failed.m_yesButton.Tap();
 		Assert.Equal(ScreenManager.ScreenType.Destination, ScreenManager.Instance.AfterLoadScreenType);
 		Host.Frame();
 		Assert.True(stage.m_root == null);
@@ -128,17 +128,17 @@ public class DestinationTests
 
 		// The first customer asks for information and is left waiting; the second finds the one
 		// information request taken and sits content.
-		Assert.True(DestinationStage.RunUntil(() => CharacterManager.NumActiveCustomers == 2 && CharacterManager.ActiveCustomers[0].DesiredService == ServicesManager.ServiceType.Info, 20.0f));
+		Assert.True(AgencyStage.RunUntil(() => CharacterManager.NumActiveCustomers == 2 && CharacterManager.ActiveCustomers[0].DesiredService == ServicesManager.ServiceType.Info, 20.0f));
 		SatisfactionController waiting = ((GameModeDestinationSightSeeingCustomer)CharacterManager.ActiveCustomers[0].GameModeCustomer).SatisfactionController;
 		SatisfactionController content = ((GameModeDestinationSightSeeingCustomer)CharacterManager.ActiveCustomers[1].GameModeCustomer).SatisfactionController;
-		Assert.True(DestinationStage.RunUntil(() => CharacterManager.ActiveCustomers[1].CurrentStation != null, 10.0f));
+		Assert.True(AgencyStage.RunUntil(() => CharacterManager.ActiveCustomers[1].CurrentStation != null, 10.0f));
 		float waitingBefore = waiting.Satisfaction;
 		float contentBefore = content.Satisfaction;
 		Host.Run(1.0f);
 		Assert.True(waiting.Satisfaction < waitingBefore - 0.1f);
 		Assert.True(content.Satisfaction > contentBefore + 0.05f);
 
-		Assert.True(DestinationStage.RunUntil(() => stage.m_topBar.CustomersLost == 1 && stage.m_topBar.CustomersServed == 1, 20.0f));
+		Assert.True(AgencyStage.RunUntil(() => stage.m_topBar.CustomersLost == 1 && stage.m_topBar.CustomersServed == 1, 20.0f));
 		Assert.Equal(2, stage.m_topBar.NumLivesRemaining);
 		Assert.Equal(1, stage.m_topBar.Satisfaction);
 		Assert.Empty(Host.Errors);
@@ -158,7 +158,7 @@ public class DestinationTests
 
 		int mostSightseeing = 0;
 		int mostInfo = 0;
-		DestinationStage.RunUntil(() => {
+		AgencyStage.RunUntil(() => {
 			mostSightseeing = System.Math.Max(mostSightseeing, CharacterManager.ActiveCustomers.FindAll(c => c.DesiredService == ServicesManager.ServiceType.Sightseeing).Count);
 			mostInfo = System.Math.Max(mostInfo, CharacterManager.ActiveCustomers.FindAll(c => c.DesiredService == ServicesManager.ServiceType.Info).Count);
 			return false; }, 20.0f);
@@ -183,7 +183,7 @@ public class DestinationTests
 
 	static PackedSprite NamedSprite(GameObject parent, params string[] names)
 	{
-		PackedSprite sprite = DestinationStage.Child(parent, "Sprite").AddComponent<PackedSprite>();
+		PackedSprite sprite = FrontendStage.Child(parent, "Sprite").AddComponent<PackedSprite>();
 		sprite.animations = System.Array.ConvertAll(names, n => new UVAnimation(n, 1, 0f, false));
 		return sprite;
 	}
@@ -233,7 +233,7 @@ public class DestinationTests
 		BoxCollider drinkCollider = drinkObject.AddComponent<BoxCollider>();
 		drinkCollider.size = new Vector3(60, 60, 10);
 		scene.m_drinkMaker = drinkObject.AddComponent<FoodDrinkMakerStation>();
-		GameObject timerObject = DestinationStage.Child(drinkObject, "Timer");
+		GameObject timerObject = FrontendStage.Child(drinkObject, "Timer");
 		timerObject.AddComponent<MeshRenderer>();
 		scene.m_drinkMaker.m_timerSprite = timerObject.AddComponent<PackedSprite>();
 		scene.m_drinkMaker.m_timerSprite.animations = new UVAnimation[] { new UVAnimation("timer", 8, 0f, false) };
@@ -342,11 +342,12 @@ public class DestinationTests
 			m.m_serviceSatisfactionBoost = 0.3f; });
 		stage.Start(4);
 
-		Assert.True(DestinationStage.RunUntil(() => { PlayFood(scene); return stage.m_tally.gameObject.active; }, 150.0f));
+		Assert.True(AgencyStage.RunUntil(() => { PlayFood(scene); return stage.m_tally.gameObject.active; }, 150.0f));
 		Assert.Equal(2, stage.m_topBar.CustomersServed);
 		Assert.Equal(0, stage.m_topBar.CustomersLost);
 		Assert.Empty(CharacterManager.Player.GetItemsBeingCarried());
 		Assert.Equal(2, stage.m_topBar.Satisfaction);
+		Assert.Equal(2, ProfileManager.Instance.CurrentPlayerProfile.GetLocationData(Global.LocationType.Location2).m_satisfaction);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -360,17 +361,17 @@ public class DestinationTests
 			m.m_maxCustomersForStage = 1;
 			m.m_satisfactionDrainDuration = 1000.0f; });
 		stage.Start(4);
-		Assert.True(DestinationStage.RunUntil(() => CharacterManager.NumActiveCustomers > 0 && CharacterManager.ActiveCustomers[0].WaitingForServiceAtStation, 20.0f));
+		Assert.True(AgencyStage.RunUntil(() => CharacterManager.NumActiveCustomers > 0 && CharacterManager.ActiveCustomers[0].WaitingForServiceAtStation, 20.0f));
 		Customer customer = CharacterManager.ActiveCustomers[0];
 		Assert.Equal(ServicesManager.ServiceType.Menu, customer.DesiredService);
 
-		Assert.True(DestinationStage.RunUntil(() => { PlayFood(scene); return customer.DesiredService == ServicesManager.ServiceType.None; }, 10.0f));
-		Assert.True(DestinationStage.RunUntil(() => customer.DesiredService == ServicesManager.ServiceType.Food, 10.0f));
+		Assert.True(AgencyStage.RunUntil(() => { PlayFood(scene); return customer.DesiredService == ServicesManager.ServiceType.None; }, 10.0f));
+		Assert.True(AgencyStage.RunUntil(() => customer.DesiredService == ServicesManager.ServiceType.Food, 10.0f));
 
 		// A salad carried to the soup order is not served; with the soup as well, the soup is.
 		FoodPlateStation salad = FindPlate(FoodPlateStation.FoodType.Salad);
 		AgencyStage.Click(salad.transform.position);
-		Assert.True(DestinationStage.RunUntil(() => Carries(FoodPlateStation.FoodType.Salad) && PlayerIdle(), 10.0f));
+		Assert.True(AgencyStage.RunUntil(() => Carries(FoodPlateStation.FoodType.Salad) && PlayerIdle(), 10.0f));
 		AgencyStage.Click(AgencyStage.Body(customer));
 		Host.Run(3.0f);
 		Assert.Equal(ServicesManager.ServiceType.Food, customer.DesiredService);
@@ -378,11 +379,11 @@ public class DestinationTests
 
 		FoodPlateStation soup = FindPlate(FoodPlateStation.FoodType.Soup);
 		AgencyStage.Click(soup.transform.position);
-		Assert.True(DestinationStage.RunUntil(() => Carries(FoodPlateStation.FoodType.Soup) && PlayerIdle(), 10.0f));
+		Assert.True(AgencyStage.RunUntil(() => Carries(FoodPlateStation.FoodType.Soup) && PlayerIdle(), 10.0f));
 		SatisfactionController tableSatisfaction = ((FoodTableStation)customer.CurrentStation).SatisfactionController;
 		float satisfaction = tableSatisfaction.Satisfaction;
 		AgencyStage.Click(AgencyStage.Body(customer));
-		Assert.True(DestinationStage.RunUntil(() => customer.DesiredService == ServicesManager.ServiceType.None, 10.0f));
+		Assert.True(AgencyStage.RunUntil(() => customer.DesiredService == ServicesManager.ServiceType.None, 10.0f));
 		Assert.True(tableSatisfaction.Satisfaction > satisfaction + 0.05f);
 		Assert.True(Carries(FoodPlateStation.FoodType.Salad));
 		Assert.False(Carries(FoodPlateStation.FoodType.Soup));
@@ -401,9 +402,9 @@ public class DestinationTests
 			m.m_serviceSatisfactionBoost = 0.02f;
 			m.m_satisfactionFillDuration = m.m_satisfactionDrainDuration = 1000.0f; });
 		stage.Start(4);
-		Assert.True(DestinationStage.RunUntil(() => { PlayFood(scene); return scene.m_gameMode.m_numCheeseCakesServed >= 7; }, 200.0f));
+		Assert.True(AgencyStage.RunUntil(() => { PlayFood(scene); return scene.m_gameMode.m_numCheeseCakesServed >= 7; }, 200.0f));
 		Assert.False(TrophyManager.Instance.IsTrophyUnlocked(TrophyManager.TrophyType.Trophy06_Location01_NYCheeseCake));
-		Assert.True(DestinationStage.RunUntil(() => { PlayFood(scene); return scene.m_gameMode.m_numCheeseCakesServed >= 8; }, 60.0f));
+		Assert.True(AgencyStage.RunUntil(() => { PlayFood(scene); return scene.m_gameMode.m_numCheeseCakesServed >= 8; }, 60.0f));
 		Assert.True(TrophyManager.Instance.IsTrophyUnlocked(TrophyManager.TrophyType.Trophy06_Location01_NYCheeseCake));
 		Assert.Empty(Host.Errors);
 
@@ -416,9 +417,9 @@ public class DestinationTests
 			m.m_serviceSatisfactionBoost = 0.02f;
 			m.m_satisfactionFillDuration = m.m_satisfactionDrainDuration = 1000.0f; });
 		stage.Start(4);
-		Assert.True(DestinationStage.RunUntil(() => { PlayFood(scene); return scene.m_gameMode.m_numCoffeesServedInARow >= 4; }, 200.0f));
+		Assert.True(AgencyStage.RunUntil(() => { PlayFood(scene); return scene.m_gameMode.m_numCoffeesServedInARow >= 4; }, 200.0f));
 		Assert.False(TrophyManager.Instance.IsTrophyUnlocked(TrophyManager.TrophyType.Trophy16_Location02_BaristaBlitz));
-		Assert.True(DestinationStage.RunUntil(() => { PlayFood(scene); return scene.m_gameMode.m_numCoffeesServedInARow >= 5; }, 60.0f));
+		Assert.True(AgencyStage.RunUntil(() => { PlayFood(scene); return scene.m_gameMode.m_numCoffeesServedInARow >= 5; }, 60.0f));
 		Assert.True(TrophyManager.Instance.IsTrophyUnlocked(TrophyManager.TrophyType.Trophy16_Location02_BaristaBlitz));
 		Assert.Empty(Host.Errors);
 
@@ -430,9 +431,9 @@ public class DestinationTests
 			m.m_maxCustomersForStage = 1;
 			m.m_serviceSatisfactionBoost = 0.3f; });
 		stage.Start(4);
-		Assert.True(DestinationStage.RunUntil(() => { PlayFood(scene); return stage.m_topBar.CustomersServed == 1; }, 100.0f));
+		Assert.True(AgencyStage.RunUntil(() => { PlayFood(scene); return stage.m_topBar.CustomersServed == 1; }, 100.0f));
 		Assert.False(TrophyManager.Instance.IsTrophyUnlocked(TrophyManager.TrophyType.Trophy22_Location03_Vegetarian));
-		Assert.True(DestinationStage.RunUntil(() => DestinationStage.StateName() == "GameOver", 40.0f));
+		Assert.True(AgencyStage.RunUntil(() => DestinationStage.StateName() == "GameOver", 40.0f));
 		Assert.True(TrophyManager.Instance.IsTrophyUnlocked(TrophyManager.TrophyType.Trophy22_Location03_Vegetarian));
 		Assert.Empty(Host.Errors);
 	}
@@ -450,7 +451,7 @@ public class DestinationTests
 		stage.Start(4);
 
 		AssertThreeLostFailTheStage(stage);
-		stage.m_failed.m_worldMapButton.Tap();
+		stage.m_failed.m_noButton.Tap();
 		Assert.Equal(ScreenManager.ScreenType.WorldMap, ScreenManager.Instance.AfterLoadScreenType);
 		Assert.Empty(Host.Errors);
 	}
@@ -465,7 +466,7 @@ public class DestinationTests
 		stage.Start(4);
 
 		DancePlayer dancePlayer = new DancePlayer();
-		Assert.True(DestinationStage.RunUntil(() => { dancePlayer.Frame(microDance); return stage.m_tally.gameObject.active; }, 90.0f));
+		Assert.True(AgencyStage.RunUntil(() => { dancePlayer.Frame(microDance); return stage.m_tally.gameObject.active; }, 90.0f));
 		Assert.Equal(2, stage.m_topBar.CustomersServed);
 		Assert.Equal(0, stage.m_topBar.CustomersLost);
 		Assert.Equal(2, stage.m_topBar.Satisfaction);
@@ -561,13 +562,16 @@ public class DestinationTests
 		public List<Station> m_spots = new List<Station>();
 		public BeachDrinkMakerStation m_drinkMaker;
 		public MicroGameSlush m_slush;
+		public MicroGameGestureWindow m_gesture;
 		public float m_pourStartTime = -1.0f;
 		public int m_numSlushes;
+		public int m_numGestures;
+		public bool m_gesturePlayed;
 	}
 
 	/// <summary>
-	/// Two mats and an umbrella on the sand, the coconut drink maker with its slush micro-game in
-	/// the beach root, and the beach mode.
+	/// Two mats and an umbrella on the sand, the coconut drink maker with its slush micro-game and
+	/// the mat's gesture game (one stroke) in the beach root, and the beach mode.
 	/// </summary>
 	static BeachScene BuildBeach(DestinationStage stage, System.Action<GameModeDestinationBeach> setUp)
 	{
@@ -603,7 +607,20 @@ public class DestinationTests
 		slushObject.active = true;
 		slushObject.SetActiveRecursively(false);
 
-		stage.BuildTypeRoot<DestinationTypeBeachRoot>(r => { r.m_microGameSlush = scene.m_slush; r.m_startSlushTutorial = new GameObject("StartSlushTutorial"); });
+		GameObject gestureObject = new GameObject("MicroGameGestureWindow");
+		gestureObject.active = false;
+		scene.m_gesture = gestureObject.AddComponent<MicroGameGestureWindow>();
+		GestureControl stroke = FrontendStage.Child(gestureObject, "Stroke").AddComponent<GestureControl>();
+		stroke.m_startPosition = new Vector3(-50, 0, 0);
+		stroke.m_endPosition = new Vector3(50, 0, 0);
+		scene.m_gesture.m_gestureControls = new GestureControl[] { stroke };
+		gestureObject.active = true;
+		gestureObject.SetActiveRecursively(false);
+
+		stage.BuildTypeRoot<DestinationTypeBeachRoot>(r => {
+			r.m_microGameSlush = scene.m_slush;
+			r.m_startSlushTutorial = new GameObject("StartSlushTutorial");
+			r.m_microGames = new DestinationTypeRoot.MicroGameInfo[] { new DestinationTypeRoot.MicroGameInfo { m_serviceType = ServicesManager.ServiceType.Flip, m_microGame = scene.m_gesture } }; });
 		stage.BuildGameMode<GameModeDestinationBeach>(m => {
 			m.m_satisfactionControllerPrefab = stage.m_satisfactionPrefab;
 			m.m_minCustomerDecisionTime = m.m_maxCustomerDecisionTime = 1.0f;
@@ -614,10 +631,27 @@ public class DestinationTests
 	/// <summary>
 	/// Plays the beach as the player would, one action a frame: a customer asking for a spot is
 	/// dragged to a free one; a drink is served when a coconut is in hand, else picked up, else
-	/// made with the slush micro-game (poured to between its lines).
+	/// made with the slush micro-game (poured to between its lines); a customer on a mat asking to
+	/// be turned is clicked and the gesture game's strokes followed (mirrored or not).
 	/// </summary>
 	static void PlayBeach(BeachScene scene)
 	{
+		if (scene.m_gesture.gameObject.active)
+		{
+			if (!scene.m_gesturePlayed)
+			{
+				scene.m_gesturePlayed = true;
+				scene.m_numGestures++;
+				Host.Run(0.6f);
+				foreach (GestureControl stroke in scene.m_gesture.m_gestureControls)
+				{
+					MicroGameStage.Drag(stroke.transform.TransformPoint(stroke.m_startPosition), stroke.transform.TransformPoint(stroke.m_endPosition), 2);
+				}
+			}
+			Host.Frame();
+			return;
+		}
+		scene.m_gesturePlayed = false;
 		if (scene.m_slush.gameObject.active)
 		{
 			if (scene.m_pourStartTime < 0.0f)
@@ -682,10 +716,11 @@ public class DestinationTests
 		BeachScene scene = BuildBeach(stage, m => { m.m_maxCustomersForStage = 2; m.m_serviceSatisfactionBoost = 0.25f; m.m_satisfactionFillDuration = 1000.0f; });
 		stage.Start(4);
 
-		Assert.True(DestinationStage.RunUntil(() => { PlayBeach(scene); return stage.m_tally.gameObject.active; }, 150.0f));
+		Assert.True(AgencyStage.RunUntil(() => { PlayBeach(scene); return stage.m_tally.gameObject.active; }, 150.0f));
 		Assert.Equal(2, stage.m_topBar.CustomersServed);
 		Assert.Equal(0, stage.m_topBar.CustomersLost);
 		Assert.True(scene.m_numSlushes >= 1);
+		Assert.True(scene.m_numGestures >= 1);
 		Assert.Empty(Host.Errors);
 	}
 

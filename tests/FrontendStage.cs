@@ -47,6 +47,16 @@ public static class FrontendStage
 	}
 
 	/// <summary>
+	/// Holds the key down for one frame.
+	/// </summary>
+	public static void PressKey(KeyCode key)
+	{
+		Host.SetKey(key, true);
+		Host.Frame();
+		Host.SetKey(key, false);
+	}
+
+	/// <summary>
 	/// Runs frames until the LoadingScreen loads the scenes of the given screen (at most 10 s).
 	/// </summary>
 	public static void RunUntilLoading(ScreenManager.ScreenType screenType)
@@ -64,7 +74,7 @@ public static class FrontendStage
 	public static FrontendScene BootToFrontend()
 	{
 		BootStage.ResetWithTempData();
-		BootStage.BuildBootScene();
+		Program.BuildBootScene();
 		RunUntilLoading(ScreenManager.ScreenType.Frontend);
 		FrontendScene scene = BuildFrontendScene();
 		BootStage.RunUntilScreen(ScreenManager.ScreenType.Frontend);
@@ -120,15 +130,6 @@ public static class FrontendStage
 		go.active = false;
 		return go.AddComponent<T>();
 	}
-
-	public static YesNoDialog YesNo(GameObject parent, string name, YesNoDialog.YesAction yesAction)
-	{
-		YesNoDialog dialog = HiddenWindow<YesNoDialog>(parent, name);
-		dialog.m_yesButton = Button(dialog.gameObject, "Yes");
-		dialog.m_noButton = Button(dialog.gameObject, "No");
-		dialog.m_yesAction = yesAction;
-		return dialog;
-	}
 	#endregion
 
 	#region Scenes
@@ -183,7 +184,7 @@ public static class FrontendStage
 		profiles.m_nameEntryOkButton = Button(profiles.m_nameEntryGroup, "OK");
 		root.m_profileSelectDialog = profiles;
 
-		root.m_quitDialog = YesNo(rootObject, "QuitDialog", YesNoDialog.YesAction.Quit);
+		root.m_quitDialog = CareerStage.AddYesNoDialog(rootObject, "QuitDialog", YesNoDialog.YesAction.Quit);
 
 		FrontendCreditsDialog credits = scene.m_creditsDialog = HiddenWindow<FrontendCreditsDialog>(rootObject, "CreditsDialog");
 		credits.m_continueButton = Button(credits.gameObject, "Continue");
@@ -225,7 +226,7 @@ public static class FrontendStage
 			storyInterface.m_balloons[i] = balloon;
 		}
 		root.m_storyInterfaceScreen = storyInterface;
-		root.m_skipStoryYesNoDialog = YesNo(rootObject, "SkipStoryDialog", YesNoDialog.YesAction.SkipStory);
+		root.m_skipStoryYesNoDialog = CareerStage.AddYesNoDialog(rootObject, "SkipStoryDialog", YesNoDialog.YesAction.SkipStory);
 
 		rootObject.active = true;
 		return root;
@@ -263,7 +264,7 @@ public static class FrontendStage
 			}
 			howToPlay.m_tabGroups[i] = tabGroup;
 		}
-		root.m_playTutorialYesNoDialog = YesNo(rootObject, "PlayTutorialDialog", YesNoDialog.YesAction.PlayTutorial);
+		root.m_playTutorialYesNoDialog = CareerStage.AddYesNoDialog(rootObject, "PlayTutorialDialog", YesNoDialog.YesAction.PlayTutorial);
 
 		rootObject.active = true;
 		return root;

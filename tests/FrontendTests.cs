@@ -3,8 +3,7 @@ using Xunit;
 
 /// <summary>
 /// The title screen and its dialogs, the story and how to play, each from its start through the
-/// game's own classes; then the window focus stack, notifiers, the in-game menu's Escape and
-/// prompts, and profile names.
+/// game's own classes; then the window focus stack, notifiers and profile names.
 /// </summary>
 public class FrontendTests
 {
@@ -16,13 +15,6 @@ public class FrontendTests
 		Assert.IsType<FrontendScreen>(ScreenManager.Instance.CurrentScreen);
 		Assert.Same(scene.m_root, ((FrontendScreen)ScreenManager.Instance.CurrentScreen).FrontendRoot);
 		return scene;
-	}
-
-	static void TypeKey(KeyCode key)
-	{
-		Host.SetKey(key, true);
-		Host.Frame();
-		Host.SetKey(key, false);
 	}
 
 	#region Title screen
@@ -96,15 +88,15 @@ public class FrontendTests
 
 		FrontendStage.Tap(dialog.m_newProfileButton);
 		Host.SetKey(KeyCode.LeftShift, true);
-		TypeKey(KeyCode.A);
+		FrontendStage.PressKey(KeyCode.A);
 		Host.SetKey(KeyCode.LeftShift, false);
-		TypeKey(KeyCode.N);
-		TypeKey(KeyCode.X);
-		TypeKey(KeyCode.Backspace);
-		TypeKey(KeyCode.N);
-		TypeKey(KeyCode.Alpha2);
+		FrontendStage.PressKey(KeyCode.N);
+		FrontendStage.PressKey(KeyCode.X);
+		FrontendStage.PressKey(KeyCode.Backspace);
+		FrontendStage.PressKey(KeyCode.N);
+		FrontendStage.PressKey(KeyCode.Alpha2);
 		Assert.Equal("Ann2", dialog.m_nameEntryLabel.Text);
-		TypeKey(KeyCode.Return);
+		FrontendStage.PressKey(KeyCode.Return);
 		Host.Run(CLOSE_TIME);
 		Assert.False(dialog.gameObject.active);
 		Assert.Equal("Ann2", ProfileManager.Instance.CurrentPlayerProfile.Name);
@@ -310,23 +302,6 @@ public class FrontendTests
 		Assert.Equal(ScreenManager.ScreenType.Frontend, ScreenManager.Instance.AfterLoadScreenType);
 		Assert.Empty(Host.Errors);
 	}
-
-	[Fact]
-	public void TutorialButtonAsksFirstAndYesLoadsTheTutorial()
-	{
-		Boot();
-		HowToPlayRoot root = FrontendStage.LoadScreen(ScreenManager.ScreenType.HowToPlay, FrontendStage.BuildHowToPlayScene);
-		HowToPlayInterfaceScreen howToPlay = root.GetComponentInChildren<HowToPlayInterfaceScreen>();
-		YesNoDialog dialog = root.m_playTutorialYesNoDialog;
-
-		FrontendStage.Tap(howToPlay.m_tutorialButton);
-		Assert.True(InterfaceManager.Instance.HasTopFocus(dialog.gameObject));
-		Assert.True(Game.LoadedTutorialFromHowToPlay);
-		FrontendStage.Tap(dialog.m_yesButton);
-		Assert.Equal(ScreenManager.ScreenType.InGameTutorial, ScreenManager.Instance.AfterLoadScreenType);
-		Assert.Equal(Global.LocationType.Location1, Game.CurrentLocation);
-		Assert.Empty(Host.Errors);
-	}
 	#endregion
 
 	#region Branches
@@ -375,46 +350,6 @@ public class FrontendTests
 	}
 
 	[Fact]
-	public void InGameMenuEscapeAndItsPromptsLeadToTheTitleOrTheWorldMap()
-	{
-		FrontendStage.FrontendScene scene = Boot();
-		GameObject menuObject = FrontendStage.Child(scene.m_root.gameObject, "InGameMainMenu");
-		menuObject.active = false;
-		InGameMainMenu menu = menuObject.AddComponent<InGameMainMenu>();
-		menu.m_mainMenuButton = FrontendStage.Button(menuObject, "MainMenu");
-		menu.m_worldMapButton = FrontendStage.Button(menuObject, "WorldMap");
-		menu.m_resumeButton = FrontendStage.Button(menuObject, "Resume");
-		menu.m_optionsButton = FrontendStage.Button(menuObject, "Options");
-		menu.m_optionsDialogPC = scene.m_root.m_optionsDialogPC;
-		YesNoDialog mainMenuPrompt = FrontendStage.YesNo(scene.m_root.gameObject, "MainMenuPrompt", YesNoDialog.YesAction.MainMenu);
-		YesNoDialog worldMapPrompt = FrontendStage.YesNo(scene.m_root.gameObject, "WorldMapPrompt", YesNoDialog.YesAction.WorldMap);
-		menu.m_mainMenuYesNoPrompt = mainMenuPrompt;
-		menu.m_worldMapYesNoPrompt = worldMapPrompt;
-
-		// Escape closes the menu only while it holds the top focus.
-		menu.ShowWindow(true);
-		FrontendStage.Tap(menu.m_mainMenuButton);
-		Assert.True(InterfaceManager.Instance.HasTopFocus(mainMenuPrompt.gameObject));
-		TypeKey(KeyCode.Escape);
-		Assert.True(mainMenuPrompt.gameObject.active);
-		FrontendStage.Tap(mainMenuPrompt.m_noButton);
-		Host.Run(CLOSE_TIME);
-		Assert.False(menu.gameObject.active);
-
-		menu.ShowWindow(true);
-		TypeKey(KeyCode.Escape);
-		Host.Run(CLOSE_TIME);
-		Assert.False(menu.gameObject.active);
-		Assert.True(InterfaceManager.Instance.HasTopFocus(scene.m_title.gameObject));
-
-		menu.ShowWindow(true);
-		FrontendStage.Tap(menu.m_worldMapButton);
-		FrontendStage.Tap(worldMapPrompt.m_yesButton);
-		Assert.Equal(ScreenManager.ScreenType.WorldMap, ScreenManager.Instance.AfterLoadScreenType);
-		Assert.Empty(Host.Errors);
-	}
-
-	[Fact]
 	public void AnEmptyProfileNameMakesNoProfileAndAnEmptyNameShowsEmpty()
 	{
 		FrontendStage.FrontendScene scene = Boot();
@@ -422,8 +357,8 @@ public class FrontendTests
 
 		FrontendStage.Tap(scene.m_title.m_profileSelectButton);
 		FrontendStage.Tap(dialog.m_newProfileButton);
-		TypeKey(KeyCode.Space);
-		TypeKey(KeyCode.Return);
+		FrontendStage.PressKey(KeyCode.Space);
+		FrontendStage.PressKey(KeyCode.Return);
 		FrontendStage.Tap(dialog.m_nameEntryOkButton);
 		Assert.Single(ProfileManager.Instance.PlayerProfiles);
 		Assert.True(dialog.gameObject.active);

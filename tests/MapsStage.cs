@@ -10,15 +10,13 @@ public static class MapsStage
 	public const float TRANSITION_TIME = 0.6f;
 
 	/// <summary>
-	/// A fresh game (save folder, boot scene) at the title screen, at the given location, with the
-	/// rank bars' gathered progress cleared.
+	/// A fresh game (save folder, boot scene) at the title screen, at the given location.
 	/// </summary>
 	public static ProfileManager.PlayerProfile Boot(Global.LocationType location)
 	{
 		BootStage.ResetWithTempData();
-		BootStage.BuildBootScene();
+		Program.BuildBootScene();
 		BootStage.RunUntilScreen(ScreenManager.ScreenType.Frontend);
-		RankManager.ResetProgress();
 		Game.CurrentLocation = location;
 		return ProfileManager.Instance.CurrentPlayerProfile;
 	}

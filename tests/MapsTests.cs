@@ -8,11 +8,6 @@ using Xunit;
 /// </summary>
 public class MapsTests
 {
-	static void Tap(UIButton button)
-	{
-		FrontendStage.Tap(button);
-	}
-
 	/// <summary>
 	/// Taps the button and checks the load it asks for (the screen it leads to is not built).
 	/// </summary>
@@ -28,8 +23,8 @@ public class MapsTests
 		ProfileManager.PlayerProfile.LocationData locationData = profile.GetLocationData(Game.CurrentLocation);
 		locationData.m_serviceRank = rank;
 		locationData.m_appeal = appeal;
-		RankManager.AddSatisfaction(satisfaction);
-		RankManager.AddExcitement(excitement);
+		locationData.m_satisfaction = satisfaction;
+		locationData.m_excitement = excitement;
 	}
 
 	#region Jobs
@@ -54,7 +49,7 @@ public class MapsTests
 		profile.SetHasSeenTutorial(Global.TutorialType.Career, true);
 		profile.SetHasSeenTutorial(Global.TutorialType.WorldMap, true);
 		agencyMap = MapsStage.Load(ScreenManager.ScreenType.AgencyMap, MapsStage.BuildAgencyMapScene);
-		Tap(agencyMap.m_agencies[1].m_careerButton);
+		FrontendStage.Tap(agencyMap.m_agencies[1].m_careerButton);
 		MapsStage.BuildWorldMapScene();
 		BootStage.RunUntilScreen(ScreenManager.ScreenType.WorldMap);
 		Host.Frame();
@@ -85,20 +80,21 @@ public class MapsTests
 		Assert.False(worldMap.m_agencyButton.controlIsEnabled);
 
 		Host.Run(MapsStage.TRANSITION_TIME);
-		Tap(first.m_okButton);
+		FrontendStage.Tap(first.m_okButton);
 		Host.Run(MapsStage.TRANSITION_TIME);
 		Assert.False(first.gameObject.active);
 		WorldMapRankUpDialog second = (WorldMapRankUpDialog)GameObject.Find("RankUpDialog1").GetComponent<WorldMapRankUpDialog>();
 		Assert.Equal("Badge", second.m_headerLabel.Text);
 		Assert.Equal("RankUp", MapsStage.State);
 
-		Tap(second.m_okButton);
+		FrontendStage.Tap(second.m_okButton);
 		Host.Run(MapsStage.TRANSITION_TIME);
 		Assert.Equal("Idle", MapsStage.State);
 		Assert.True(worldMap.m_agencyButton.controlIsEnabled);
 
 		ProfileManager.Instance.ReadProfiles();
 		Assert.Equal(RankManager.ServiceRank.Rank2, ProfileManager.Instance.CurrentPlayerProfile.GetServiceRank(Global.LocationType.Location2));
+		Assert.Equal(0, ProfileManager.Instance.CurrentPlayerProfile.GetLocationData(Global.LocationType.Location2).m_excitement);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -122,7 +118,7 @@ public class MapsTests
 			{
 				Assert.False(worldMap.m_tutorialGroups[i - 1].gameObject.active);
 			}
-			Tap(group.m_infoWindows[0].m_continueButton);
+			FrontendStage.Tap(group.m_infoWindows[0].m_continueButton);
 		}
 
 		Assert.Equal("Idle", MapsStage.State);
@@ -174,7 +170,7 @@ public class MapsTests
 		Assert.Equal("Shopping", MapsStage.State);
 
 		ShopItem item = GameObject.Find("Item0").GetComponent<ShopItem>();
-		Tap(item.m_buyButton);
+		FrontendStage.Tap(item.m_buyButton);
 		ProfileManager.PlayerProfile.LocationData locationData = profile.GetLocationData(Global.LocationType.Location3);
 		Assert.Equal(200, locationData.m_money);
 		Assert.Equal(40, locationData.m_appeal);
@@ -205,9 +201,9 @@ public class MapsTests
 		Assert.Equal("0/10", interfaceScreen.m_passengersLabel.Text);
 		Assert.False(interfaceScreen.m_flyButton.gameObject.active);
 
-		Tap(interfaceScreen.m_nextButton);
-		Tap(interfaceScreen.m_nextButton);
-		Tap(interfaceScreen.m_previousButton);
+		FrontendStage.Tap(interfaceScreen.m_nextButton);
+		FrontendStage.Tap(interfaceScreen.m_nextButton);
+		FrontendStage.Tap(interfaceScreen.m_previousButton);
 		Host.Run(1.2f);
 		Assert.Equal(Global.FlightDestinationType.Egypt, globe.CurrentFlightDestination);
 		Assert.Equal(150.0f, globe.transform.rotation.eulerAngles.y, 1);
@@ -240,7 +236,7 @@ public class MapsTests
 		TravelMapGlobe globe = GameObject.Find("Globe").GetComponent<TravelMapGlobe>();
 		TravelMapInterfaceScreen interfaceScreen = travelMap.m_travelMapInterfaceScreen;
 
-		Tap(interfaceScreen.m_previousButton);
+		FrontendStage.Tap(interfaceScreen.m_previousButton);
 		Assert.Equal(Global.FlightDestinationType.Thailand, globe.CurrentFlightDestination);
 		Assert.Equal("9/10", interfaceScreen.m_passengersLabel.Text);
 		Assert.False(interfaceScreen.m_flyButton.gameObject.active);
@@ -248,7 +244,7 @@ public class MapsTests
 		Global.FlightDestinationType[] visited = new Global.FlightDestinationType[4];
 		for (int i = 0; i < visited.Length; i++)
 		{
-			Tap(interfaceScreen.m_nextButton);
+			FrontendStage.Tap(interfaceScreen.m_nextButton);
 			visited[i] = globe.CurrentFlightDestination;
 		}
 		Assert.Equal(new[] { Global.FlightDestinationType.Paris, Global.FlightDestinationType.Japan, Global.FlightDestinationType.Australia, Global.FlightDestinationType.Thailand }, visited);
@@ -268,14 +264,12 @@ public class MapsTests
 		Assert.Equal(RankManager.ServiceRank.Rank1, profile.GetServiceRank(Global.LocationType.Location1));
 
 		// All full at the last rank.
-		RankManager.ResetProgress();
 		FillBars(profile, RankManager.ServiceRank.Worst, 1000, 1000, 1000);
 		MapsStage.Load(ScreenManager.ScreenType.WorldMap, MapsStage.BuildWorldMapScene);
 		Assert.Equal("Idle", MapsStage.State);
 		Assert.Equal(RankManager.ServiceRank.Worst, profile.GetServiceRank(Global.LocationType.Location1));
 
 		// All full at Rank2, whose rank-up (to Rank3) has no sequence: the rank still rises.
-		RankManager.ResetProgress();
 		FillBars(profile, RankManager.ServiceRank.Rank2, 250, 250, 250);
 		MapsStage.Load(ScreenManager.ScreenType.WorldMap, MapsStage.BuildWorldMapScene);
 		Assert.Equal("Idle", MapsStage.State);
@@ -293,20 +287,20 @@ public class MapsTests
 		ShopRoot shop = MapsStage.Load(ScreenManager.ScreenType.Shop, () => MapsStage.BuildShopScene(100, 10, 300, 50));
 		ShopItem cheap = GameObject.Find("Item0").GetComponent<ShopItem>();
 		ShopItem dear = GameObject.Find("Item1").GetComponent<ShopItem>();
-		Tap(cheap.m_buyButton);
+		FrontendStage.Tap(cheap.m_buyButton);
 		Assert.Equal(299, locationData.m_money);
 		Assert.Equal(0, locationData.m_appeal);
 
 		Host.Run(0.6f + 1.0f + MapsStage.TRANSITION_TIME);
 		Assert.Equal("Shopping", MapsStage.State);
-		Tap(dear.m_buyButton);
+		FrontendStage.Tap(dear.m_buyButton);
 		Assert.Equal(299, locationData.m_money);
 		Assert.Equal(0, locationData.m_appeal);
 		Assert.Equal("$299", shop.m_shopTopInterfaceBar.m_moneyVariable.Text);
 
-		Tap(cheap.m_buyButton);
-		Tap(cheap.m_buyButton);
-		Tap(cheap.m_buyButton);
+		FrontendStage.Tap(cheap.m_buyButton);
+		FrontendStage.Tap(cheap.m_buyButton);
+		FrontendStage.Tap(cheap.m_buyButton);
 		Assert.Equal(99, locationData.m_money);
 		Assert.Equal(20, locationData.m_appeal);
 		Assert.Empty(Host.Errors);

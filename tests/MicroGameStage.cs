@@ -156,11 +156,6 @@ public class MicroGameStage
 		Host.SetMouseButton(0, false);
 		Host.Frame();
 	}
-
-	public static void Tap(UIButton button)
-	{
-		FrontendStage.Tap(button);
-	}
 	#endregion
 }
 

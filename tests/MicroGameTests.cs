@@ -136,7 +136,7 @@ public class MicroGameTests
 		MicroGameStage.Drag(Cell(4, 0), Cell(5, 0), 2);
 		Host.Run(0.2f);
 		Assert.True(date.m_confirmButton.gameObject.active);
-		MicroGameStage.Tap(date.m_confirmButton);
+		FrontendStage.Tap(date.m_confirmButton);
 		Assert.Equal(1, MicroGameStage.BadgeFrame(date));
 		Assert.True(AgencyStage.RunUntil(() => planning.NumCustomersServed == 2, 3));
 		Assert.Equal(hearts - 1, second.PatienceController.HeartsRemaining);
@@ -198,14 +198,14 @@ public class MicroGameTests
 			UIButton chosen = null;
 			foreach (UIButton drink in barista.m_drinkButtons)
 			{
-				MicroGameStage.Tap(drink);
+				FrontendStage.Tap(drink);
 				if (barista.m_expressionSprite.CurrentFrame == wanted)
 				{
 					chosen = drink;
 				}
 			}
-			MicroGameStage.Tap(chosen);
-			MicroGameStage.Tap(barista.m_confirmButton);
+			FrontendStage.Tap(chosen);
+			FrontendStage.Tap(barista.m_confirmButton);
 			Assert.Equal(wanted == LIKE ? 0 : 1, MicroGameStage.BadgeFrame(barista));
 			Assert.False(station.IsFinishedPerformingActionAtEmptyStation());
 
@@ -250,9 +250,9 @@ public class MicroGameTests
 			Assert.True(slush.gameObject.active);
 			Assert.False(tutorial.active);
 
-			MicroGameStage.Tap(slush.m_pourButton);
+			FrontendStage.Tap(slush.m_pourButton);
 			Host.Run(pourTime);
-			MicroGameStage.Tap(slush.m_pourButton);
+			FrontendStage.Tap(slush.m_pourButton);
 			Assert.Equal(pourTime < 2.0f ? 0 : 1, MicroGameStage.BadgeFrame(slush));
 
 			Host.Run(2.0f);
@@ -286,17 +286,17 @@ public class MicroGameTests
 
 	#region Gesture and panorama
 	/// <summary>
-	/// A destination stage of the type, its mode built by setUp, started until a customer sits in
-	/// the waiting area.
+	/// A destination stage of the type, its root holding the micro-games, its mode built by setUp
+	/// (customers deciding in a second), started until a customer sits in the waiting area.
 	/// </summary>
-	static Customer StartDestination<T>(DestinationStage stage, Action<T> setUp) where T : GameMode
+	static Customer StartDestination<T>(DestinationStage stage, Action<T> setUp, params DestinationTypeRoot.MicroGameInfo[] microGames) where T : GameMode
 	{
 		stage.BuildWaiting(2);
-		stage.BuildTypeRoot<DestinationTypeRoot>(r => { });
+		stage.BuildTypeRoot<DestinationTypeRoot>(r => r.m_microGames = microGames);
 		stage.BuildGameMode<T>(m => setUp(m));
 		stage.Start(1);
 		Customer customer = null;
-		Assert.True(DestinationStage.RunUntil(() =>
+		Assert.True(AgencyStage.RunUntil(() =>
 		{
 			customer = CharacterManager.ActiveCustomers.Find(c => c.CurrentStation != null && c.BrainController.CurrentState.Name == "AtStation");
 			return customer != null;
@@ -316,8 +316,21 @@ public class MicroGameTests
 		return gesture;
 	}
 
+	/// <summary>
+	/// Waits for the customer at its station to ask for the service, clicks it so the player serves
+	/// it there, and waits for the window to open and grow.
+	/// </summary>
+	static void Serve(Customer customer, ServicesManager.ServiceType serviceType, Window window)
+	{
+		Assert.True(AgencyStage.RunUntil(() => customer.WaitingForServiceAtStation, 10));
+		Assert.Equal(serviceType, customer.DesiredService);
+		AgencyStage.Click(AgencyStage.Body(customer));
+		Assert.True(AgencyStage.RunUntil(() => window.gameObject.active, 10));
+		Host.Run(0.6f);
+	}
+
 	[Fact]
-	public void Gesture_AtTheBeachMat_StrokesFollowedAreALike_TheSameStrokesOnAFlippedCustomerAreMirroredAndADislike()
+	public void Gesture_AtTheBeachMat_StrokesFollowedAreALike_TheCustomerTurnsOver_TheSameStrokesAreThenMirroredAndADislike()
 	{
 		DestinationStage stage = new DestinationStage(Global.DestinationType.Beach, Global.FlightDestinationType.Italy, Global.LocationType.Location2, 300.0f);
 		GameObject windowObject = new GameObject("MicroGameGestureWindow");
@@ -329,25 +342,28 @@ public class MicroGameTests
 			Gesture(windowObject.transform, new Vector3(100, 0, 0), new Vector3(0, 50, 0), new Vector3(0, -50, 0)) };
 		windowObject.active = true;
 		windowObject.SetActiveRecursively(false);
-		RecordingBeachMatStation mat = AgencyStage.BuildStation<RecordingBeachMatStation>(Station.StationType.BeachMat, new Vector3(200, 100, 0), new Vector3[] { Vector3.zero }, new Vector3[0], false);
-		Customer customer = StartDestination<GameModeDestinationBeach>(stage, m => m.m_satisfactionControllerPrefab = stage.m_satisfactionPrefab);
+		RecordingBeachMatStation mat = AgencyStage.BuildStation<RecordingBeachMatStation>(Station.StationType.BeachMat, new Vector3(200, 100, 0), new Vector3[] { Vector3.zero }, new Vector3[] { new Vector3(0, -60, 0) }, false);
+		Customer customer = StartDestination<GameModeDestinationBeach>(stage, m => { m.m_satisfactionControllerPrefab = stage.m_satisfactionPrefab; m.m_minCustomerDecisionTime = m.m_maxCustomerDecisionTime = 1.0f; },
+			new DestinationTypeRoot.MicroGameInfo { m_serviceType = ServicesManager.ServiceType.Flip, m_microGame = gestureWindow });
 		GameModeDestinationBeachCustomer beachCustomer = (GameModeDestinationBeachCustomer)customer.GameModeCustomer;
 		Assert.Equal(GameModeDestinationBeachCustomer.SunTanFlipStates.Normal, beachCustomer.SunTanFlipState);
 
-		mat.ShowMicroGame(gestureWindow, customer);
-		Host.Run(0.6f);
+		// Taken to the mat, the customer asks to be turned: the player serves it there.
+		Assert.True(AgencyStage.RunUntil(() => customer.WaitingToMoveToAnotherStation, 5));
+		AgencyStage.Drag(AgencyStage.Body(customer), mat.transform.position);
+		Serve(customer, ServicesManager.ServiceType.Flip, gestureWindow);
 		MicroGameStage.Drag(new Vector3(-150, 0, 0), new Vector3(-50, 0, 0), 3);
 		MicroGameStage.Drag(new Vector3(100, 50, 0), new Vector3(100, -50, 0), 3);
 		Assert.Equal(1, gestureWindow.m_gestureControls[0].m_sprite.CurrentFrame);
 		Assert.Empty(mat.m_results);
 		Host.Run(1.1f);
 		Assert.Equal(new[] { Customer.EmotionType.Like }, mat.m_results);
-		Assert.True(DestinationStage.RunUntil(() => !gestureWindow.gameObject.active, 1));
+		Assert.True(AgencyStage.RunUntil(() => !gestureWindow.gameObject.active, 1));
 
-		// Lying the other way, the left stroke runs right to left: the same swipe misses it.
-		typeof(GameModeDestinationBeachCustomer).GetField("m_sunTanFlipState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(beachCustomer, GameModeDestinationBeachCustomer.SunTanFlipStates.Flipped);
-		mat.ShowMicroGame(gestureWindow, customer);
-		Host.Run(0.6f);
+		// Turned over, the customer lies the other way and asks again: the left stroke now runs
+		// right to left and the same swipe misses it.
+		Assert.Equal(GameModeDestinationBeachCustomer.SunTanFlipStates.Flipped, beachCustomer.SunTanFlipState);
+		Serve(customer, ServicesManager.ServiceType.Flip, gestureWindow);
 		Assert.Equal(0, gestureWindow.m_gestureControls[0].m_sprite.CurrentFrame);
 		MicroGameStage.Drag(new Vector3(-150, 0, 0), new Vector3(-50, 0, 0), 3);
 		MicroGameStage.Drag(new Vector3(100, -50, 0), new Vector3(100, 50, 0), 3);
@@ -377,18 +393,23 @@ public class MicroGameTests
 				g.m_sights[i].localPosition = new Vector3(-300 + 300 * i, 0, 0);
 			}
 		});
-		RecordingStation viewfinder = AgencyStage.BuildStation<RecordingStation>(Station.StationType.Viewfinder, new Vector3(200, 100, 0), new Vector3[] { Vector3.zero }, new Vector3[0], false);
+		RecordingStation viewfinder = AgencyStage.BuildStation<RecordingStation>(Station.StationType.Viewfinder, new Vector3(200, 100, 0), new Vector3[] { Vector3.zero }, new Vector3[] { new Vector3(0, -60, 0) }, false);
 		Customer customer = StartDestination<GameModeDestinationSightSeeing>(stage, m =>
 		{
 			m.m_satisfactionControllerPrefab = stage.m_satisfactionPrefab;
 			m.m_panorama = panorama;
+			m.m_minCustomerDecisionTime = m.m_maxCustomerDecisionTime = 1.0f;
+			m.m_maxPictureRequests = m.m_maxInfoRequests = 0;
 		});
-		GameModeDestinationSightSeeing gameMode = (GameModeDestinationSightSeeing)ScreenManager.Instance.CurrentScreen.GameMode;
 
+		// The customer asks to see the sights and, taken to the viewfinder, waits there to be
+		// served; then it asks again there.
+		Assert.True(AgencyStage.RunUntil(() => customer.WaitingToMoveToAnotherStation, 5));
+		AgencyStage.Drag(AgencyStage.Body(customer), viewfinder.transform.position);
+		Assert.True(customer.WaitingForServiceAtStation);
 		foreach (int wanted in new int[] { LIKE, DISLIKE })
 		{
-			viewfinder.ShowMicroGame(gameMode.m_panorama, customer);
-			Host.Run(0.6f);
+			Serve(customer, ServicesManager.ServiceType.Sightseeing, panorama);
 			MicroGamePortrait portrait = panorama.GetComponentInChildren<MicroGamePortrait>();
 			Assert.NotNull(portrait);
 
@@ -404,10 +425,10 @@ public class MicroGameTests
 			}
 			MicroGameStage.Drag(new Vector3(0, -150, 0), new Vector3(wantedX - panorama.m_panoramaRoot.localPosition.x, -150, 0), 3);
 			Assert.Equal(wanted, portrait.m_expressionSprite.CurrentFrame);
-			MicroGameStage.Tap(panorama.m_confirmButton);
+			FrontendStage.Tap(panorama.m_confirmButton);
 			Host.Run(1.1f);
 			Assert.Equal(wanted == LIKE ? Customer.EmotionType.Like : Customer.EmotionType.Dislike, viewfinder.m_results[viewfinder.m_results.Count - 1]);
-			Assert.True(DestinationStage.RunUntil(() => !panorama.gameObject.active, 1));
+			Assert.True(AgencyStage.RunUntil(() => !panorama.gameObject.active, 1));
 			Assert.Null(panorama.GetComponentInChildren<MicroGamePortrait>());
 		}
 		Assert.Equal(2, viewfinder.m_results.Count);
@@ -438,7 +459,7 @@ public class MicroGameTests
 		});
 		stage.Start(maxCustomers);
 		// The song starts when its first action shows.
-		Assert.True(DestinationStage.RunUntil(() => dance.NumActiveActions > 0, 10));
+		Assert.True(AgencyStage.RunUntil(() => dance.NumActiveActions > 0, 10));
 		return dance;
 	}
 
@@ -473,7 +494,7 @@ public class MicroGameTests
 		MicroGameDance dance = StartDance(stage, 1, 0.2f, 0.05f);
 		float songStart = Time.time;
 		Customer dancer = null;
-		Assert.True(DestinationStage.RunUntil(() => (dancer = CharacterManager.ActiveCustomers.Find(c => c.CurrentStation != null)) != null, 20));
+		Assert.True(AgencyStage.RunUntil(() => (dancer = CharacterManager.ActiveCustomers.Find(c => c.CurrentStation != null)) != null, 20));
 		SatisfactionController satisfaction = ((GameModeDestinationDanceCustomer)dancer.GameModeCustomer).SatisfactionController;
 
 		// The next two beats that follow a gap, so no earlier beat is missed in between.
@@ -485,10 +506,10 @@ public class MicroGameTests
 			{
 				k++;
 			}
-			Assert.True(DestinationStage.RunUntil(() => Time.time >= songStart + beats[k].Key - 0.02f, 20));
+			Assert.True(AgencyStage.RunUntil(() => Time.time >= songStart + beats[k].Key - 0.02f, 20));
 			float before = satisfaction.Satisfaction;
 			MicroGameDance.ActionType step = right ? beats[k].Value : (MicroGameDance.ActionType)(((int)beats[k].Value + 1) % 4);
-			MicroGameStage.Tap(dance.m_actionButtons[(int)step]);
+			FrontendStage.Tap(dance.m_actionButtons[(int)step]);
 			Assert.Equal(before + (right ? 0.2f : -0.05f), satisfaction.Satisfaction, 3);
 			k++;
 		}
@@ -501,7 +522,7 @@ public class MicroGameTests
 		DestinationStage stage = new DestinationStage(Global.DestinationType.Dance, Global.FlightDestinationType.Italy, Global.LocationType.Location2, 12.0f);
 		MicroGameDance dance = StartDance(stage, 0, 0.1f, 0.1f);
 		float songStart = Time.time;
-		Func<float, bool> runTo = t => DestinationStage.RunUntil(() => Time.time >= songStart + t, 10);
+		Func<float, bool> runTo = t => AgencyStage.RunUntil(() => Time.time >= songStart + t, 10);
 
 		// Beats: Left at 2, Right at 3, Up at 4, each showing two seconds ahead.
 		runTo(0.5f);
@@ -509,7 +530,7 @@ public class MicroGameTests
 		runTo(1.5f);
 		Assert.Equal(2, dance.NumActiveActions);
 		runTo(1.98f);
-		MicroGameStage.Tap(dance.m_actionButtons[(int)MicroGameDance.ActionType.Left]);
+		FrontendStage.Tap(dance.m_actionButtons[(int)MicroGameDance.ActionType.Left]);
 		Assert.Equal(2, dance.NumActiveActions);
 		Assert.Equal(1, dance.NumFinishedActions);
 		runTo(2.6f);
@@ -522,16 +543,16 @@ public class MicroGameTests
 		Assert.Equal(2, dance.NumActiveActions);
 
 		// Once the day is over no action starts; the last ones run out and the mode stops the song.
-		Assert.True(DestinationStage.RunUntil(() => DayManager.EndOfDay, 15));
+		Assert.True(AgencyStage.RunUntil(() => DayManager.EndOfDay, 15));
 		int active = dance.NumActiveActions;
-		Assert.True(DestinationStage.RunUntil(() =>
+		Assert.True(AgencyStage.RunUntil(() =>
 		{
 			Assert.True(dance.NumActiveActions <= active);
 			active = dance.NumActiveActions;
 			return DestinationStage.StateName() == "GameOver";
 		}, 10));
 		Assert.Equal(0, dance.NumActiveActions + dance.NumFinishedActions);
-		Assert.True(DestinationStage.RunUntil(() => !dance.gameObject.active, 2));
+		Assert.True(AgencyStage.RunUntil(() => !dance.gameObject.active, 2));
 		Assert.Empty(Host.Errors);
 	}
 	#endregion
