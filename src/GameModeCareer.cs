@@ -10,8 +10,6 @@ public class GameModeCareer : GameMode
 	protected GameModeCareerState_InGame m_careerStateInGame;
 	protected GameModeCareerState_GameOver m_careerStateGameOver;
 	protected GameModeCareerState_Failed m_careerStateFailed;
-
-	public MicroGameDate m_microGameDate;
 	
 	public override void Awake()
 	{
@@ -40,14 +38,6 @@ public class GameModeCareer : GameMode
 	public virtual void Update()
 	{
 		m_gameStateController.Update();
-	}
-
-	/// <summary>
-	/// The Planning station's Date service plays the date micro-game.
-	/// </summary>
-	public override BaseMicroGame GetMicroGameForServiceType(ServicesManager.ServiceType serviceType)
-	{
-		return (serviceType == ServicesManager.ServiceType.Date) ? m_microGameDate : null;
 	}
 
 	/// <summary>

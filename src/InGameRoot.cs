@@ -15,6 +15,7 @@ public class InGameRoot : Base
 	public InGameFlightDestinationTallyScreen m_inGameFlightDestinationTallyScreen;
 	public InGameFailedScreen m_inGameFailedScreen;
 	public InGameMainMenu m_inGameMainMenu;
+	public MicroGameDate m_microGameDate;
 	public AudioClip m_tallyMusicTrack;
 	public BMTextMesh m_floatingMoneyTextPrefab;
 
@@ -41,6 +42,7 @@ public class InGameRoot : Base
 		m_inGameFlightDestinationTallyScreen = null;
 		m_inGameFailedScreen = null;
 		m_inGameMainMenu = null;
+		m_microGameDate = null;
 		m_tallyMusicTrack = null;
 		m_floatingMoneyTextPrefab = null;
 	}

@@ -50,6 +50,14 @@ public class InGameScreen : BaseGameScreen
 	}
 	#endregion
 
+	/// <summary>
+	/// The Planning station's Date service plays the root's date micro-game.
+	/// </summary>
+	public override BaseMicroGame GetMicroGameForServiceType(ServicesManager.ServiceType serviceType)
+	{
+		return (serviceType == ServicesManager.ServiceType.Date) ? InGameRoot.m_microGameDate : null;
+	}
+
 	#region Properties
 	/// <summary>
 	/// Looked up on first use and cached, as the root arrives with the separately loaded "InGame"

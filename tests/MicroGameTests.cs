@@ -75,7 +75,7 @@ public class MicroGameTests
 		agency.m_customerPrefab.m_serviceProbabilities.m_date = 100;
 		agency.BuildCharacterManager(2, new Customer[] { agency.m_customerPrefab }, new float[] { 100 }, 0);
 		agency.StartDay();
-		agency.m_gameMode.m_microGameDate = date;
+		agency.m_inGameRoot.m_microGameDate = date;
 		return agency;
 	}
 
