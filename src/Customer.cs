@@ -764,7 +764,7 @@ public class Customer : Character
 			inGameRoot.m_inGameTopInterfaceBar.AddCustomerServed();
 
 			//Patience Streak
-			if(m_patienceController.HeartsRemaining >= 5)
+			if(m_patienceController != null && m_patienceController.HeartsRemaining >= 5)
 			{
 				CharacterManager.Player.PerformServiceDelay = 0.5f;
 				m_brainController.ChangeState("LeaveAgency", station, 0.5f);

@@ -196,7 +196,7 @@ public class FoodPlateStation : Station
 
 	private GameObject m_spawnedFromGameObject;
 
-	private Station m_checkbox;
+	public Station m_checkbox;
 
 	private int m_currentAnimIndex;
 
