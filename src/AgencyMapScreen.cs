@@ -6,8 +6,6 @@ using UnityEngine;
 /// </summary>
 public class AgencyMapScreen : Screen
 {
-	private AgencyMapRoot m_agencyMapRoot;
-	
 	#region Initialization
 	public override void Awake()
 	{
@@ -18,13 +16,6 @@ public class AgencyMapScreen : Screen
 		m_nodesToDestroyOnShutdown.Add("InterfaceManager");
 		m_nodesToDestroyOnShutdown.Add("ObjectPoolManager");
 		m_nodesToDestroyOnShutdown.Add("ParticleSystemManager");
-	}
-	
-	public override void OnDestroy()
-	{
-		base.OnDestroy();
-		
-		m_agencyMapRoot = null;
 	}
 	
 	/// <summary>
@@ -38,19 +29,4 @@ public class AgencyMapScreen : Screen
 		GameMode.GameStateController.ChangeState("Idle");
 	}
 	#endregion
-	
-	/// <summary>
-	/// Found on first use and cached; while none is found every access searches again.
-	/// </summary>
-	public AgencyMapRoot AgencyMapRoot
-	{
-		get
-		{
-			if (m_agencyMapRoot == null)
-			{
-				m_agencyMapRoot = FindObjectOfType(typeof(AgencyMapRoot)) as AgencyMapRoot;
-			}
-			return m_agencyMapRoot;
-		}
-	}
 }

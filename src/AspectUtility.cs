@@ -50,11 +50,7 @@ public class AspectUtility : MonoBehaviour
 			m_viewRect = new Rect((1.0f - widthFraction) / 2.0f, 0.0f, widthFraction, 1.0f);
 		}
 		
-		Camera guiCamera = GetComponent<Camera>();
-		if (guiCamera != null)
-		{
-			guiCamera.rect = m_viewRect;
-		}
+		GetComponent<Camera>().rect = m_viewRect;
 	}
 	
 	/// <summary>

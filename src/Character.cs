@@ -453,11 +453,6 @@ public class Character : Prop
 		set { m_currentMotionType = value; }
 	}
 
-	public DirectionType CurrentDirection
-	{
-		get { return m_currentDirection; }
-	}
-
 	public GameObject CurrentDirectionObject
 	{
 		get

@@ -66,7 +66,7 @@ public class DestinationTopInterfaceBar : Window
 
 	public void Update()
 	{
-		if (m_clockShown && m_clockHand != null)
+		if (m_clockShown)
 		{
 			m_clockHand.localRotation = Quaternion.Euler(0.0f, 0.0f, -360.0f * (1.0f - DayManager.TimeRemainingFactor));
 		}
@@ -140,11 +140,6 @@ public class DestinationTopInterfaceBar : Window
 	public int CustomersServed
 	{
 		get { return m_customersServed; }
-	}
-
-	public int CustomersLost
-	{
-		get { return m_customersLost; }
 	}
 	#endregion
 }

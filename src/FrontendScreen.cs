@@ -7,6 +7,7 @@ public class FrontendScreen : Screen
 {
 	private FrontendRoot m_frontendRoot;
 	
+	#region Initialization
 	public override void Awake()
 	{
 		base.Awake();
@@ -47,6 +48,7 @@ public class FrontendScreen : Screen
 			FrontendRoot.m_frontendTitleScreen.PlayerProfileChanged();
 		}
 	}
+	#endregion
 	
 	/// <summary>
 	/// Found on first use and cached; while none is found every access searches again.

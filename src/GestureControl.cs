@@ -50,10 +50,7 @@ public class GestureControl : Base
 
 	private void ShowFrame(int frame)
 	{
-		if (m_sprite != null)
-		{
-			m_sprite.PlayAnim(0, frame);
-			m_sprite.PauseAnim();
-		}
+		m_sprite.PlayAnim(0, frame);
+		m_sprite.PauseAnim();
 	}
 }

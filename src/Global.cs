@@ -166,11 +166,6 @@ public static class Global
 	public static Resolution GetBestFullScreenResolution(int width, int height)
 	{
 		Resolution[] resolutions = UnityEngine.Screen.resolutions;
-		if (resolutions == null || resolutions.Length == 0)
-		{
-			return UnityEngine.Screen.currentResolution;
-		}
-		
 		Resolution best = resolutions[0];
 		foreach (Resolution resolution in resolutions)
 		{
@@ -189,11 +184,6 @@ public static class Global
 	public static Resolution GetBestWindowedResolution(int width, int height)
 	{
 		Resolution[] resolutions = UnityEngine.Screen.resolutions;
-		if (resolutions == null || resolutions.Length == 0)
-		{
-			return UnityEngine.Screen.currentResolution;
-		}
-		
 		bool found = false;
 		Resolution best = resolutions[0];
 		Resolution smallest = resolutions[0];

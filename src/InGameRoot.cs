@@ -19,6 +19,7 @@ public class InGameRoot : Base
 	public AudioClip m_tallyMusicTrack;
 	public BMTextMesh m_floatingMoneyTextPrefab;
 
+	#region Initialization
 	public override void Start()
 	{
 		base.Start();
@@ -46,4 +47,5 @@ public class InGameRoot : Base
 		m_tallyMusicTrack = null;
 		m_floatingMoneyTextPrefab = null;
 	}
+	#endregion
 }

@@ -36,6 +36,7 @@ public class InGameScreen : BaseGameScreen
 
 		GameMode.GameStateController.ChangeState("Intro");
 	}
+
 	/// <summary>
 	/// The game mode goes with the screen, so its states stop running on the next one.
 	/// </summary>

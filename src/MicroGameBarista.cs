@@ -69,10 +69,7 @@ public class MicroGameBarista : MicroGame
 		m_currentChoice = choice;
 		ShowExpression(m_choicePreference[choice]);
 
-		if (!m_confirmButton.gameObject.active)
-		{
-			m_confirmButton.gameObject.SetActiveRecursively(true);
-		}
+		m_confirmButton.gameObject.SetActiveRecursively(true);
 	}
 
 	public void ConfirmButtonPressed()
@@ -91,10 +88,7 @@ public class MicroGameBarista : MicroGame
 	/// </summary>
 	private void ShowExpression(Customer.EmotionType emotionType)
 	{
-		if (m_expressionSprite != null)
-		{
-			m_expressionSprite.PlayAnim(0, (int)emotionType);
-			m_expressionSprite.PauseAnim();
-		}
+		m_expressionSprite.PlayAnim(0, (int)emotionType);
+		m_expressionSprite.PauseAnim();
 	}
 }

@@ -7,7 +7,6 @@ using UnityEngine;
 /// </summary>
 public class MicroGamePortrait : Base
 {
-	public PackedSprite m_bustSprite;
 	public PackedSprite m_expressionSprite;
 
 	#region Base
@@ -15,17 +14,13 @@ public class MicroGamePortrait : Base
 	{
 		base.OnDestroy();
 
-		m_bustSprite = null;
 		m_expressionSprite = null;
 	}
 	#endregion
 
 	public void ShowExpression(Customer.EmotionType emotionType)
 	{
-		if (m_expressionSprite != null)
-		{
-			m_expressionSprite.PlayAnim(0, (int)emotionType);
-			m_expressionSprite.PauseAnim();
-		}
+		m_expressionSprite.PlayAnim(0, (int)emotionType);
+		m_expressionSprite.PauseAnim();
 	}
 }

@@ -91,10 +91,7 @@ public class MicroGameSightSeeingPanorama : MicroGame
 			if (Input.GetMouseButtonUp(0))
 			{
 				m_leftMouseDown = false;
-				if (!m_confirmButton.gameObject.active)
-				{
-					m_confirmButton.gameObject.SetActiveRecursively(true);
-				}
+				m_confirmButton.gameObject.SetActiveRecursively(true);
 			}
 		}
 	}

@@ -12,7 +12,6 @@ public class MicroGameSlush : MicroGame
 	/// The slush in the cup, scaled on y by the fill level (0 empty, 1 full to the brim).
 	/// </summary>
 	public PackedSprite m_fillSprite;
-	public AudioClip m_pourAudioClip;
 
 	/// <summary>
 	/// Seconds to fill an empty cup to the brim.
@@ -38,7 +37,6 @@ public class MicroGameSlush : MicroGame
 
 		m_pourButton = null;
 		m_fillSprite = null;
-		m_pourAudioClip = null;
 	}
 
 	public override void ShowMicroGame(Station station, Customer customer)
@@ -77,7 +75,6 @@ public class MicroGameSlush : MicroGame
 			else
 			{
 				m_pouring = true;
-				AudioManager.Instance.Play(m_pourAudioClip, transform);
 			}
 		}
 	}
@@ -106,9 +103,6 @@ public class MicroGameSlush : MicroGame
 	private void SetFill(float fill)
 	{
 		m_fill = fill;
-		if (m_fillSprite != null)
-		{
-			m_fillSprite.transform.localScale = new Vector3(1.0f, m_fill, 1.0f);
-		}
+		m_fillSprite.transform.localScale = new Vector3(1.0f, m_fill, 1.0f);
 	}
 }

@@ -96,7 +96,6 @@ public class ProfileManager : Base
 		public Global.DifficultyType Difficulty
 		{
 			get { return m_difficulty; }
-			set { m_difficulty = value; }
 		}
 		
 		[JsonIgnore]

@@ -8,8 +8,6 @@ using UnityEngine;
 /// </summary>
 public class ProfileSelectDialog : Window
 {
-	const int MAX_NAME_LENGTH = 12;
-
 	public UIButton[] m_profileButtons;
 	public BMTextMesh[] m_profileNameLabels;
 	public UIButton m_newProfileButton;
@@ -112,30 +110,22 @@ public class ProfileSelectDialog : Window
 			if (Input.GetKeyDown(key))
 			{
 				char c = (char)key;
-				AddNameCharacter(shift ? char.ToUpperInvariant(c) : c);
+				m_newProfileName += shift ? char.ToUpperInvariant(c) : c;
 			}
 		}
 		for (KeyCode key = KeyCode.Alpha0; key <= KeyCode.Alpha9; key++)
 		{
 			if (Input.GetKeyDown(key))
 			{
-				AddNameCharacter((char)key);
+				m_newProfileName += (char)key;
 			}
 		}
 		if (Input.GetKeyDown(KeyCode.Space))
 		{
-			AddNameCharacter(' ');
+			m_newProfileName += ' ';
 		}
 
 		m_nameEntryLabel.Text = m_newProfileName;
-	}
-
-	void AddNameCharacter(char c)
-	{
-		if (m_newProfileName.Length < MAX_NAME_LENGTH)
-		{
-			m_newProfileName += c;
-		}
 	}
 
 	void ButtonInputDelegate(ref POINTER_INFO pointerInfo)

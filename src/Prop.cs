@@ -51,10 +51,5 @@ public class Prop : Base
 			}
 		}
 	}
-
-	public bool IsHighlighted
-	{
-		get { return m_isHighlighted; }
-	}
 	#endregion
 }

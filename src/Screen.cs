@@ -14,21 +14,11 @@ public class Screen : Base
 	#endregion
 	
 	#region Initialization
-	public override void Awake()
-	{
-		base.Awake();
-	}
-	
 	public override void OnDestroy()
 	{
 		base.OnDestroy();
 		
 		m_gameMode = null;
-	}
-	
-	public override void Start()
-	{
-		base.Start();
 	}
 	#endregion
 	

@@ -148,7 +148,6 @@ public class ScreenManager : Base
 	
 	/// <summary>
 	/// Makes the screen component for a type on a new object named after the type.
-	/// THE TABLE OF SCREENS: each screen class is added here as one case line.
 	/// </summary>
 	Screen CreateScreen(ScreenType screenType)
 	{
@@ -166,7 +165,6 @@ public class ScreenManager : Base
 		case ScreenType.WorldMap: return screenObject.AddComponent<WorldMapScreen>();
 		case ScreenType.TravelMap: return screenObject.AddComponent<TravelMapScreen>();
 		case ScreenType.Shop: return screenObject.AddComponent<ShopScreen>();
-		// (add further screens above this line, one case each)
 		default: return screenObject.AddComponent<Screen>();
 		}
 	}

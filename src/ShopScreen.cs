@@ -40,20 +40,19 @@ public class ShopScreen : Screen
 	
 	/// <summary>
 	/// Buys the item if shopping is on and the location has the money: the price is taken from
-	/// the location's money and the item's appeal added to its appeal, both saved. Returns whether
-	/// it was bought.
+	/// the location's money and the item's appeal added to its appeal, both saved.
 	/// </summary>
-	public bool BuyItem(ShopItem item)
+	public void BuyItem(ShopItem item)
 	{
 		if (!m_shoppingEnabled)
 		{
-			return false;
+			return;
 		}
 		
 		ProfileManager.PlayerProfile.LocationData locationData = ProfileManager.Instance.CurrentPlayerProfile.GetLocationData(Game.CurrentLocation);
 		if (locationData.m_money < item.m_price)
 		{
-			return false;
+			return;
 		}
 		
 		AudioManager.Instance.PlayDefaultButtonClick();
@@ -61,7 +60,6 @@ public class ShopScreen : Screen
 		ShopRoot.m_shopTopInterfaceBar.AddToMoney(-item.m_price);
 		ShopRoot.m_shopTopInterfaceBar.AddToAppeal(item.m_appeal, item.gameObject);
 		ProfileManager.Instance.WriteProfiles();
-		return true;
 	}
 	
 	#region Properties

@@ -49,10 +49,5 @@ public abstract class State
 	{
 		get { return m_name; }
 	}
-
-	public StateMachine StateMachine
-	{
-		get { return m_stateMachine; }
-	}
 	#endregion
 }

@@ -55,11 +55,6 @@ public class StateMachine
 	public void ChangeState(string name, object param1 = null, object param2 = null)
 	{
 		State newState = GetState(name);
-		if (newState == null)
-		{
-			Debug.Log("StateMachine: no state named " + name);
-			return;
-		}
 
 		if (newState == m_currentState)
 		{
@@ -80,11 +75,6 @@ public class StateMachine
 	public void ForceChangeState(string name, object param1 = null, object param2 = null)
 	{
 		State newState = GetState(name);
-		if (newState == null)
-		{
-			Debug.Log("StateMachine: no state named " + name);
-			return;
-		}
 
 		SwitchTo(newState, param1, param2);
 	}

@@ -65,7 +65,6 @@ public class TrophyManager : Base
 		if (!m_unlockedTrophies.Contains(trophyType))
 		{
 			m_unlockedTrophies.Add(trophyType);
-			Debug.Log("Trophy unlocked: " + trophyType);
 		}
 	}
 

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 
@@ -32,10 +31,7 @@ public class AgencyStage
 	/// </summary>
 	public AgencyStage(Global.DifficultyType difficulty)
 	{
-		string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "agency-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(folder);
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", folder);
-		Host.Reset();
+		BootStage.ResetWithTempData();
 
 		GameObject gameObject = new GameObject("Game");
 		gameObject.active = false;

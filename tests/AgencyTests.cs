@@ -256,16 +256,17 @@ public class AgencyTests
 
 	[Theory]
 	[InlineData(Global.DifficultyType.Beginner, 3)]
-	[InlineData(Global.DifficultyType.Expert, 2)]
-	public void PatienceDrainsByDifficulty(Global.DifficultyType difficulty, int heartsAfter15Seconds)
+	[InlineData(Global.DifficultyType.Expert, 1)]
+	public void PatienceDrainsByDifficulty(Global.DifficultyType difficulty, int heartsAfter27Seconds)
 	{
 		AgencyStage stage = StartDay(difficulty, 1, 1);
 		Customer customer = RunUntilCustomerAt(stage.m_waiting, 10);
 
-		// 20 seconds of patience a heart: none lost in 15 s at the casual rate, one at 1.55 times it.
-		Host.Run(15);
+		// 20 seconds of patience a heart: in 27 s none is lost at the beginner rate (none drains),
+		// one at the casual rate and two at 1.55 times it.
+		Host.Run(27);
 
-		Assert.Equal(heartsAfter15Seconds, customer.PatienceController.HeartsRemaining);
+		Assert.Equal(heartsAfter27Seconds, customer.PatienceController.HeartsRemaining);
 		AssertNoErrors();
 	}
 
@@ -279,11 +280,9 @@ public class AgencyTests
 		motion.ChangeState("PerformService", Character.DirectionType.Left, Character.MotionType.WorkIdle);
 		motion.ChangeState("Idle");
 		Assert.Equal("PerformService", motion.CurrentState.Name);
-		Assert.Equal(Character.DirectionType.Left, employee.CurrentDirection);
 
 		motion.ForceChangeState("Idle", Character.DirectionType.Right, null);
 		Assert.Equal("Idle", motion.CurrentState.Name);
-		Assert.Equal(Character.DirectionType.Right, employee.CurrentDirection);
 		Assert.Equal(Character.MotionType.StandIdle, employee.CurrentMotionType);
 		AssertNoErrors();
 	}

@@ -59,11 +59,15 @@ public static class CareerStage
 	}
 
 	/// <summary>
-	/// The name of the current state of the current screen's game mode.
+	/// The name of the current state of the current screen's game mode ("" before it has one).
 	/// </summary>
 	public static string GameState
 	{
-		get { return ScreenManager.Instance.CurrentScreen.GameMode.GameStateController.CurrentState.Name; }
+		get
+		{
+			State state = ScreenManager.Instance.CurrentScreen.GameMode.GameStateController.CurrentState;
+			return state != null ? state.Name : "";
+		}
 	}
 
 	/// <summary>
@@ -135,6 +139,18 @@ public static class CareerStage
 		YesNoDialog dialog = AddWindow<YesNoDialog>(parent, name);
 		dialog.m_yesAction = yesAction;
 		return dialog;
+	}
+
+	/// <summary>
+	/// A tutorial group: its info window (hidden) and its arrow (hidden).
+	/// </summary>
+	public static InGameTutorialGroup AddTutorialGroup(GameObject parent, string name)
+	{
+		InGameTutorialGroup group = Add<InGameTutorialGroup>(parent, name);
+		group.m_infoWindows = new InGameTutorialInfoWindow[] { AddWindow<InGameTutorialInfoWindow>(group.gameObject, "Info") };
+		group.m_arrows = new PackedSprite[] { Add<PackedSprite>(group.gameObject, "Arrow") };
+		group.m_arrows[0].gameObject.active = false;
+		return group;
 	}
 
 	/// <summary>
@@ -210,12 +226,7 @@ public static class CareerStage
 		root.m_tutorialGroups = new InGameTutorialGroup[numSteps];
 		for (int i = 0; i < numSteps; i++)
 		{
-			InGameTutorialGroup group = Add<InGameTutorialGroup>(rootObject, "Step" + i);
-			group.m_infoWindows = new InGameTutorialInfoWindow[] { AddWindow<InGameTutorialInfoWindow>(group.gameObject, "Info") };
-			PackedSprite arrow = Add<PackedSprite>(group.gameObject, "Arrow");
-			arrow.gameObject.active = false;
-			group.m_arrows = new PackedSprite[] { arrow };
-			root.m_tutorialGroups[i] = group;
+			root.m_tutorialGroups[i] = AddTutorialGroup(rootObject, "Step" + i);
 		}
 
 		rootObject.active = true;

@@ -68,9 +68,10 @@ public class CareerTests
 
 	/// <summary>
 	/// Boots and loads the career tutorial as the player reaches it: from how-to-play (its
-	/// tutorial button, then Yes) or from the agency map (a career while the tutorial is unseen).
+	/// tutorial button, then Yes) or from the agency map (a career while the tutorial is unseen),
+	/// and runs until its start dialog shows.
 	/// </summary>
-	static GameModeCareerTutorial LoadTutorial(Global.DifficultyType difficulty, bool fromHowToPlay)
+	static InGameTutorialRoot LoadTutorial(Global.DifficultyType difficulty, bool fromHowToPlay)
 	{
 		AgencyStage stage = CareerStage.Boot(difficulty);
 		Action load;
@@ -85,10 +86,12 @@ public class CareerTests
 			AgencyMapRoot agencyMap = FrontendStage.LoadScreen(ScreenManager.ScreenType.AgencyMap, MapsStage.BuildAgencyMapScene);
 			load = agencyMap.m_agencies[0].m_careerButton.Tap;
 		}
-		GameModeCareerTutorial tutorial = CareerStage.LoadDay<GameModeCareerTutorial>(stage, ScreenManager.ScreenType.InGameTutorial, 1, load);
+		CareerStage.LoadDay<GameModeCareerTutorial>(stage, ScreenManager.ScreenType.InGameTutorial, 1, load);
 		Assert.Equal(fromHowToPlay, Game.LoadedTutorialFromHowToPlay);
 		Assert.Equal(Global.GameModeType.CareerTutorial, Game.GameModeType);
-		return tutorial;
+		InGameTutorialRoot tutorialRoot = ((InGameTutorialScreen)ScreenManager.Instance.CurrentScreen).InGameTutorialRoot;
+		Assert.True(AgencyStage.RunUntil(() => tutorialRoot.m_startDialog.gameObject.active, 10));
+		return tutorialRoot;
 	}
 
 	#region Jobs
@@ -249,10 +252,7 @@ public class CareerTests
 	[Fact]
 	public void TheTutorialFromHowToPlayGoesThroughItsStepsWithScriptedCustomersAndBack()
 	{
-		LoadTutorial(Global.DifficultyType.Expert, true);
-		InGameTutorialRoot tutorialRoot = ((InGameTutorialScreen)ScreenManager.Instance.CurrentScreen).InGameTutorialRoot;
-
-		Assert.True(AgencyStage.RunUntil(() => tutorialRoot.m_startDialog.gameObject.active, 10));
+		InGameTutorialRoot tutorialRoot = LoadTutorial(Global.DifficultyType.Expert, true);
 		Assert.Equal("InGame", CareerStage.GameState);
 		Assert.False(CharacterManager.SpawnCustomers);
 		FrontendStage.Tap(tutorialRoot.m_startDialog.m_continueButton);
@@ -429,9 +429,7 @@ public class CareerTests
 	[InlineData(false, false, ScreenManager.ScreenType.None)]
 	public void TheSkipDialogsYesMarksTheTutorialSeenAndLeavesAndNoClosesIt(bool fromHowToPlay, bool yes, ScreenManager.ScreenType nextScreen)
 	{
-		LoadTutorial(Global.DifficultyType.Beginner, fromHowToPlay);
-		InGameTutorialRoot tutorialRoot = ((InGameTutorialScreen)ScreenManager.Instance.CurrentScreen).InGameTutorialRoot;
-		Assert.True(AgencyStage.RunUntil(() => tutorialRoot.m_startDialog.gameObject.active, 10));
+		InGameTutorialRoot tutorialRoot = LoadTutorial(Global.DifficultyType.Beginner, fromHowToPlay);
 		FrontendStage.Tap(tutorialRoot.m_startDialog.m_continueButton);
 
 		FrontendStage.Tap(tutorialRoot.m_skipButton);

@@ -49,52 +49,18 @@ public class DestinationStage
 		rootObject.active = false;
 		m_root = rootObject.AddComponent<DestinationRoot>();
 
-		m_root.m_genericTutorialWindow = TutorialWindow(rootObject, "GenericTutorial");
-		m_root.m_beachTutorialWindow = TutorialWindow(rootObject, "BeachTutorial");
-		m_root.m_danceTutorialWindow = TutorialWindow(rootObject, "DanceTutorial");
-		m_root.m_foodTutorialWindow = TutorialWindow(rootObject, "FoodTutorial");
-		m_root.m_gameStartNotifierWindow = FrontendStage.Child(rootObject, "GameStartNotifier").AddComponent<NotifierWindow>();
-		m_root.m_gameEndNotifierWindow = FrontendStage.Child(rootObject, "GameEndNotifier").AddComponent<NotifierWindow>();
-
-		GameObject tallyObject = FrontendStage.Child(rootObject, "DestinationTallyScreen");
-		m_tally = tallyObject.AddComponent<DestinationTallyScreen>();
-		m_tally.m_continueButton = FrontendStage.Child(tallyObject, "Continue").AddComponent<UIButton>();
-		m_tally.m_satisfactionLabel = MicroGameStage.Label("Satisfaction", tallyObject.transform);
-		m_tally.m_customersServedLabel = MicroGameStage.Label("CustomersServed", tallyObject.transform);
-		m_root.m_destinationTallyScreen = m_tally;
-
-		GameObject failedObject = FrontendStage.Child(rootObject, "DestinationFailedScreen");
-		m_failed = failedObject.AddComponent<DestinationFailedScreen>();
-		m_failed.m_yesButton = FrontendStage.Child(failedObject, "Retry").AddComponent<UIButton>();
-		m_failed.m_noButton = FrontendStage.Child(failedObject, "WorldMap").AddComponent<UIButton>();
-		m_root.m_destinationFailedScreen = m_failed;
-
-		GameObject barObject = FrontendStage.Child(rootObject, "DestinationTopInterfaceBar");
-		m_topBar = barObject.AddComponent<DestinationTopInterfaceBar>();
-		m_topBar.m_satisfactionLabel = MicroGameStage.Label("Satisfaction", barObject.transform);
-		m_topBar.m_customersServedLabel = MicroGameStage.Label("CustomersServed", barObject.transform);
-		m_topBar.m_customersLostLabel = MicroGameStage.Label("CustomersLost", barObject.transform);
-		m_topBar.m_lifeSprites = new PackedSprite[] { FrontendStage.Child(barObject, "Life0").AddComponent<PackedSprite>(), FrontendStage.Child(barObject, "Life1").AddComponent<PackedSprite>(), FrontendStage.Child(barObject, "Life2").AddComponent<PackedSprite>() };
-		m_topBar.m_clockSprite = FrontendStage.Child(barObject, "Clock").AddComponent<PackedSprite>();
-		m_topBar.m_clockHand = FrontendStage.Child(barObject, "ClockHand").transform;
-		m_root.m_destinationTopInterfaceBar = m_topBar;
+		m_root.m_genericTutorialWindow = CareerStage.AddWindow<InGameTutorialInfoWindow>(rootObject, "GenericTutorial");
+		m_root.m_beachTutorialWindow = CareerStage.AddWindow<InGameTutorialInfoWindow>(rootObject, "BeachTutorial");
+		m_root.m_danceTutorialWindow = CareerStage.AddWindow<InGameTutorialInfoWindow>(rootObject, "DanceTutorial");
+		m_root.m_foodTutorialWindow = CareerStage.AddWindow<InGameTutorialInfoWindow>(rootObject, "FoodTutorial");
+		m_root.m_gameStartNotifierWindow = CareerStage.AddWindow<NotifierWindow>(rootObject, "GameStartNotifier");
+		m_root.m_gameEndNotifierWindow = CareerStage.AddWindow<NotifierWindow>(rootObject, "GameEndNotifier");
+		m_root.m_destinationTallyScreen = m_tally = CareerStage.AddWindow<DestinationTallyScreen>(rootObject, "DestinationTallyScreen");
+		m_root.m_destinationFailedScreen = m_failed = CareerStage.AddWindow<DestinationFailedScreen>(rootObject, "DestinationFailedScreen");
+		m_root.m_destinationTopInterfaceBar = m_topBar = CareerStage.AddWindow<DestinationTopInterfaceBar>(rootObject, "DestinationTopInterfaceBar", true);
+		m_topBar.m_clockHand = FrontendStage.Child(m_topBar.gameObject, "ClockHand").transform;
 
 		rootObject.active = true;
-
-		// The windows are hidden in the scene until shown.
-		foreach (Window window in new Window[] { m_root.m_genericTutorialWindow, m_root.m_beachTutorialWindow, m_root.m_danceTutorialWindow, m_root.m_foodTutorialWindow,
-			m_root.m_gameStartNotifierWindow, m_root.m_gameEndNotifierWindow, m_tally, m_failed })
-		{
-			window.gameObject.SetActiveRecursively(false);
-		}
-	}
-
-	static InGameTutorialInfoWindow TutorialWindow(GameObject parent, string name)
-	{
-		GameObject windowObject = FrontendStage.Child(parent, name);
-		InGameTutorialInfoWindow window = windowObject.AddComponent<InGameTutorialInfoWindow>();
-		window.m_continueButton = FrontendStage.Child(windowObject, "Continue").AddComponent<UIButton>();
-		return window;
 	}
 
 	/// <summary>
@@ -135,6 +101,69 @@ public class DestinationStage
 			seats[i] = new Vector3(i * 60, 0, 0);
 		}
 		m_waiting = AgencyStage.BuildStation<Station>(Station.StationType.Waiting, new Vector3(-350, 100, 0), seats, new Vector3[0], false);
+	}
+
+	/// <summary>
+	/// The dance stage: four waiting seats, the dance micro-game in the type root and the mode
+	/// playing the shipped song, a customer arriving every half second.
+	/// </summary>
+	public MicroGameDance BuildDance(Action<GameModeDestinationDance> setUp)
+	{
+		BuildWaiting(4);
+		MicroGameDance dance = new MicroGameStage(m_agency).Window<MicroGameDance>("MicroGameDance", g =>
+		{
+			g.m_actionButtons = Array.ConvertAll(Enum.GetNames(typeof(MicroGameDance.ActionType)), n => FrontendStage.Button(g.gameObject, n));
+			g.m_actionSprite = MicroGameStage.Sprite("Action", g.transform, 4, 2);
+		});
+		BuildTypeRoot<DestinationTypeRoot>(r => r.m_microGames = new DestinationTypeRoot.MicroGameInfo[] { new DestinationTypeRoot.MicroGameInfo { m_serviceType = ServicesManager.ServiceType.Dance, m_microGame = dance } });
+		BuildGameMode<GameModeDestinationDance>(m =>
+		{
+			m.m_satisfactionControllerPrefab = m_satisfactionPrefab;
+			m.m_danceMicroGameSongInfo = Resources.Load("Songs/DanceSong") as TextAsset;
+			m.m_minCustomerSpawnTime = m.m_maxCustomerSpawnTime = 0.5f;
+			setUp(m);
+		});
+		return dance;
+	}
+
+	/// <summary>
+	/// The beach mat's gesture game, hidden in its scene: a stroke (with its three-frame sprite)
+	/// per triple of position in the window, start and end.
+	/// </summary>
+	public static MicroGameGestureWindow BuildGestureWindow(params Vector3[] strokes)
+	{
+		GameObject windowObject = new GameObject("MicroGameGestureWindow");
+		windowObject.active = false;
+		MicroGameGestureWindow window = windowObject.AddComponent<MicroGameGestureWindow>();
+		window.m_gestureControls = new GestureControl[strokes.Length / 3];
+		for (int i = 0; i < window.m_gestureControls.Length; i++)
+		{
+			GestureControl gesture = window.m_gestureControls[i] = FrontendStage.Child(windowObject, "Gesture" + i).AddComponent<GestureControl>();
+			gesture.transform.localPosition = strokes[3 * i];
+			gesture.m_startPosition = strokes[3 * i + 1];
+			gesture.m_endPosition = strokes[3 * i + 2];
+			gesture.m_sprite = MicroGameStage.Sprite("Stroke", gesture.transform, 3);
+		}
+		windowObject.active = true;
+		windowObject.SetActiveRecursively(false);
+		return window;
+	}
+
+	/// <summary>
+	/// The shipped song's beats: (time, action) in order.
+	/// </summary>
+	public static List<KeyValuePair<float, MicroGameDance.ActionType>> SongBeats()
+	{
+		List<KeyValuePair<float, MicroGameDance.ActionType>> song = new List<KeyValuePair<float, MicroGameDance.ActionType>>();
+		foreach (string line in (Resources.Load("Songs/DanceSong") as TextAsset).text.Split('\n'))
+		{
+			string[] parts = line.Trim().Split(' ');
+			if (parts.Length == 2 && !line.StartsWith("#"))
+			{
+				song.Add(new KeyValuePair<float, MicroGameDance.ActionType>(float.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture), (MicroGameDance.ActionType)Enum.Parse(typeof(MicroGameDance.ActionType), parts[1])));
+			}
+		}
+		return song;
 	}
 
 	public DestinationScreen Start(int maxCustomers)
@@ -180,11 +209,5 @@ public class DestinationStage
 			}
 		}
 		Host.Frame();
-	}
-
-	public static string StateName()
-	{
-		State state = ScreenManager.Instance.CurrentScreen.GameMode.GameStateController.CurrentState;
-		return state != null ? state.Name : "";
 	}
 }

@@ -20,15 +20,15 @@ public class DestinationTests
 		BuildBeach(stage, m => { });
 		stage.Start(4);
 		Host.Frame();
-		Assert.Equal("GenericTutorial", DestinationStage.StateName());
+		Assert.Equal("GenericTutorial", CareerStage.GameState);
 		Assert.True(stage.m_root.m_genericTutorialWindow.gameObject.active);
 		Host.Run(1.0f);
 		stage.m_root.m_genericTutorialWindow.m_continueButton.Tap();
-		Assert.Equal("BeachTutorial", DestinationStage.StateName());
+		Assert.Equal("BeachTutorial", CareerStage.GameState);
 		Host.Run(1.0f);
 		Assert.False(stage.m_root.m_genericTutorialWindow.gameObject.active);
 		stage.m_root.m_beachTutorialWindow.m_continueButton.Tap();
-		Assert.Equal("Intro", DestinationStage.StateName());
+		Assert.Equal("Intro", CareerStage.GameState);
 		Assert.True(profile.GetHasSeenTutorial(Global.TutorialType.DestinationBeach));
 
 		// A first food stage after other destinations: straight to the food tutorial.
@@ -37,7 +37,7 @@ public class DestinationTests
 		BuildFood(stage, new FoodPlateStation.FoodType[] { FoodPlateStation.FoodType.Soup }, m => m.m_foodSequence = new FoodPlateStation.FoodType[] { FoodPlateStation.FoodType.Soup });
 		stage.Start(4);
 		Host.Frame();
-		Assert.Equal("FoodTutorial", DestinationStage.StateName());
+		Assert.Equal("FoodTutorial", CareerStage.GameState);
 		Assert.True(stage.m_root.m_foodTutorialWindow.gameObject.active);
 		Assert.Empty(Host.Errors);
 	}
@@ -47,8 +47,8 @@ public class DestinationTests
 	/// </summary>
 	static void AssertThreeLostFailTheStage(DestinationStage stage)
 	{
-		Assert.True(AgencyStage.RunUntil(() => DestinationStage.StateName() == "Failed", 60.0f));
-		Assert.Equal(3, stage.m_topBar.CustomersLost);
+		Assert.True(AgencyStage.RunUntil(() => CareerStage.GameState == "Failed", 60.0f));
+		Assert.Equal("3", stage.m_topBar.m_customersLostLabel.Text);
 		Assert.True(AgencyStage.RunUntil(() => stage.m_failed.gameObject.active, 4.0f));
 		Assert.Empty(Host.Errors);
 	}
@@ -76,7 +76,7 @@ public class DestinationTests
 
 		Assert.True(AgencyStage.RunUntil(() => { DestinationStage.PlayFrame(stations); return stage.m_tally.gameObject.active; }, 120.0f));
 		Assert.Equal(2, stage.m_topBar.CustomersServed);
-		Assert.Equal(0, stage.m_topBar.CustomersLost);
+		Assert.Equal("0", stage.m_topBar.m_customersLostLabel.Text);
 		Assert.Equal(2, stage.m_topBar.Satisfaction);
 		Assert.Equal(1, ProfileManager.Instance.CurrentPlayerProfile.GetFlightDestinationStageNumber(Global.LocationType.Location1, Global.FlightDestinationType.NewYork));
 
@@ -96,10 +96,10 @@ public class DestinationTests
 		stage.Start(4);
 
 		Assert.True(AgencyStage.RunUntil(() => stage.m_topBar.NumLivesRemaining <= 0, 30.0f));
-		Assert.Equal(3, stage.m_topBar.CustomersLost);
+		Assert.Equal("3", stage.m_topBar.m_customersLostLabel.Text);
 		Assert.Equal(0, stage.m_topBar.CustomersServed);
 		Host.Frame();
-		Assert.Equal("Failed", DestinationStage.StateName());
+		Assert.Equal("Failed", CareerStage.GameState);
 		Host.Run(2.5f);
 		Assert.False(stage.m_failed.gameObject.active);
 		Assert.True(AgencyStage.RunUntil(() => stage.m_failed.gameObject.active, 1.0f));
@@ -138,7 +138,7 @@ public class DestinationTests
 		Assert.True(waiting.Satisfaction < waitingBefore - 0.1f);
 		Assert.True(content.Satisfaction > contentBefore + 0.05f);
 
-		Assert.True(AgencyStage.RunUntil(() => stage.m_topBar.CustomersLost == 1 && stage.m_topBar.CustomersServed == 1, 20.0f));
+		Assert.True(AgencyStage.RunUntil(() => stage.m_topBar.m_customersLostLabel.Text == "1" && stage.m_topBar.CustomersServed == 1, 20.0f));
 		Assert.Equal(2, stage.m_topBar.NumLivesRemaining);
 		Assert.Equal(1, stage.m_topBar.Satisfaction);
 		Assert.Empty(Host.Errors);
@@ -189,6 +189,19 @@ public class DestinationTests
 	}
 
 	/// <summary>
+	/// A plate (or drink) prefab: clickable, showing its dish by the named animations.
+	/// </summary>
+	static GameObject PlatePrefab(DestinationStage stage, string name)
+	{
+		GameObject plate = stage.Prefab(name);
+		plate.AddComponent<BoxCollider>().size = new Vector3(30, 30, 10);
+		FoodPlateStation station = plate.AddComponent<FoodPlateStation>();
+		station.m_sprite = NamedSprite(plate, PLATE_ANIMATIONS);
+		station.m_playerLocations = new Station.Location[] { new Station.Location() };
+		return plate;
+	}
+
+	/// <summary>
 	/// Two tables of two seats, a kitchen counter keeping a plate of each given dish, a coffee
 	/// machine making two coffees, the food root and the food mode with the order sequence.
 	/// </summary>
@@ -202,13 +215,8 @@ public class DestinationTests
 				new Vector3[] { new Vector3(-40, -50, 0), new Vector3(40, -50, 0) }, new Vector3[] { new Vector3(0, -110, 0) }, false);
 		}
 
-		GameObject plate = stage.Prefab("FoodPlate");
-		BoxCollider plateCollider = plate.AddComponent<BoxCollider>();
-		plateCollider.size = new Vector3(30, 30, 10);
-		FoodPlateStation platePrefab = plate.AddComponent<FoodPlateStation>();
-		platePrefab.m_sprite = NamedSprite(plate, PLATE_ANIMATIONS);
-		platePrefab.m_playerLocations = new Station.Location[] { new Station.Location() };
-		platePrefab.m_serviceTime = 0.5f;
+		GameObject plate = PlatePrefab(stage, "FoodPlate");
+		plate.GetComponent<FoodPlateStation>().m_serviceTime = 0.5f;
 
 		// The counters hand their plates to their parent, the stage's kitchen.
 		GameObject kitchen = new GameObject("Kitchen");
@@ -344,7 +352,7 @@ public class DestinationTests
 
 		Assert.True(AgencyStage.RunUntil(() => { PlayFood(scene); return stage.m_tally.gameObject.active; }, 150.0f));
 		Assert.Equal(2, stage.m_topBar.CustomersServed);
-		Assert.Equal(0, stage.m_topBar.CustomersLost);
+		Assert.Equal("0", stage.m_topBar.m_customersLostLabel.Text);
 		Assert.Empty(CharacterManager.Player.GetItemsBeingCarried());
 		Assert.Equal(2, stage.m_topBar.Satisfaction);
 		Assert.Equal(2, ProfileManager.Instance.CurrentPlayerProfile.GetLocationData(Global.LocationType.Location2).m_satisfaction);
@@ -433,7 +441,7 @@ public class DestinationTests
 		stage.Start(4);
 		Assert.True(AgencyStage.RunUntil(() => { PlayFood(scene); return stage.m_topBar.CustomersServed == 1; }, 100.0f));
 		Assert.False(TrophyManager.Instance.IsTrophyUnlocked(TrophyManager.TrophyType.Trophy22_Location03_Vegetarian));
-		Assert.True(AgencyStage.RunUntil(() => DestinationStage.StateName() == "GameOver", 40.0f));
+		Assert.True(AgencyStage.RunUntil(() => CareerStage.GameState == "GameOver", 40.0f));
 		Assert.True(TrophyManager.Instance.IsTrophyUnlocked(TrophyManager.TrophyType.Trophy22_Location03_Vegetarian));
 		Assert.Empty(Host.Errors);
 	}
@@ -462,13 +470,13 @@ public class DestinationTests
 	public void DanceCustomersDanceToTheSongAndLeaveSatisfiedWhenItsStepsAreHit()
 	{
 		DestinationStage stage = new DestinationStage(Global.DestinationType.Dance, Global.FlightDestinationType.Italy, Global.LocationType.Location2, 25.0f);
-		MicroGameDance microDance = BuildDance(stage, m => { m.m_maxCustomersForStage = 2; m.m_correctActionSatisfactionGain = 0.25f; });
+		MicroGameDance microDance = stage.BuildDance(m => { m.m_maxCustomersForStage = 2; m.m_correctActionSatisfactionGain = 0.25f; });
 		stage.Start(4);
 
 		DancePlayer dancePlayer = new DancePlayer();
 		Assert.True(AgencyStage.RunUntil(() => { dancePlayer.Frame(microDance); return stage.m_tally.gameObject.active; }, 90.0f));
 		Assert.Equal(2, stage.m_topBar.CustomersServed);
-		Assert.Equal(0, stage.m_topBar.CustomersLost);
+		Assert.Equal("0", stage.m_topBar.m_customersLostLabel.Text);
 		Assert.Equal(2, stage.m_topBar.Satisfaction);
 		Assert.False(microDance.gameObject.active);
 		Assert.Equal(0, microDance.NumActiveActions);
@@ -479,38 +487,12 @@ public class DestinationTests
 	public void DanceStepsMissedLoseTheDancersUntilTheSongStopsAndTheStageFails()
 	{
 		DestinationStage stage = new DestinationStage(Global.DestinationType.Dance, Global.FlightDestinationType.Italy, Global.LocationType.Location2, 120.0f);
-		MicroGameDance microDance = BuildDance(stage, m => { m.m_maxCustomersForStage = 3; });
+		MicroGameDance microDance = stage.BuildDance(m => { m.m_maxCustomersForStage = 3; });
 		stage.Start(4);
 
 		AssertThreeLostFailTheStage(stage);
 		Assert.Equal(0, microDance.NumActiveActions);
 		Assert.False(microDance.gameObject.active);
-	}
-
-	static MicroGameDance BuildDance(DestinationStage stage, System.Action<GameModeDestinationDance> setUp)
-	{
-		stage.BuildWaiting(4);
-
-		GameObject windowObject = new GameObject("MicroGameDance");
-		windowObject.active = false;
-		MicroGameDance microDance = windowObject.AddComponent<MicroGameDance>();
-		microDance.m_headerLabel = MicroGameStage.Label("Header", windowObject.transform);
-		microDance.m_confirmButton = MicroGameStage.Button("Confirm", windowObject.transform);
-		microDance.m_bustSprite = MicroGameStage.Sprite("Bust", windowObject.transform, 1);
-		microDance.m_expressionSprite = MicroGameStage.Sprite("Expression", windowObject.transform, 3);
-		microDance.m_actionButtons = new UIButton[] { MicroGameStage.Button("Left", windowObject.transform), MicroGameStage.Button("Up", windowObject.transform),
-			MicroGameStage.Button("Down", windowObject.transform), MicroGameStage.Button("Right", windowObject.transform) };
-		microDance.m_actionSprite = MicroGameStage.Sprite("Action", windowObject.transform, 4, 2);
-		windowObject.active = true;
-		windowObject.SetActiveRecursively(false);
-
-		stage.BuildTypeRoot<DestinationTypeRoot>(r => r.m_microGames = new DestinationTypeRoot.MicroGameInfo[] { new DestinationTypeRoot.MicroGameInfo { m_serviceType = ServicesManager.ServiceType.Dance, m_microGame = microDance } });
-		stage.BuildGameMode<GameModeDestinationDance>(m => {
-			m.m_satisfactionControllerPrefab = stage.m_satisfactionPrefab;
-			m.m_danceMicroGameSongInfo = Resources.Load("Songs/DanceSong") as TextAsset;
-			m.m_minCustomerSpawnTime = m.m_maxCustomerSpawnTime = 0.5f;
-			setUp(m); });
-		return microDance;
 	}
 
 	/// <summary>
@@ -519,22 +501,10 @@ public class DestinationTests
 	/// </summary>
 	class DancePlayer
 	{
-		List<MicroGameDance.ActionType> m_song = new List<MicroGameDance.ActionType>();
+		List<KeyValuePair<float, MicroGameDance.ActionType>> m_song = DestinationStage.SongBeats();
 		Queue<KeyValuePair<float, MicroGameDance.ActionType>> m_due = new Queue<KeyValuePair<float, MicroGameDance.ActionType>>();
 		int m_next;
 		int m_lastNumActive;
-
-		public DancePlayer()
-		{
-			foreach (string line in (Resources.Load("Songs/DanceSong") as TextAsset).text.Split('\n'))
-			{
-				string[] parts = line.Trim().Split(' ');
-				if (parts.Length == 2 && !line.StartsWith("#"))
-				{
-					m_song.Add((MicroGameDance.ActionType)System.Enum.Parse(typeof(MicroGameDance.ActionType), parts[1]));
-				}
-			}
-		}
 
 		public void Frame(MicroGameDance microDance)
 		{
@@ -544,7 +514,7 @@ public class DestinationTests
 			{
 				for (int i = 0; i < numActive - m_lastNumActive; i++)
 				{
-					m_due.Enqueue(new KeyValuePair<float, MicroGameDance.ActionType>(Time.time + microDance.m_actionLeadTime, m_song[m_next++ % m_song.Count]));
+					m_due.Enqueue(new KeyValuePair<float, MicroGameDance.ActionType>(Time.time + microDance.m_actionLeadTime, m_song[m_next++ % m_song.Count].Value));
 				}
 			}
 			if (m_due.Count > 0 && Time.time >= m_due.Peek().Key)
@@ -582,12 +552,7 @@ public class DestinationTests
 		scene.m_spots.Add(AgencyStage.BuildStation<BeachMatStation>(Station.StationType.BeachMat, new Vector3(100, 150, 0), new Vector3[] { Vector3.zero }, new Vector3[] { new Vector3(0, -60, 0) }, false));
 		scene.m_spots.Add(AgencyStage.BuildStation<BeachUmbrellaStation>(Station.StationType.BeachUmbrella, new Vector3(300, 150, 0), new Vector3[] { Vector3.zero }, new Vector3[] { new Vector3(0, -60, 0) }, false));
 
-		GameObject drinkPrefab = stage.Prefab("Coconut");
-		BoxCollider drinkCollider = drinkPrefab.AddComponent<BoxCollider>();
-		drinkCollider.size = new Vector3(30, 30, 10);
-		FoodPlateStation drink = drinkPrefab.AddComponent<FoodPlateStation>();
-		drink.m_sprite = NamedSprite(drinkPrefab, PLATE_ANIMATIONS);
-		drink.m_playerLocations = new Station.Location[] { new Station.Location() };
+		GameObject drinkPrefab = PlatePrefab(stage, "Coconut");
 
 		scene.m_drinkMaker = AgencyStage.BuildStation<BeachDrinkMakerStation>(Station.StationType.BeachDrinkMaker, new Vector3(-200, -250, 0), new Vector3[0], new Vector3[] { new Vector3(0, 60, 0) }, true);
 		scene.m_drinkMaker.transform.parent = sand.transform;
@@ -595,27 +560,13 @@ public class DestinationTests
 		scene.m_drinkMaker.m_foodLocations = new Station.Location[] { new Station.Location { m_position = new Vector3(-40, 50, 0) }, new Station.Location { m_position = new Vector3(40, 50, 0) } };
 		scene.m_drinkMaker.m_foodPlatePlayerOffset = new Vector3(0, 60, 0);
 
-		GameObject slushObject = new GameObject("MicroGameSlush");
-		slushObject.active = false;
-		scene.m_slush = slushObject.AddComponent<MicroGameSlush>();
-		scene.m_slush.m_headerLabel = MicroGameStage.Label("Header", slushObject.transform);
-		scene.m_slush.m_confirmButton = MicroGameStage.Button("Confirm", slushObject.transform);
-		scene.m_slush.m_bustSprite = MicroGameStage.Sprite("Bust", slushObject.transform, 1);
-		scene.m_slush.m_expressionSprite = MicroGameStage.Sprite("Expression", slushObject.transform, 3);
-		scene.m_slush.m_pourButton = MicroGameStage.Button("Pour", slushObject.transform);
-		scene.m_slush.m_fillSprite = MicroGameStage.Sprite("Fill", slushObject.transform, 1);
-		slushObject.active = true;
-		slushObject.SetActiveRecursively(false);
+		scene.m_slush = new MicroGameStage(stage.m_agency).Window<MicroGameSlush>("MicroGameSlush", g =>
+		{
+			g.m_pourButton = FrontendStage.Button(g.gameObject, "Pour");
+			g.m_fillSprite = MicroGameStage.Sprite("Fill", g.transform, 1);
+		});
 
-		GameObject gestureObject = new GameObject("MicroGameGestureWindow");
-		gestureObject.active = false;
-		scene.m_gesture = gestureObject.AddComponent<MicroGameGestureWindow>();
-		GestureControl stroke = FrontendStage.Child(gestureObject, "Stroke").AddComponent<GestureControl>();
-		stroke.m_startPosition = new Vector3(-50, 0, 0);
-		stroke.m_endPosition = new Vector3(50, 0, 0);
-		scene.m_gesture.m_gestureControls = new GestureControl[] { stroke };
-		gestureObject.active = true;
-		gestureObject.SetActiveRecursively(false);
+		scene.m_gesture = DestinationStage.BuildGestureWindow(Vector3.zero, new Vector3(-50, 0, 0), new Vector3(50, 0, 0));
 
 		stage.BuildTypeRoot<DestinationTypeBeachRoot>(r => {
 			r.m_microGameSlush = scene.m_slush;
@@ -718,7 +669,7 @@ public class DestinationTests
 
 		Assert.True(AgencyStage.RunUntil(() => { PlayBeach(scene); return stage.m_tally.gameObject.active; }, 150.0f));
 		Assert.Equal(2, stage.m_topBar.CustomersServed);
-		Assert.Equal(0, stage.m_topBar.CustomersLost);
+		Assert.Equal("0", stage.m_topBar.m_customersLostLabel.Text);
 		Assert.True(scene.m_numSlushes >= 1);
 		Assert.True(scene.m_numGestures >= 1);
 		Assert.Empty(Host.Errors);

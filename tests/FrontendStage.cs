@@ -120,16 +120,6 @@ public static class FrontendStage
 		label.m_text = text;
 		return label;
 	}
-
-	/// <summary>
-	/// A window object, hidden until ShowWindow, as dialogs sit in their scenes.
-	/// </summary>
-	static T HiddenWindow<T>(GameObject parent, string name) where T : Window
-	{
-		GameObject go = Child(parent, name);
-		go.active = false;
-		return go.AddComponent<T>();
-	}
 	#endregion
 
 	#region Scenes
@@ -140,36 +130,16 @@ public static class FrontendStage
 		rootObject.active = false;
 		FrontendRoot root = scene.m_root = rootObject.AddComponent<FrontendRoot>();
 
-		GameObject titleObject = Child(rootObject, "TitleScreen");
-		FrontendTitleScreen title = scene.m_title = titleObject.AddComponent<FrontendTitleScreen>();
-		title.m_startButton = Button(titleObject, "Play");
-		title.m_quitButton = Button(titleObject, "Quit");
-		title.m_howToPlayButton = Button(titleObject, "HowToPlay");
-		title.m_profileSelectButton = Button(titleObject, "Profile");
-		title.m_optionsButton = Button(titleObject, "Options");
-		title.m_crystalButton = Button(titleObject, "Crystal");
-		title.m_moreGamesButton = Button(titleObject, "MoreGames");
-		title.m_facebookButton = Button(titleObject, "Facebook");
-		title.m_twitterButton = Button(titleObject, "Twitter");
-		title.m_crystalButtonBadgeLabel = Label(titleObject, "CrystalBadge", "");
-		title.m_currentProfilePlayerName = Label(titleObject, "PlayerName", "");
-		title.m_portraitEyesSprite = Child(titleObject, "Eyes").AddComponent<PackedSprite>();
+		FrontendTitleScreen title = scene.m_title = CareerStage.Add<FrontendTitleScreen>(rootObject, "TitleScreen");
+		title.m_portraitEyesSprite = Child(title.gameObject, "Eyes").AddComponent<PackedSprite>();
 		title.m_portraitEyesSprite.animations = new UVAnimation[] { new UVAnimation("blink", 4, 15f, false) };
+		CareerStage.FillParts(title);
 		root.m_frontendTitleScreen = title;
+		root.m_optionsDialogPC = CareerStage.AddWindow<InGameOptionsDialogPC>(rootObject, "OptionsDialog");
 
-		InGameOptionsDialogPC options = HiddenWindow<InGameOptionsDialogPC>(rootObject, "OptionsDialog");
-		options.m_musicVolumeDownButton = Button(options.gameObject, "MusicDown");
-		options.m_musicVolumeUpButton = Button(options.gameObject, "MusicUp");
-		options.m_soundVolumeDownButton = Button(options.gameObject, "SoundDown");
-		options.m_soundVolumeUpButton = Button(options.gameObject, "SoundUp");
-		options.m_fullScreenButton = Button(options.gameObject, "FullScreen");
-		options.m_closeButton = Button(options.gameObject, "Close");
-		options.m_musicVolumeLabel = Label(options.gameObject, "MusicVolume", "");
-		options.m_soundVolumeLabel = Label(options.gameObject, "SoundVolume", "");
-		options.m_fullScreenCheckMark = Child(options.gameObject, "FullScreenCheck");
-		root.m_optionsDialogPC = options;
-
-		ProfileSelectDialog profiles = scene.m_profileDialog = HiddenWindow<ProfileSelectDialog>(rootObject, "ProfileSelectDialog");
+		GameObject profilesObject = Child(rootObject, "ProfileSelectDialog");
+		profilesObject.active = false;
+		ProfileSelectDialog profiles = scene.m_profileDialog = profilesObject.AddComponent<ProfileSelectDialog>();
 		profiles.m_profileButtons = new UIButton[3];
 		profiles.m_profileNameLabels = new BMTextMesh[3];
 		for (int i = 0; i < 3; i++)
@@ -177,28 +147,22 @@ public static class FrontendStage
 			profiles.m_profileButtons[i] = Button(profiles.gameObject, "Slot" + i);
 			profiles.m_profileNameLabels[i] = Label(profiles.m_profileButtons[i].gameObject, "Name", "");
 		}
-		profiles.m_newProfileButton = Button(profiles.gameObject, "New");
-		profiles.m_closeButton = Button(profiles.gameObject, "Close");
 		profiles.m_nameEntryGroup = Child(profiles.gameObject, "NameEntry");
 		profiles.m_nameEntryLabel = Label(profiles.m_nameEntryGroup, "Name", "");
 		profiles.m_nameEntryOkButton = Button(profiles.m_nameEntryGroup, "OK");
+		CareerStage.FillParts(profiles);
 		root.m_profileSelectDialog = profiles;
 
 		root.m_quitDialog = CareerStage.AddYesNoDialog(rootObject, "QuitDialog", YesNoDialog.YesAction.Quit);
 
-		FrontendCreditsDialog credits = scene.m_creditsDialog = HiddenWindow<FrontendCreditsDialog>(rootObject, "CreditsDialog");
-		credits.m_continueButton = Button(credits.gameObject, "Continue");
-		credits.m_scrollContainer = Child(credits.gameObject, "Scroll");
-		credits.m_pcGroup = Child(credits.gameObject, "PC");
-		credits.m_iosGroup = Child(credits.gameObject, "IOS");
+		FrontendCreditsDialog credits = scene.m_creditsDialog = CareerStage.AddWindow<FrontendCreditsDialog>(rootObject, "CreditsDialog");
 		credits.m_defaultYPosition = -100f;
 		credits.m_startYPosition = -300f;
 		credits.m_endYPosition = 300f;
 		credits.m_scrollSpeed = 100f;
 		credits.m_scrollDelay = 1f;
 
-		FrontendDemoInfoDialog demoInfo = scene.m_demoInfoDialog = HiddenWindow<FrontendDemoInfoDialog>(rootObject, "DemoInfoDialog");
-		demoInfo.m_closeButton = Button(demoInfo.gameObject, "Close");
+		scene.m_demoInfoDialog = CareerStage.AddWindow<FrontendDemoInfoDialog>(rootObject, "DemoInfoDialog");
 
 		rootObject.active = true;
 		return scene;

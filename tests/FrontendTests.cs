@@ -330,10 +330,7 @@ public class FrontendTests
 		Assert.Equal(Vector3.one, quitDialog.transform.localScale);
 		quitDialog.CloseWindow();
 
-		GameObject notifierObject = FrontendStage.Child(scene.m_root.gameObject, "Notifier");
-		notifierObject.active = false;
-		NotifierWindow notifier = notifierObject.AddComponent<NotifierWindow>();
-		notifier.m_tapButton = FrontendStage.Button(notifierObject, "Tap");
+		NotifierWindow notifier = CareerStage.AddWindow<NotifierWindow>(scene.m_root.gameObject, "Notifier");
 		notifier.ShowWindow(false);
 		Assert.False(InterfaceManager.DoesWindowAlreadyHaveFocus);
 		Host.Run(1.9f);

@@ -31,33 +31,11 @@ public static class MapsStage
 		return FrontendStage.LoadScreen(screenType, buildScene);
 	}
 
-	/// <summary>
-	/// The name of the current game mode state.
-	/// </summary>
-	public static string State
-	{
-		get { return ScreenManager.Instance.CurrentScreen.GameMode.GameStateController.CurrentState.Name; }
-	}
-
 	static GameObject Root(string name)
 	{
 		GameObject rootObject = new GameObject(name);
 		rootObject.active = false;
 		return rootObject;
-	}
-
-	static T Window<T>(GameObject parent, string name, bool active) where T : Window
-	{
-		GameObject gameObject = FrontendStage.Child(parent, name);
-		gameObject.active = active;
-		return gameObject.AddComponent<T>();
-	}
-
-	static PackedSprite Sprite(GameObject parent, string name, int numFrames)
-	{
-		PackedSprite sprite = FrontendStage.Child(parent, name).AddComponent<PackedSprite>();
-		sprite.animations = new UVAnimation[] { new UVAnimation("default", numFrames, 15f, false) };
-		return sprite;
 	}
 
 	#region Scenes
@@ -95,26 +73,18 @@ public static class MapsStage
 		root.m_tutorialGroups = new InGameTutorialGroup[8];
 		for (int i = 0; i < root.m_tutorialGroups.Length; i++)
 		{
-			InGameTutorialGroup group = FrontendStage.Child(rootObject, "TutorialGroup" + i).AddComponent<InGameTutorialGroup>();
-			InGameTutorialInfoWindow infoWindow = Window<InGameTutorialInfoWindow>(group.gameObject, "Info", false);
-			infoWindow.m_continueButton = FrontendStage.Button(infoWindow.gameObject, "Continue");
-			group.m_infoWindows = new InGameTutorialInfoWindow[] { infoWindow };
-			PackedSprite arrow = Sprite(group.gameObject, "Arrow", 1);
-			arrow.gameObject.active = false;
-			group.m_arrows = new PackedSprite[] { arrow };
-			root.m_tutorialGroups[i] = group;
+			root.m_tutorialGroups[i] = CareerStage.AddTutorialGroup(rootObject, "TutorialGroup" + i);
 		}
 
 		WorldMapRankUpDialog[] dialogs = new WorldMapRankUpDialog[2];
 		for (int i = 0; i < dialogs.Length; i++)
 		{
-			WorldMapRankUpDialog dialog = dialogs[i] = Window<WorldMapRankUpDialog>(rootObject, "RankUpDialog" + i, false);
-			dialog.m_headerLabel = FrontendStage.Label(dialog.gameObject, "Header", "");
-			dialog.m_body1Label = FrontendStage.Label(dialog.gameObject, "Body1", "");
-			dialog.m_body2Label = FrontendStage.Label(dialog.gameObject, "Body2", "");
-			dialog.m_imageSprite = Sprite(dialog.gameObject, "Image", 4);
-			dialog.m_imageSprite2 = Sprite(dialog.gameObject, "Image2", 4);
-			dialog.m_okButton = FrontendStage.Button(dialog.gameObject, "OK");
+			GameObject dialogObject = FrontendStage.Child(rootObject, "RankUpDialog" + i);
+			dialogObject.active = false;
+			WorldMapRankUpDialog dialog = dialogs[i] = dialogObject.AddComponent<WorldMapRankUpDialog>();
+			dialog.m_imageSprite = MicroGameStage.Sprite("Image", dialogObject.transform, 4);
+			dialog.m_imageSprite2 = MicroGameStage.Sprite("Image2", dialogObject.transform, 4);
+			CareerStage.FillParts(dialog);
 		}
 
 		GameModeWorldMap gameMode = FrontendStage.Child(rootObject, "GameModeWorldMap").AddComponent<GameModeWorldMap>();
@@ -151,13 +121,9 @@ public static class MapsStage
 		FrontendStage.Child(rootObject, "GameModeShop").AddComponent<GameModeShop>();
 		ShopRoot root = rootObject.AddComponent<ShopRoot>();
 
-		ShopTopInterfaceBar topBar = root.m_shopTopInterfaceBar = Window<ShopTopInterfaceBar>(rootObject, "ShopTopInterfaceBar", true);
-		topBar.m_doneButton = FrontendStage.Button(topBar.gameObject, "Done");
-		topBar.m_moneyVariable = FrontendStage.Label(topBar.gameObject, "Money", "");
-		topBar.m_appealVariable = FrontendStage.Label(topBar.gameObject, "Appeal", "");
-
-		NotifierWindow notifier = root.m_shopStartNotifierWindow = Window<NotifierWindow>(rootObject, "ShopStartNotifier", false);
-		notifier.m_displayTime = 1.0f;
+		root.m_shopTopInterfaceBar = CareerStage.AddWindow<ShopTopInterfaceBar>(rootObject, "ShopTopInterfaceBar", true);
+		root.m_shopStartNotifierWindow = CareerStage.AddWindow<NotifierWindow>(rootObject, "ShopStartNotifier");
+		root.m_shopStartNotifierWindow.m_displayTime = 1.0f;
 
 		for (int i = 0; i + 1 < priceAndAppeal.Length; i += 2)
 		{
@@ -189,20 +155,14 @@ public static class MapsStage
 			TravelMapDestinationPointer pointer = pointerObject.AddComponent<TravelMapDestinationPointer>();
 			pointer.m_flightDestinationType = (Global.FlightDestinationType)i;
 			pointer.m_globalAngle = new Vector3(0, 30 * i, 0);
-			pointer.m_postCardSprite = Sprite(pointerObject, "PostCard", 12);
+			pointer.m_postCardSprite = MicroGameStage.Sprite("PostCard", pointerObject.transform, 12);
 			globe.m_destinationPointers[i] = pointer;
 		}
 
 		GameObject rootObject = Root("TravelMapRoot");
 		TravelMapRoot root = rootObject.AddComponent<TravelMapRoot>();
-		TravelMapTopInterfaceBar topBar = root.m_travelMapTopInterfaceBar = Window<TravelMapTopInterfaceBar>(rootObject, "TravelMapTopInterfaceBar", true);
-		topBar.m_headerLabel = FrontendStage.Label(topBar.gameObject, "Header", "");
-		TravelMapInterfaceScreen interfaceScreen = root.m_travelMapInterfaceScreen = Window<TravelMapInterfaceScreen>(rootObject, "TravelMapInterfaceScreen", true);
-		interfaceScreen.m_previousButton = FrontendStage.Button(interfaceScreen.gameObject, "Previous");
-		interfaceScreen.m_nextButton = FrontendStage.Button(interfaceScreen.gameObject, "Next");
-		interfaceScreen.m_flyButton = FrontendStage.Button(interfaceScreen.gameObject, "Fly");
-		interfaceScreen.m_backButton = FrontendStage.Button(interfaceScreen.gameObject, "Back");
-		interfaceScreen.m_passengersLabel = FrontendStage.Label(interfaceScreen.gameObject, "Passengers", "");
+		root.m_travelMapTopInterfaceBar = CareerStage.AddWindow<TravelMapTopInterfaceBar>(rootObject, "TravelMapTopInterfaceBar", true);
+		root.m_travelMapInterfaceScreen = CareerStage.AddWindow<TravelMapInterfaceScreen>(rootObject, "TravelMapInterfaceScreen", true);
 		root.m_destinationTypes = new Global.DestinationType[12];
 		for (int i = 0; i < root.m_destinationTypes.Length; i++)
 		{

@@ -34,7 +34,7 @@ public class MapsTests
 		ProfileManager.PlayerProfile profile = MapsStage.Boot(Global.LocationType.Location1);
 		AgencyMapRoot agencyMap = MapsStage.Load(ScreenManager.ScreenType.AgencyMap, MapsStage.BuildAgencyMapScene);
 		Assert.IsType<AgencyMapScreen>(ScreenManager.Instance.CurrentScreen);
-		Assert.Equal("Idle", MapsStage.State);
+		Assert.Equal("Idle", CareerStage.GameState);
 
 		Game.LoadedTutorialFromHowToPlay = true;
 		TapLoads(agencyMap.m_agencies[1].m_careerButton, ScreenManager.ScreenType.InGameTutorial);
@@ -55,7 +55,7 @@ public class MapsTests
 		Host.Frame();
 		Assert.IsType<WorldMapScreen>(ScreenManager.Instance.CurrentScreen);
 		Assert.Equal(Global.LocationType.Location2, Game.CurrentLocation);
-		Assert.Equal("Idle", MapsStage.State);
+		Assert.Equal("Idle", CareerStage.GameState);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -67,7 +67,7 @@ public class MapsTests
 		FillBars(profile, RankManager.ServiceRank.Rank1, 100, 100, 120);
 
 		WorldMapRoot worldMap = MapsStage.Load(ScreenManager.ScreenType.WorldMap, MapsStage.BuildWorldMapScene);
-		Assert.Equal("RankUp", MapsStage.State);
+		Assert.Equal("RankUp", CareerStage.GameState);
 		Assert.Equal(RankManager.ServiceRank.Rank2, profile.GetServiceRank(Global.LocationType.Location2));
 		Assert.Equal(0.0f, RankManager.GetSatisfactionProgress());
 		Assert.Equal(0.0f, RankManager.GetExcitementProgress());
@@ -85,11 +85,11 @@ public class MapsTests
 		Assert.False(first.gameObject.active);
 		WorldMapRankUpDialog second = (WorldMapRankUpDialog)GameObject.Find("RankUpDialog1").GetComponent<WorldMapRankUpDialog>();
 		Assert.Equal("Badge", second.m_headerLabel.Text);
-		Assert.Equal("RankUp", MapsStage.State);
+		Assert.Equal("RankUp", CareerStage.GameState);
 
 		FrontendStage.Tap(second.m_okButton);
 		Host.Run(MapsStage.TRANSITION_TIME);
-		Assert.Equal("Idle", MapsStage.State);
+		Assert.Equal("Idle", CareerStage.GameState);
 		Assert.True(worldMap.m_agencyButton.controlIsEnabled);
 
 		ProfileManager.Instance.ReadProfiles();
@@ -110,7 +110,7 @@ public class MapsTests
 		for (int i = 0; i < stages.Length; i++)
 		{
 			InGameTutorialGroup group = worldMap.m_tutorialGroups[i];
-			Assert.Equal(stages[i], MapsStage.State);
+			Assert.Equal(stages[i], CareerStage.GameState);
 			Assert.True(group.m_infoWindows[0].gameObject.active);
 			Assert.True(group.m_arrows[0].gameObject.active);
 			Assert.False(worldMap.m_agencyButton.controlIsEnabled);
@@ -121,14 +121,14 @@ public class MapsTests
 			FrontendStage.Tap(group.m_infoWindows[0].m_continueButton);
 		}
 
-		Assert.Equal("Idle", MapsStage.State);
+		Assert.Equal("Idle", CareerStage.GameState);
 		Assert.False(worldMap.m_tutorialGroups[7].gameObject.active);
 		Assert.True(worldMap.m_agencyButton.controlIsEnabled);
 		ProfileManager.Instance.ReadProfiles();
 		Assert.True(ProfileManager.Instance.CurrentPlayerProfile.GetHasSeenTutorial(Global.TutorialType.WorldMap));
 
 		MapsStage.Load(ScreenManager.ScreenType.WorldMap, MapsStage.BuildWorldMapScene);
-		Assert.Equal("Idle", MapsStage.State);
+		Assert.Equal("Idle", CareerStage.GameState);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -163,11 +163,11 @@ public class MapsTests
 
 		ShopRoot shop = MapsStage.Load(ScreenManager.ScreenType.Shop, () => MapsStage.BuildShopScene(300, 40));
 		Assert.IsType<ShopScreen>(ScreenManager.Instance.CurrentScreen);
-		Assert.Equal("Intro", MapsStage.State);
+		Assert.Equal("Intro", CareerStage.GameState);
 		Host.Run(0.6f);
 		Assert.True(shop.m_shopStartNotifierWindow.gameObject.active);
 		Host.Run(1.0f + MapsStage.TRANSITION_TIME);
-		Assert.Equal("Shopping", MapsStage.State);
+		Assert.Equal("Shopping", CareerStage.GameState);
 
 		ShopItem item = GameObject.Find("Item0").GetComponent<ShopItem>();
 		FrontendStage.Tap(item.m_buyButton);
@@ -260,19 +260,19 @@ public class MapsTests
 		// Satisfaction one short.
 		FillBars(profile, RankManager.ServiceRank.Rank1, 100, 99, 100);
 		MapsStage.Load(ScreenManager.ScreenType.WorldMap, MapsStage.BuildWorldMapScene);
-		Assert.Equal("Idle", MapsStage.State);
+		Assert.Equal("Idle", CareerStage.GameState);
 		Assert.Equal(RankManager.ServiceRank.Rank1, profile.GetServiceRank(Global.LocationType.Location1));
 
 		// All full at the last rank.
 		FillBars(profile, RankManager.ServiceRank.Worst, 1000, 1000, 1000);
 		MapsStage.Load(ScreenManager.ScreenType.WorldMap, MapsStage.BuildWorldMapScene);
-		Assert.Equal("Idle", MapsStage.State);
+		Assert.Equal("Idle", CareerStage.GameState);
 		Assert.Equal(RankManager.ServiceRank.Worst, profile.GetServiceRank(Global.LocationType.Location1));
 
 		// All full at Rank2, whose rank-up (to Rank3) has no sequence: the rank still rises.
 		FillBars(profile, RankManager.ServiceRank.Rank2, 250, 250, 250);
 		MapsStage.Load(ScreenManager.ScreenType.WorldMap, MapsStage.BuildWorldMapScene);
-		Assert.Equal("Idle", MapsStage.State);
+		Assert.Equal("Idle", CareerStage.GameState);
 		Assert.Equal(RankManager.ServiceRank.Rank3, profile.GetServiceRank(Global.LocationType.Location1));
 		Assert.Empty(Host.Errors);
 	}
@@ -292,7 +292,7 @@ public class MapsTests
 		Assert.Equal(0, locationData.m_appeal);
 
 		Host.Run(0.6f + 1.0f + MapsStage.TRANSITION_TIME);
-		Assert.Equal("Shopping", MapsStage.State);
+		Assert.Equal("Shopping", CareerStage.GameState);
 		FrontendStage.Tap(dear.m_buyButton);
 		Assert.Equal(299, locationData.m_money);
 		Assert.Equal(0, locationData.m_appeal);

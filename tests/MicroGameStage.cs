@@ -36,22 +36,8 @@ public class MicroGameStage
 		GameObject spriteObject = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer));
 		spriteObject.transform.parent = parent;
 		PackedSprite sprite = spriteObject.AddComponent<PackedSprite>();
-		sprite.animations = Array.ConvertAll(frameCounts, n => new UVAnimation("anim", n, 0f, false));
+		sprite.animations = Array.ConvertAll(frameCounts, n => new UVAnimation("default", n, 0f, false));
 		return sprite;
-	}
-
-	public static UIButton Button(string name, Transform parent)
-	{
-		GameObject buttonObject = new GameObject(name);
-		buttonObject.transform.parent = parent;
-		return buttonObject.AddComponent<UIButton>();
-	}
-
-	public static BMTextMesh Label(string name, Transform parent)
-	{
-		GameObject labelObject = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer));
-		labelObject.transform.parent = parent;
-		return labelObject.AddComponent<BMTextMesh>();
 	}
 
 	/// <summary>
@@ -64,8 +50,8 @@ public class MicroGameStage
 		GameObject windowObject = new GameObject(name);
 		windowObject.active = false;
 		T microGame = windowObject.AddComponent<T>();
-		microGame.m_headerLabel = Label("Header", windowObject.transform);
-		microGame.m_confirmButton = Button("Confirm", windowObject.transform);
+		microGame.m_headerLabel = FrontendStage.Label(windowObject, "Header", "");
+		microGame.m_confirmButton = FrontendStage.Button(windowObject, "Confirm");
 		microGame.m_bustSprite = Sprite("Bust", windowObject.transform, 1);
 		microGame.m_expressionSprite = Sprite("Expression", windowObject.transform, 3);
 		microGame.m_resultBadgePrefab = Sprite("ResultBadge", m_agency.m_prefabs.transform, 2).gameObject;

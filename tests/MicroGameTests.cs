@@ -71,7 +71,6 @@ public class MicroGameTests
 		agency.BuildStations(2);
 		planning = AgencyStage.BuildStation<PlanningStation>(Station.StationType.Planning, new Vector3(-100, 250, 0), new Vector3[] { new Vector3(-30, -60, 0), new Vector3(30, -60, 0) }, new Vector3[] { new Vector3(0, 60, 0) }, true);
 		AgencyStage.SetServiceProbabilities(agency.m_customerPrefab, 0);
-		agency.m_customerPrefab.m_serviceProbabilities.m_brochure = 0;
 		agency.m_customerPrefab.m_serviceProbabilities.m_date = 100;
 		agency.BuildCharacterManager(2, new Customer[] { agency.m_customerPrefab }, new float[] { 100 }, 0);
 		agency.StartDay();
@@ -183,7 +182,7 @@ public class MicroGameTests
 		MicroGameStage stage = new MicroGameStage();
 		new GameObject("GameMode").AddComponent<GameMode>();
 		MicroGameBarista barista = stage.Window<MicroGameBarista>("MicroGameBarista", g =>
-			g.m_drinkButtons = new UIButton[] { MicroGameStage.Button("Espresso", g.transform), MicroGameStage.Button("Latte", g.transform), MicroGameStage.Button("Mocha", g.transform) });
+			g.m_drinkButtons = new UIButton[] { FrontendStage.Button(g.gameObject, "Espresso"), FrontendStage.Button(g.gameObject, "Latte"), FrontendStage.Button(g.gameObject, "Mocha") });
 		stage.Destination<DestinationTypeFoodRoot>(root => root.m_microGameBarista = barista);
 		BaristaStation station = stage.DrinkStation<BaristaStation>(Station.StationType.Barista);
 
@@ -231,7 +230,7 @@ public class MicroGameTests
 		new GameObject("GameMode").AddComponent<GameMode>();
 		MicroGameSlush slush = stage.Window<MicroGameSlush>("MicroGameSlush", g =>
 		{
-			g.m_pourButton = MicroGameStage.Button("Pour", g.transform);
+			g.m_pourButton = FrontendStage.Button(g.gameObject, "Pour");
 			g.m_fillSprite = MicroGameStage.Sprite("Fill", g.transform, 1);
 		});
 		GameObject tutorial = new GameObject("StartSlushTutorial");
@@ -304,18 +303,6 @@ public class MicroGameTests
 		return customer;
 	}
 
-	static GestureControl Gesture(Transform parent, Vector3 position, Vector3 start, Vector3 end)
-	{
-		GameObject gestureObject = new GameObject("Gesture");
-		gestureObject.transform.parent = parent;
-		gestureObject.transform.localPosition = position;
-		GestureControl gesture = gestureObject.AddComponent<GestureControl>();
-		gesture.m_sprite = MicroGameStage.Sprite("Stroke", gestureObject.transform, 3);
-		gesture.m_startPosition = start;
-		gesture.m_endPosition = end;
-		return gesture;
-	}
-
 	/// <summary>
 	/// Waits for the customer at its station to ask for the service, clicks it so the player serves
 	/// it there, and waits for the window to open and grow.
@@ -333,15 +320,9 @@ public class MicroGameTests
 	public void Gesture_AtTheBeachMat_StrokesFollowedAreALike_TheCustomerTurnsOver_TheSameStrokesAreThenMirroredAndADislike()
 	{
 		DestinationStage stage = new DestinationStage(Global.DestinationType.Beach, Global.FlightDestinationType.Italy, Global.LocationType.Location2, 300.0f);
-		GameObject windowObject = new GameObject("MicroGameGestureWindow");
-		windowObject.active = false;
-		MicroGameGestureWindow gestureWindow = windowObject.AddComponent<MicroGameGestureWindow>();
 		// A stroke left to right on the left of the window, one top to bottom on its right.
-		gestureWindow.m_gestureControls = new GestureControl[] {
-			Gesture(windowObject.transform, new Vector3(-100, 0, 0), new Vector3(-50, 0, 0), new Vector3(50, 0, 0)),
-			Gesture(windowObject.transform, new Vector3(100, 0, 0), new Vector3(0, 50, 0), new Vector3(0, -50, 0)) };
-		windowObject.active = true;
-		windowObject.SetActiveRecursively(false);
+		MicroGameGestureWindow gestureWindow = DestinationStage.BuildGestureWindow(new Vector3(-100, 0, 0), new Vector3(-50, 0, 0), new Vector3(50, 0, 0),
+			new Vector3(100, 0, 0), new Vector3(0, 50, 0), new Vector3(0, -50, 0));
 		RecordingBeachMatStation mat = AgencyStage.BuildStation<RecordingBeachMatStation>(Station.StationType.BeachMat, new Vector3(200, 100, 0), new Vector3[] { Vector3.zero }, new Vector3[] { new Vector3(0, -60, 0) }, false);
 		Customer customer = StartDestination<GameModeDestinationBeach>(stage, m => { m.m_satisfactionControllerPrefab = stage.m_satisfactionPrefab; m.m_minCustomerDecisionTime = m.m_maxCustomerDecisionTime = 1.0f; },
 			new DestinationTypeRoot.MicroGameInfo { m_serviceType = ServicesManager.ServiceType.Flip, m_microGame = gestureWindow });
@@ -441,19 +422,9 @@ public class MicroGameTests
 	/// </summary>
 	static MicroGameDance StartDance(DestinationStage stage, int maxCustomers, float gain, float loss)
 	{
-		stage.BuildWaiting(2);
-		MicroGameDance dance = new MicroGameStage(stage.m_agency).Window<MicroGameDance>("MicroGameDance", g =>
+		MicroGameDance dance = stage.BuildDance(m =>
 		{
-			g.m_actionButtons = Array.ConvertAll(Enum.GetNames(typeof(MicroGameDance.ActionType)), n => MicroGameStage.Button(n, g.transform));
-			g.m_actionSprite = MicroGameStage.Sprite("Action", g.transform, 4, 2);
-		});
-		stage.BuildTypeRoot<DestinationTypeRoot>(r => r.m_microGames = new DestinationTypeRoot.MicroGameInfo[] { new DestinationTypeRoot.MicroGameInfo { m_serviceType = ServicesManager.ServiceType.Dance, m_microGame = dance } });
-		stage.BuildGameMode<GameModeDestinationDance>(m =>
-		{
-			m.m_satisfactionControllerPrefab = stage.m_satisfactionPrefab;
-			m.m_danceMicroGameSongInfo = Resources.Load("Songs/DanceSong") as TextAsset;
 			m.m_maxCustomersForStage = maxCustomers;
-			m.m_minCustomerSpawnTime = m.m_maxCustomerSpawnTime = 0.5f;
 			m.m_correctActionSatisfactionGain = gain;
 			m.m_incorrectActionSatisfactionLoss = loss;
 		});
@@ -468,15 +439,7 @@ public class MicroGameTests
 	/// </summary>
 	static List<KeyValuePair<float, MicroGameDance.ActionType>> Beats(float seconds)
 	{
-		List<KeyValuePair<float, MicroGameDance.ActionType>> song = new List<KeyValuePair<float, MicroGameDance.ActionType>>();
-		foreach (string line in (Resources.Load("Songs/DanceSong") as TextAsset).text.Split('\n'))
-		{
-			string[] parts = line.Trim().Split(' ');
-			if (parts.Length == 2 && !line.StartsWith("#"))
-			{
-				song.Add(new KeyValuePair<float, MicroGameDance.ActionType>(float.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture), (MicroGameDance.ActionType)Enum.Parse(typeof(MicroGameDance.ActionType), parts[1])));
-			}
-		}
+		List<KeyValuePair<float, MicroGameDance.ActionType>> song = DestinationStage.SongBeats();
 		// It repeats one lead time after its last beat.
 		float length = song[song.Count - 1].Key + 2.0f;
 		List<KeyValuePair<float, MicroGameDance.ActionType>> beats = new List<KeyValuePair<float, MicroGameDance.ActionType>>();
@@ -549,7 +512,7 @@ public class MicroGameTests
 		{
 			Assert.True(dance.NumActiveActions <= active);
 			active = dance.NumActiveActions;
-			return DestinationStage.StateName() == "GameOver";
+			return CareerStage.GameState == "GameOver";
 		}, 10));
 		Assert.Equal(0, dance.NumActiveActions + dance.NumFinishedActions);
 		Assert.True(AgencyStage.RunUntil(() => !dance.gameObject.active, 2));

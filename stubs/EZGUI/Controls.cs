@@ -171,15 +171,4 @@ public class UIButton : AutoSpriteControlBase
 		ptr.targetObj = this;
 		OnInput(ptr);
 	}
-
-	public override void Copy(SpriteRoot s)
-	{
-		base.Copy(s);
-		UIButton source = s as UIButton;
-		if (source != null)
-		{
-			repeat = source.repeat;
-			whenToInvoke = source.whenToInvoke;
-		}
-	}
 }

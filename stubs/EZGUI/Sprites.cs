@@ -54,10 +54,6 @@ public class UVAnimation
 	public float framerate = 15f;
 	public bool loop;
 
-	public UVAnimation()
-	{
-	}
-
 	public UVAnimation(string name, int frameCount, float framerate, bool loop)
 	{
 		this.name = name;
@@ -196,21 +192,6 @@ public class AutoSpriteBase : SpriteRoot
 	}
 
 	#endregion
-
-	public override void Copy(SpriteRoot s)
-	{
-		base.Copy(s);
-		AutoSpriteBase source = s as AutoSpriteBase;
-		if (source != null)
-		{
-			animations = new UVAnimation[source.animations.Length];
-			for (int i = 0; i < animations.Length; ++i)
-			{
-				UVAnimation a = source.animations[i];
-				animations[i] = new UVAnimation(a.name, a.frameCount, a.framerate, a.loop);
-			}
-		}
-	}
 }
 
 /// <summary>

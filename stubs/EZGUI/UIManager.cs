@@ -1,8 +1,8 @@
 // Stand-in for EZ GUI's UIManager and EZAnimator. Only the members the game's scripts call.
-// UIManager: the input lock (blockInput, LockInput/UnlockInput), the ray state, and
+// UIManager: the input lock (blockInput, UnlockInput), the ray state, and
 // MouseOverUIControl (whether a ray from any camera through the mouse position hits the collider of
 // an object carrying a control). It does not dispatch pointer input to controls: UIButton.Tap() does.
-// EZAnimator: only whether its animation pump runs (it runs no transitions).
+// EZAnimator: its animation pump stops and starts (its enabled flag); it runs no transitions.
 // Both are created on first use of their instance property when the scene holds none, as in EZ GUI.
 using UnityEngine;
 
@@ -45,15 +45,6 @@ public class UIManager : MonoBehaviour
 	{
 		get { return m_rayActive; }
 		set { m_rayActive = value; }
-	}
-
-	/// <summary>
-	/// Blocks input; each lock needs its own UnlockInput.
-	/// </summary>
-	public void LockInput()
-	{
-		blockInput = true;
-		++m_inputLockCount;
 	}
 
 	/// <summary>
@@ -103,12 +94,11 @@ public class UIManager : MonoBehaviour
 }
 
 /// <summary>
-/// Runs EZ GUI's transitions; the stand-in only records whether its pump runs.
+/// Runs EZ GUI's transitions; the stand-in runs none, and its pump is its enabled flag.
 /// </summary>
 public class EZAnimator : MonoBehaviour
 {
 	private static EZAnimator s_instance = null;
-	private bool m_pumping = true;
 
 	public static EZAnimator instance
 	{
@@ -126,19 +116,14 @@ public class EZAnimator : MonoBehaviour
 		}
 	}
 
-	public static bool IsPumping
-	{
-		get { return s_instance == null || s_instance.m_pumping; }
-	}
-
 	public static void StopAnimationPump()
 	{
-		instance.m_pumping = false;
+		instance.enabled = false;
 	}
 
 	public void StartAnimationPump()
 	{
-		m_pumping = true;
+		enabled = true;
 	}
 
 	private void Awake()

@@ -1,8 +1,7 @@
 // Stand-in for iTween (tweening library). Only the members the game's scripts call: Hash, MoveTo
 // (also along a "path"), ScaleTo, RotateTo, ColorTo, PunchScale and Stop, with the argument keys the
-// game uses: "position"/"scale"/"rotation"/"color"/"amount" or "x"/"y"/"z" and "r"/"g"/"b"/"a",
-// "path", "time", "delay", "easetype" (EaseType or its name), "islocal", "ignoretimescale",
-// "includechildren", "oncomplete", "oncompleteparams", "oncompletetarget".
+// game uses: "x"/"y"/"z", "r"/"g"/"b"/"a", "path", "time", "delay", "easetype" (an EaseType),
+// "islocal", "ignoretimescale", "oncomplete", "oncompleteparams", "oncompletetarget".
 // Each tween is an iTween component on its target, run in the target's frames like any behaviour:
 // after "delay" it takes its start value from the object and moves it to the end value over "time"
 // with its easing (scaled time, or real time with "ignoretimescale"), then removes itself and sends
@@ -23,27 +22,12 @@ public class iTween : MonoBehaviour
 {
 	public enum EaseType
 	{
-		easeInQuad,
-		easeOutQuad,
-		easeInOutQuad,
 		easeInCubic,
 		easeOutCubic,
 		easeInOutCubic,
-		easeInQuart,
-		easeOutQuart,
-		easeInOutQuart,
-		easeInQuint,
 		easeOutQuint,
-		easeInOutQuint,
-		easeInSine,
-		easeOutSine,
 		easeInOutSine,
-		easeInExpo,
 		easeOutExpo,
-		easeInOutExpo,
-		easeInCirc,
-		easeOutCirc,
-		easeInOutCirc,
 		linear,
 		spring
 	}
@@ -104,25 +88,21 @@ public class iTween : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Tweens the colour; unless "includechildren" is false the children get the same tween
-	/// (without the "oncomplete").
+	/// Tweens the colour; the children get the same tween (without the "oncomplete").
 	/// </summary>
 	public static void ColorTo(GameObject target, Hashtable args)
 	{
-		if (!args.ContainsKey("includechildren") || (bool)args["includechildren"])
+		foreach (Transform child in target.transform)
 		{
-			foreach (Transform child in target.transform)
-			{
-				Hashtable childArgs = (Hashtable)args.Clone();
-				childArgs["ischild"] = true;
-				ColorTo(child.gameObject, childArgs);
-			}
+			Hashtable childArgs = (Hashtable)args.Clone();
+			childArgs["ischild"] = true;
+			ColorTo(child.gameObject, childArgs);
 		}
 		Launch(target, args, "color");
 	}
 
 	/// <summary>
-	/// Shakes the scale by "amount" (or "x"/"y"/"z") and settles back on the original scale.
+	/// Shakes the scale by "x"/"y"/"z" and settles back on the original scale.
 	/// </summary>
 	public static void PunchScale(GameObject target, Hashtable args)
 	{
@@ -158,8 +138,7 @@ public class iTween : MonoBehaviour
 		tween.m_easeType = EaseType.easeOutExpo;
 		if (args.ContainsKey("easetype"))
 		{
-			object ease = args["easetype"];
-			tween.m_easeType = ease is string ? (EaseType)Enum.Parse(typeof(EaseType), (string)ease, true) : (EaseType)ease;
+			tween.m_easeType = (EaseType)args["easetype"];
 		}
 		tween.m_isLocal = args.ContainsKey("islocal") && (bool)args["islocal"];
 		tween.m_ignoreTimeScale = args.ContainsKey("ignoretimescale") && (bool)args["ignoretimescale"];
@@ -237,22 +216,22 @@ public class iTween : MonoBehaviour
 				}
 				else
 				{
-					m_to = TargetVector(m_from, "position");
+					m_to = TargetVector(m_from);
 				}
 				break;
 			case "scale":
 				m_from = transform.localScale;
-				m_to = TargetVector(m_from, "scale");
+				m_to = TargetVector(m_from);
 				break;
 			case "rotate":
-				m_from = m_isLocal ? transform.localEulerAngles : transform.eulerAngles;
-				m_to = TargetVector(m_from, "rotation");
+				m_from = m_isLocal ? transform.localEulerAngles : transform.rotation.eulerAngles;
+				m_to = TargetVector(m_from);
 				// The shortest way round on each axis.
 				m_to = new Vector3(ShortestAngle(m_from.x, m_to.x), ShortestAngle(m_from.y, m_to.y), ShortestAngle(m_from.z, m_to.z));
 				break;
 			case "punch":
 				m_from = transform.localScale;
-				m_to = TargetVector(Vector3.zero, "amount");
+				m_to = TargetVector(Vector3.zero);
 				break;
 			case "color":
 				if (renderer != null)
@@ -387,27 +366,11 @@ public class iTween : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The end vector: the named key (a Vector3 or a Transform's matching value), else the start
-	/// with "x"/"y"/"z" replaced where given.
+	/// The end vector: the start with "x"/"y"/"z" replaced where given.
 	/// </summary>
-	private Vector3 TargetVector(Vector3 from, string key)
+	private Vector3 TargetVector(Vector3 from)
 	{
 		Vector3 to = from;
-		if (m_args.ContainsKey(key))
-		{
-			object value = m_args[key];
-			if (value is Transform)
-			{
-				Transform t = (Transform)value;
-				switch (key)
-				{
-					case "position": return m_isLocal ? t.localPosition : t.position;
-					case "scale": return t.localScale;
-					default: return m_isLocal ? t.localEulerAngles : t.eulerAngles;
-				}
-			}
-			return (Vector3)value;
-		}
 		if (m_args.ContainsKey("x"))
 		{
 			to.x = Convert.ToSingle(m_args["x"]);
@@ -424,11 +387,11 @@ public class iTween : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The end colour: "color" if given, else the start with "r"/"g"/"b"/"a" replaced where given.
+	/// The end colour: the start with "r"/"g"/"b"/"a" replaced where given.
 	/// </summary>
 	private Color TargetColor(Color from)
 	{
-		Color to = m_args.ContainsKey("color") ? (Color)m_args["color"] : from;
+		Color to = from;
 		if (m_args.ContainsKey("r"))
 		{
 			to.r = Convert.ToSingle(m_args["r"]);
@@ -529,13 +492,6 @@ public class iTween : MonoBehaviour
 		double v = p;
 		switch (ease)
 		{
-			case EaseType.easeInQuad: return (float)(v * v);
-			case EaseType.easeOutQuad: return (float)(-v * (v - 2));
-			case EaseType.easeInOutQuad:
-				v *= 2;
-				if (v < 1) return (float)(0.5 * v * v);
-				v--;
-				return (float)(-0.5 * (v * (v - 2) - 1));
 			case EaseType.easeInCubic: return (float)(v * v * v);
 			case EaseType.easeOutCubic:
 				v--;
@@ -545,43 +501,11 @@ public class iTween : MonoBehaviour
 				if (v < 1) return (float)(0.5 * v * v * v);
 				v -= 2;
 				return (float)(0.5 * (v * v * v + 2));
-			case EaseType.easeInQuart: return (float)(v * v * v * v);
-			case EaseType.easeOutQuart:
-				v--;
-				return (float)(-(v * v * v * v - 1));
-			case EaseType.easeInOutQuart:
-				v *= 2;
-				if (v < 1) return (float)(0.5 * v * v * v * v);
-				v -= 2;
-				return (float)(-0.5 * (v * v * v * v - 2));
-			case EaseType.easeInQuint: return (float)(v * v * v * v * v);
 			case EaseType.easeOutQuint:
 				v--;
 				return (float)(v * v * v * v * v + 1);
-			case EaseType.easeInOutQuint:
-				v *= 2;
-				if (v < 1) return (float)(0.5 * v * v * v * v * v);
-				v -= 2;
-				return (float)(0.5 * (v * v * v * v * v + 2));
-			case EaseType.easeInSine: return (float)(1 - Math.Cos(v * Math.PI / 2));
-			case EaseType.easeOutSine: return (float)Math.Sin(v * Math.PI / 2);
 			case EaseType.easeInOutSine: return (float)(-0.5 * (Math.Cos(Math.PI * v) - 1));
-			case EaseType.easeInExpo: return (float)Math.Pow(2, 10 * (v - 1));
 			case EaseType.easeOutExpo: return (float)(1 - Math.Pow(2, -10 * v));
-			case EaseType.easeInOutExpo:
-				v *= 2;
-				if (v < 1) return (float)(0.5 * Math.Pow(2, 10 * (v - 1)));
-				v--;
-				return (float)(0.5 * (2 - Math.Pow(2, -10 * v)));
-			case EaseType.easeInCirc: return (float)(1 - Math.Sqrt(1 - v * v));
-			case EaseType.easeOutCirc:
-				v--;
-				return (float)Math.Sqrt(1 - v * v);
-			case EaseType.easeInOutCirc:
-				v *= 2;
-				if (v < 1) return (float)(-0.5 * (Math.Sqrt(1 - v * v) - 1));
-				v -= 2;
-				return (float)(0.5 * (Math.Sqrt(1 - v * v) + 1));
 			case EaseType.spring:
 				v = Math.Max(0, Math.Min(1, v));
 				return (float)((Math.Sin(v * Math.PI * (0.2 + 2.5 * v * v * v)) * Math.Pow(1 - v, 2.2) + v) * (1 + 1.2 * (1 - v)));

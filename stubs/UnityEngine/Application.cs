@@ -11,36 +11,22 @@ namespace UnityEngine
 		OSXEditor = 0,
 		OSXPlayer = 1,
 		WindowsPlayer = 2,
-		OSXWebPlayer = 3,
-		OSXDashboardPlayer = 4,
 		WindowsWebPlayer = 5,
 		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
 		LinuxPlayer = 13
 	}
 
 	public enum SystemLanguage
 	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
-		Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian,
-		Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian,
-		SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, Unknown
+		Dutch, English, French, German, Italian, Spanish
 	}
 
 	public static class Application
 	{
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isWebPlayer { get { return false; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static SystemLanguage systemLanguage { get { return Host.SystemLanguage; } }
 		public static bool runInBackground { get; set; }
-		public static int targetFrameRate { get; set; } = -1;
-		public static string loadedLevelName { get { return ""; } }
-		public static int loadedLevel { get { return 0; } }
-		public static bool isLoadingLevel { get { return false; } }
-		public static string unityVersion { get { return "3.5.7f6"; } }
 
 		/// <summary>The program's folder.</summary>
 		public static string dataPath
@@ -61,8 +47,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static string temporaryCachePath { get { return System.IO.Path.GetTempPath(); } }
-
 		public static void OpenURL(string url)
 		{
 			Debug.Log("Application.OpenURL: " + url);
@@ -73,22 +57,6 @@ namespace UnityEngine
 		{
 			Debug.Log("Application.LoadLevelAdditiveAsync: " + levelName + " (no scenes; nothing loaded)");
 			return new AsyncOperation { m_doneFrame = Time.frameCount + 1 };
-		}
-
-		public static AsyncOperation LoadLevelAsync(string levelName)
-		{
-			Debug.Log("Application.LoadLevelAsync: " + levelName + " (no scenes; nothing loaded)");
-			return new AsyncOperation { m_doneFrame = Time.frameCount + 1 };
-		}
-
-		public static void LoadLevel(string name)
-		{
-			Debug.Log("Application.LoadLevel: " + name + " (no scenes; nothing loaded)");
-		}
-
-		public static void LoadLevelAdditive(string name)
-		{
-			Debug.Log("Application.LoadLevelAdditive: " + name + " (no scenes; nothing loaded)");
 		}
 
 		/// <summary>Sets Host.QuitRequested and sends OnApplicationQuit to every object.</summary>
@@ -120,9 +88,6 @@ namespace UnityEngine
 
 		public static int width { get { return s_width; } }
 		public static int height { get { return s_height; } }
-		public static float dpi { get { return 96f; } }
-		public static bool showCursor { get; set; } = true;
-		public static bool lockCursor { get; set; }
 
 		public static bool fullScreen
 		{
@@ -165,8 +130,6 @@ namespace UnityEngine
 			s_width = 1024;
 			s_height = 768;
 			s_fullScreen = false;
-			showCursor = true;
-			lockCursor = false;
 		}
 	}
 
@@ -175,7 +138,6 @@ namespace UnityEngine
 		internal byte[] m_bytes = new byte[0];
 
 		public string text { get { return System.Text.Encoding.UTF8.GetString(m_bytes); } }
-		public byte[] bytes { get { return m_bytes; } }
 
 		public override string ToString() { return text; }
 	}
@@ -193,11 +155,6 @@ namespace UnityEngine
 		public static Object Load(string path)
 		{
 			return Load(path, typeof(Object));
-		}
-
-		public static T Load<T>(string path) where T : Object
-		{
-			return Load(path, typeof(T)) as T;
 		}
 
 		/// <summary>A file under Resources/ with the path (without extension); TextAssets read its text.</summary>
@@ -249,33 +206,12 @@ namespace UnityEngine
 			found.CopyTo(result);
 			return result;
 		}
-
-		public static void UnloadUnusedAssets() { }
-		public static void UnloadAsset(Object assetToUnload) { }
 	}
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
-
 		public static void Log(object message) { Write(message, Console.Out); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Write(message, Console.Out); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Write(message, Console.Out); }
-		public static void LogError(object message, Object context) { LogError(message); }
-
-		public static void LogException(Exception exception)
-		{
-			World.ReportError(exception);
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void Break() { }
 
 		static void Write(object message, TextWriter writer)
 		{
@@ -289,13 +225,9 @@ namespace UnityEngine
 	public static class Gizmos
 	{
 		public static Color color { get; set; } = Color.white;
-		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawIcon(Vector3 center, string name) { }
 	}
 }

@@ -7,18 +7,7 @@ namespace UnityEngine
 {
 	public enum DepthTextureMode
 	{
-		None = 0,
-		Depth = 1,
-		DepthNormals = 2
-	}
-
-	public enum CameraClearFlags
-	{
-		Skybox = 1,
-		Color = 2,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
+		None = 0
 	}
 
 	public sealed class Camera : Behaviour
@@ -26,13 +15,11 @@ namespace UnityEngine
 		public float depth { get; set; }
 		public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
 		public int cullingMask { get; set; } = -1;
-		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 		public DepthTextureMode depthTextureMode { get; set; }
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 
 		/// <summary>Normalized viewport rectangle on the screen.</summary>
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
@@ -45,11 +32,7 @@ namespace UnityEngine
 				float x0 = Mathf.Clamp01(r.x), y0 = Mathf.Clamp01(r.y), x1 = Mathf.Clamp01(r.xMax), y1 = Mathf.Clamp01(r.yMax);
 				return new Rect(x0 * Screen.width, y0 * Screen.height, (x1 - x0) * Screen.width, (y1 - y0) * Screen.height);
 			}
-			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
-
-		public float pixelWidth { get { return pixelRect.width; } }
-		public float pixelHeight { get { return pixelRect.height; } }
 
 		public float aspect
 		{
@@ -58,26 +41,6 @@ namespace UnityEngine
 				Rect p = pixelRect;
 				return p.height > 0f ? p.width / p.height : 1f;
 			}
-		}
-
-		/// <summary>The first enabled camera tagged MainCamera on an active object.</summary>
-		public static Camera main
-		{
-			get
-			{
-				foreach (Object o in World.FindObjects(typeof(Camera), false))
-				{
-					Camera c = (Camera)o;
-					if (c.enabled && c.CompareTag("MainCamera"))
-						return c;
-				}
-				return null;
-			}
-		}
-
-		public static Camera[] allCameras
-		{
-			get { return World.FindObjects(typeof(Camera), false).ConvertAll(o => (Camera)o).FindAll(c => c.enabled).ToArray(); }
 		}
 
 		#region Projection
@@ -148,7 +111,5 @@ namespace UnityEngine
 			return ViewportPointToRay(ScreenToViewportPoint(position));
 		}
 		#endregion
-
-		public void Render() { }
 	}
 }

@@ -19,8 +19,6 @@ namespace UnityEngine
 		string m_tag = "Untagged";
 
 		#region Construction
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -40,9 +38,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_transform; } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 
 		public int layer { get; set; }
 
@@ -52,16 +47,18 @@ namespace UnityEngine
 			set { m_tag = value ?? "Untagged"; }
 		}
 
-		public bool CompareTag(string tag) { return m_tag == tag; }
-
 		/// <summary>The object's own active flag (as the engine's `active` of this era).</summary>
 		public bool active
 		{
 			get { return m_active; }
-			set { SetActive(value); }
+			set
+			{
+				if (m_active == value)
+					return;
+				m_active = value;
+				World.OnActivationChanged(this);
+			}
 		}
-
-		public bool activeSelf { get { return m_active; } }
 
 		public bool activeInHierarchy
 		{
@@ -72,14 +69,6 @@ namespace UnityEngine
 				Transform p = m_transform != null ? m_transform.parent : null;
 				return p == null || p.gameObject.activeInHierarchy;
 			}
-		}
-
-		public void SetActive(bool value)
-		{
-			if (m_active == value)
-				return;
-			m_active = value;
-			World.OnActivationChanged(this);
 		}
 
 		/// <summary>Sets the active flag of this object and of every object below it.</summary>
@@ -107,11 +96,8 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-				{
-					if (t != null && GetComponent(t) == null)
-						AddComponent(t);
-				}
+				if (GetComponent(req.m_Type0) == null)
+					AddComponent(req.m_Type0);
 			}
 			Component c = World.Attach(this, componentType);
 			World.AwakeIfActive(c);
@@ -131,32 +117,6 @@ namespace UnityEngine
 					return c;
 			}
 			return null;
-		}
-
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_components)
-			{
-				if (!c.m_destroyed && c.GetType().Name == type)
-					return c;
-			}
-			return null;
-		}
-
-		public T[] GetComponents<T>()
-		{
-			List<T> list = new List<T>();
-			foreach (Component c in m_components)
-			{
-				if (!c.m_destroyed && c is T t)
-					list.Add(t);
-			}
-			return list.ToArray();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return m_components.FindAll(c => !c.m_destroyed && type.IsInstanceOfType(c)).ToArray();
 		}
 
 		public T GetComponentInChildren<T>()
@@ -193,18 +153,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			return GetComponentsInChildren(type, false);
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			List<Component> list = new List<Component>();
-			CollectInChildren(this, type, includeInactive, list.Add);
-			return list.ToArray();
-		}
-
 		static void CollectInChildren(GameObject go, Type type, bool includeInactive, Action<Component> add)
 		{
 			if (!includeInactive && !go.activeInHierarchy)
@@ -220,16 +168,6 @@ namespace UnityEngine
 		#endregion
 
 		#region Messages
-		public void SendMessage(string methodName)
-		{
-			World.SendMessage(this, methodName, false, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			World.SendMessage(this, methodName, true, value, SendMessageOptions.RequireReceiver);
-		}
-
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			World.SendMessage(this, methodName, true, value, options);
@@ -240,24 +178,6 @@ namespace UnityEngine
 			World.SendMessage(this, methodName, false, null, options);
 		}
 
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool found = World.SendMessage(this, methodName, true, parameter, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in transform.Children.ToArray())
-			{
-				child.gameObject.BroadcastMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-			}
-		}
 		#endregion
 
 		#region Find
@@ -290,15 +210,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return FindWithTag(tag);
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return World.Objects.FindAll(go => go.m_tag == tag && go.activeInHierarchy).ToArray();
-		}
 		#endregion
 	}
 }

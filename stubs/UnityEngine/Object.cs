@@ -25,10 +25,6 @@ namespace UnityEngine
 			set { m_name = value; }
 		}
 
-		public int GetInstanceID() { return m_id; }
-
-		public HideFlags hideFlags { get; set; }
-
 		/// <summary>True for a null reference or an object the engine has destroyed.</summary>
 		internal static bool IsNull(Object o)
 		{
@@ -81,18 +77,6 @@ namespace UnityEngine
 			World.ScheduleDestroy(obj, Time.time + t);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if (IsNull(obj))
-				return;
-			World.DestroyNow(obj);
-		}
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-		{
-			DestroyImmediate(obj);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			if (!IsNull(target))
@@ -106,12 +90,7 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			return World.Instantiate(original, null, null);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return World.Instantiate(original, position, rotation);
+			return World.Instantiate(original);
 		}
 
 		public static Object FindObjectOfType(Type type)
@@ -138,16 +117,5 @@ namespace UnityEngine
 			return copy;
 		}
 		#endregion
-	}
-
-	[Flags]
-	public enum HideFlags
-	{
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSave = 4,
-		NotEditable = 8,
-		HideAndDontSave = 13
 	}
 }

@@ -10,37 +10,17 @@ namespace UnityEngine
 		internal Collider m_collider;
 
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
 		public float distance { get; set; }
-		public Collider collider { get { return m_collider; } }
 		public Transform transform { get { return m_collider != null ? m_collider.transform : null; } }
 	}
 
 	public class Collider : Component
 	{
-		internal bool m_enabled = true;
-
-		public bool enabled
-		{
-			get { return m_enabled; }
-			set { m_enabled = value; }
-		}
-
-		public bool isTrigger { get; set; }
-
-		/// <summary>World axis-aligned bounds.</summary>
-		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-
 		/// <summary>Distance along the ray to this collider, or false.</summary>
 		internal virtual bool Intersect(Ray ray, float maxDistance, out RaycastHit hit)
 		{
 			hit = new RaycastHit();
 			return false;
-		}
-
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-		{
-			return Intersect(ray, distance, out hitInfo);
 		}
 	}
 
@@ -48,21 +28,6 @@ namespace UnityEngine
 	{
 		public Vector3 center { get; set; } = Vector3.zero;
 		public Vector3 size { get; set; } = Vector3.one;
-
-		public override Bounds bounds
-		{
-			get
-			{
-				Vector3 e = size * 0.5f;
-				Bounds b = new Bounds(transform.TransformPoint(center), Vector3.zero);
-				for (int i = 0; i < 8; i++)
-				{
-					Vector3 corner = center + new Vector3((i & 1) != 0 ? e.x : -e.x, (i & 2) != 0 ? e.y : -e.y, (i & 4) != 0 ? e.z : -e.z);
-					b.Encapsulate(transform.TransformPoint(corner));
-				}
-				return b;
-			}
-		}
 
 		internal override bool Intersect(Ray ray, float maxDistance, out RaycastHit hit)
 		{
@@ -77,20 +42,6 @@ namespace UnityEngine
 			hit.m_collider = this;
 			hit.distance = t;
 			hit.point = ray.GetPoint(t);
-			Vector3 local = o + d * t - center;
-			Vector3 n = Vector3.zero;
-			float best = -1f;
-			for (int i = 0; i < 3; i++)
-			{
-				float f = e[i] > 0f ? Math.Abs(local[i]) / e[i] : 0f;
-				if (f > best)
-				{
-					best = f;
-					n = Vector3.zero;
-					n[i] = Math.Sign(local[i]);
-				}
-			}
-			hit.normal = transform.TransformDirection(n);
 			return true;
 		}
 	}
@@ -107,11 +58,6 @@ namespace UnityEngine
 				Vector3 s = transform.lossyScale;
 				return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
 			}
-		}
-
-		public override Bounds bounds
-		{
-			get { float r = WorldRadius * 2f; return new Bounds(transform.TransformPoint(center), new Vector3(r, r, r)); }
 		}
 
 		internal override bool Intersect(Ray ray, float maxDistance, out RaycastHit hit)
@@ -134,27 +80,12 @@ namespace UnityEngine
 			hit.m_collider = this;
 			hit.distance = t;
 			hit.point = ray.GetPoint(t);
-			hit.normal = (hit.point - c).normalized;
 			return true;
 		}
 	}
 
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 4;
-		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
-
-		public static RaycastHit[] RaycastAll(Ray ray)
-		{
-			return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers);
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray, float distance)
-		{
-			return RaycastAll(ray, distance, DefaultRaycastLayers);
-		}
-
 		/// <summary>Every enabled collider of an active object in the layer mask that the ray meets.</summary>
 		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
 		{
@@ -162,28 +93,13 @@ namespace UnityEngine
 			foreach (Object o in World.FindObjects(typeof(Collider), false))
 			{
 				Collider c = (Collider)o;
-				if (!c.enabled || ((1 << c.gameObject.layer) & layerMask) == 0)
+				if (((1 << c.gameObject.layer) & layerMask) == 0)
 					continue;
 				RaycastHit hit;
 				if (c.Intersect(ray, distance, out hit))
 					hits.Add(hit);
 			}
 			return hits.ToArray();
-		}
-
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask)
-		{
-			return RaycastAll(new Ray(origin, direction), distance, layerMask);
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-		{
-			return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-		{
-			return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers);
 		}
 
 		/// <summary>The nearest hit.</summary>
@@ -200,27 +116,6 @@ namespace UnityEngine
 				}
 			}
 			return found;
-		}
-
-		public static bool Raycast(Ray ray, float distance)
-		{
-			return Raycast(ray, distance, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Ray ray, float distance, int layerMask)
-		{
-			RaycastHit hit;
-			return Raycast(ray, out hit, distance, layerMask);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
-		{
-			return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask)
-		{
-			return Raycast(new Ray(origin, direction), distance, layerMask);
 		}
 
 		/// <summary>Ray (origin o, direction d) against the box [min, max]: the entry parameter (0 when inside).</summary>

@@ -14,10 +14,7 @@ namespace UnityEngine
 		/// <summary>Scaled seconds since the start.</summary>
 		public static float time { get { return (float)s_time; } }
 		public static float deltaTime { get { return s_deltaTime; } }
-		public static float smoothDeltaTime { get { return s_deltaTime; } }
 		public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float timeSinceLevelLoad { get { return (float)s_time; } }
 		public static float realtimeSinceStartup { get { return (float)s_realtime; } }
 		public static int frameCount { get { return s_frameCount; } }
 

@@ -129,24 +129,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal static object CallByName(Component target, string name, bool hasArg, object arg)
-		{
-			MethodInfo m = FindMethod(target.GetType(), name, hasArg ? 1 : 0);
-			if (m == null)
-				return null;
-			ParameterInfo[] ps = m.GetParameters();
-			object[] args = ps.Length == 0 ? null : new[] { hasArg ? arg : null };
-			try
-			{
-				return m.Invoke(target, args);
-			}
-			catch (TargetInvocationException e)
-			{
-				ReportError(e.InnerException ?? e);
-			}
-			return null;
-		}
-
 		/// <summary>Sends a message to one component; false when it has no such method.</summary>
 		internal static bool Message(Component c, string name, bool hasArg = false, object arg = null)
 		{
@@ -287,9 +269,9 @@ namespace UnityEngine
 		#endregion
 
 		#region Coroutines
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine co = new Coroutine { m_owner = owner, m_root = routine, m_methodName = methodName };
+			Coroutine co = new Coroutine { m_owner = owner };
 			co.m_stack.Push(routine);
 			s_coroutines.Add(co);
 			Advance(co);
@@ -473,7 +455,7 @@ namespace UnityEngine
 		/// Copies a hierarchy: new components of the same types, public and [SerializeField] fields
 		/// copied, references inside the hierarchy pointing at the copies; Awake on the copies when active.
 		/// </summary>
-		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
+		internal static Object Instantiate(Object original)
 		{
 			if (Object.IsNull(original))
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -492,8 +474,8 @@ namespace UnityEngine
 			{
 				clone = CloneObject(root, map);
 				clone.name = root.name + "(Clone)";
-				clone.transform.localPosition = position ?? root.transform.position;
-				clone.transform.localRotation = rotation ?? root.transform.rotation;
+				clone.transform.localPosition = root.transform.position;
+				clone.transform.localRotation = root.transform.rotation;
 				clone.transform.localScale = root.transform.localScale;
 				foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
 				{
