@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (plain, only what the game's scripts call): Input, fed by
-// Host.SetMousePosition / SetMouseButton / SetKey; Down/Up flags last one frame.
+// Host.SetMousePosition / SetMouseButton / SetKey; the mouse Down/Up and key Down flags last one frame.
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -441,7 +441,7 @@ namespace UnityEngine
 			s_random = new System.Random(seed);
 		}
 
-		/// <summary>A float in [min, max] (both ends included).</summary>
+		/// <summary>A float from min up to max.</summary>
 		public static float Range(float min, float max)
 		{
 			return min + (float)s_random.NextDouble() * (max - min);
