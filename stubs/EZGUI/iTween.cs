@@ -133,8 +133,8 @@ public class iTween : MonoBehaviour
 		iTween tween = target.AddComponent<iTween>();
 		tween.m_type = type;
 		tween.m_args = args;
-		tween.m_time = args.ContainsKey("time") ? Convert.ToSingle(args["time"]) : 1f;
-		tween.m_delay = args.ContainsKey("delay") ? Convert.ToSingle(args["delay"]) : 0f;
+		tween.m_time = Number(args, "time", 1f);
+		tween.m_delay = Number(args, "delay", 0f);
 		tween.m_easeType = EaseType.easeOutExpo;
 		if (args.ContainsKey("easetype"))
 		{
@@ -366,24 +366,19 @@ public class iTween : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The number under the key, or the fallback when the key is not given.
+	/// </summary>
+	private static float Number(Hashtable args, string key, float fallback)
+	{
+		return args.ContainsKey(key) ? Convert.ToSingle(args[key]) : fallback;
+	}
+
+	/// <summary>
 	/// The end vector: the start with "x"/"y"/"z" replaced where given.
 	/// </summary>
 	private Vector3 TargetVector(Vector3 from)
 	{
-		Vector3 to = from;
-		if (m_args.ContainsKey("x"))
-		{
-			to.x = Convert.ToSingle(m_args["x"]);
-		}
-		if (m_args.ContainsKey("y"))
-		{
-			to.y = Convert.ToSingle(m_args["y"]);
-		}
-		if (m_args.ContainsKey("z"))
-		{
-			to.z = Convert.ToSingle(m_args["z"]);
-		}
-		return to;
+		return new Vector3(Number(m_args, "x", from.x), Number(m_args, "y", from.y), Number(m_args, "z", from.z));
 	}
 
 	/// <summary>
@@ -391,24 +386,7 @@ public class iTween : MonoBehaviour
 	/// </summary>
 	private Color TargetColor(Color from)
 	{
-		Color to = from;
-		if (m_args.ContainsKey("r"))
-		{
-			to.r = Convert.ToSingle(m_args["r"]);
-		}
-		if (m_args.ContainsKey("g"))
-		{
-			to.g = Convert.ToSingle(m_args["g"]);
-		}
-		if (m_args.ContainsKey("b"))
-		{
-			to.b = Convert.ToSingle(m_args["b"]);
-		}
-		if (m_args.ContainsKey("a"))
-		{
-			to.a = Convert.ToSingle(m_args["a"]);
-		}
-		return to;
+		return new Color(Number(m_args, "r", from.r), Number(m_args, "g", from.g), Number(m_args, "b", from.b), Number(m_args, "a", from.a));
 	}
 
 	private static Vector3 Lerp(Vector3 a, Vector3 b, float t)

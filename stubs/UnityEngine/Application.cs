@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (plain, only what the game's scripts call): Application, Screen,
 // Resources, TextAsset, Debug and Gizmos, on the folders and standard output of this machine.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -200,11 +199,7 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfTypeAll(Type type)
 		{
-			// The engine's array has the element type asked for, so `as Employee[]` works.
-			List<Object> found = World.FindObjects(type, true);
-			Object[] result = (Object[])Array.CreateInstance(type, found.Count);
-			found.CopyTo(result);
-			return result;
+			return World.FindObjects(type, true);
 		}
 	}
 

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (plain, only what the game's scripts call): UnityEngine.Object,
 // the base of everything the engine owns, with its destroyed-object ("fake null") rule.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -102,11 +101,7 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			// The engine's array has the element type asked for, so `as Employee[]` works.
-			List<Object> found = World.FindObjects(type, false);
-			Object[] result = (Object[])Array.CreateInstance(type, found.Count);
-			found.CopyTo(result);
-			return result;
+			return World.FindObjects(type, false);
 		}
 
 		/// <summary>Copies of assets (materials, meshes, clips): a shallow copy with a new identity.</summary>

@@ -43,11 +43,14 @@ namespace UnityEngine
 			return c;
 		}
 
-		/// <summary>Objects of the type: components, GameObjects and assets; inactive ones only when asked.</summary>
-		internal static List<Object> FindObjects(Type type, bool includeInactive)
+		/// <summary>
+		/// Objects of the type: components, GameObjects and assets; inactive ones only when asked. The
+		/// engine's array has the element type asked for, so `as Employee[]` works.
+		/// </summary>
+		internal static Object[] FindObjects(Type type, bool includeInactive)
 		{
 			List<Object> found = new List<Object>();
-			foreach (GameObject go in Objects.ToArray())
+			foreach (GameObject go in Objects)
 			{
 				if (go.m_destroyed || (!includeInactive && !go.activeInHierarchy))
 					continue;
@@ -68,7 +71,9 @@ namespace UnityEngine
 						found.Add(a);
 				}
 			}
-			return found;
+			Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(result);
+			return result;
 		}
 		#endregion
 
@@ -238,7 +243,7 @@ namespace UnityEngine
 
 			// Start before the first Update, for enabled behaviours of active objects.
 			List<Behaviour> behaviours = new List<Behaviour>();
-			foreach (GameObject go in Objects.ToArray())
+			foreach (GameObject go in Objects)
 			{
 				foreach (Component c in go.m_components)
 				{
