@@ -23,11 +23,7 @@ public class CustomerBrainState_BeingDragged : CustomerBrainState
 	public override void Enter(object param1, object param2)
 	{
 		m_fromStation = (Station)param1;
-		m_draggingOffset = Vector3.zero;
-		if (param2 is Vector3)
-		{
-			m_draggingOffset = m_character.Position - (Vector3)param2;
-		}
+		m_draggingOffset = m_character.Position - (Vector3)param2;
 		// Dragged across the plane the customer stands in, facing the camera axis.
 		m_movePlane = new Plane(Vector3.forward, m_character.Position);
 
@@ -62,7 +58,7 @@ public class CustomerBrainState_BeingDragged : CustomerBrainState
 
 		Transform hitTransform;
 		RaycastHit hit;
-		if (screen.GetFirstHitOfType(screen.Pick(Input.mousePosition, -1), typeof(Station), out hitTransform, out hit))
+		if (screen.GetFirstHitOfType(screen.RaycastHits, typeof(Station), out hitTransform, out hit))
 		{
 			Station dropStation = hitTransform.GetComponent<Station>();
 			if (dropStation != m_fromStation && dropStation.CanCharacterMoveToThisStation(m_customer))

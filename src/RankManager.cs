@@ -49,8 +49,7 @@ public static class RankManager
 
 	public static float GetAppealProgress()
 	{
-		ProfileManager.PlayerProfile.LocationData locationData = ProfileManager.Instance.CurrentPlayerProfile.GetLocationData(Game.CurrentLocation);
-		return Progress(locationData.m_appeal, APPEAL_NEEDED);
+		return Progress(CurrentLocationData.m_appeal, APPEAL_NEEDED);
 	}
 
 	public static float GetSatisfactionProgress()

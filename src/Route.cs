@@ -46,7 +46,7 @@ public class Route
 	}
 
 	/// <summary>
-	/// The distance along the route of the route point nearest the position.
+	/// The distance along the route of the point on it nearest the position.
 	/// </summary>
 	public float GetDistanceAlongRouteFromPosition(Vector3 position)
 	{
@@ -62,12 +62,9 @@ public class Route
 			Vector3 start = m_points[i - 1];
 			Vector3 segment = m_points[i] - start;
 			float segmentLength = segment.magnitude;
-			float along = 0.0f;
-			if (segmentLength > 0.0f)
-			{
-				along = Mathf.Clamp(Vector3.Dot(position - start, segment / segmentLength), 0.0f, segmentLength);
-			}
-			Vector3 closestPoint = start + (segmentLength > 0.0f ? segment / segmentLength : Vector3.zero) * along;
+			Vector3 direction = (segmentLength > 0.0f) ? segment / segmentLength : Vector3.zero;
+			float along = Mathf.Clamp(Vector3.Dot(position - start, direction), 0.0f, segmentLength);
+			Vector3 closestPoint = start + direction * along;
 			float distanceSq = (position - closestPoint).sqrMagnitude;
 			if (distanceSq < closestDistanceSq)
 			{

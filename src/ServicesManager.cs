@@ -4,7 +4,7 @@ using UnityEngine;
 /// Static service rules: what each service costs, what a customer may spend, which services the
 /// stage's stations offer and which services are played as a micro-game.
 /// </summary>
-public class ServicesManager : Base
+public static class ServicesManager
 {
 	public enum ServiceType
 	{

@@ -50,21 +50,21 @@ public class TrophyManager : Base
 	/// <summary>
 	/// The unlocked trophies are kept in the current player's profile.
 	/// </summary>
-	List<TrophyType> m_unlockedTrophies
+	List<TrophyType> UnlockedTrophies
 	{
 		get { return ProfileManager.Instance.CurrentPlayerProfile.m_unlockedTrophies; }
 	}
 
 	public bool IsTrophyUnlocked(TrophyType trophyType)
 	{
-		return m_unlockedTrophies.Contains(trophyType);
+		return UnlockedTrophies.Contains(trophyType);
 	}
 
 	public void UnlockTrophy(TrophyType trophyType)
 	{
-		if (!m_unlockedTrophies.Contains(trophyType))
+		if (!UnlockedTrophies.Contains(trophyType))
 		{
-			m_unlockedTrophies.Add(trophyType);
+			UnlockedTrophies.Add(trophyType);
 		}
 	}
 
