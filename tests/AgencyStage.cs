@@ -127,7 +127,7 @@ public class AgencyStage
 	/// </summary>
 	public Customer BuildCustomerPrefab(string name)
 	{
-		GameObject customerObject = PrefabObject(name);
+		GameObject customerObject = Prefab(name);
 		BoxCollider collider = customerObject.AddComponent<BoxCollider>();
 		collider.size = new Vector3(40, 100, 10);
 		collider.center = new Vector3(0, 50, -10);
@@ -136,20 +136,20 @@ public class AgencyStage
 		SetServiceProbabilities(customer, 0);
 		customer.m_serviceProbabilities.m_brochure = 100;
 
-		GameObject patienceObject = PrefabObject(name + "Patience");
+		GameObject patienceObject = Prefab(name + "Patience");
 		PackedSprite hearts = patienceObject.AddComponent<PackedSprite>();
 		hearts.animations = new UVAnimation[] { new UVAnimation("hearts", 18, 0f, false) };
 		patienceObject.AddComponent<PatienceController>();
 		customer.m_patienceControllerPrefab = patienceObject;
 
-		GameObject balloonObject = PrefabObject(name + "Balloon");
+		GameObject balloonObject = Prefab(name + "Balloon");
 		BalloonController balloon = balloonObject.AddComponent<BalloonController>();
 		balloon.m_balloonSprite = ChildSprite(balloonObject, "Balloon");
 		balloon.m_arrowSprite = ChildSprite(balloonObject, "Arrow");
 		balloon.m_warningSprite = ChildSprite(balloonObject, "Warning");
 		customer.m_balloonControllerPrefab = balloonObject;
 
-		customer.m_microGamePortraitPrefab = PrefabObject(name + "Portrait");
+		customer.m_microGamePortraitPrefab = Prefab(name + "Portrait");
 		customer.m_microGamePortraitPrefab.AddComponent<MicroGamePortrait>();
 		return customer;
 	}
@@ -160,7 +160,10 @@ public class AgencyStage
 		p.m_activities = p.m_brochure = p.m_flightMeal = p.m_date = p.m_flight = p.m_hotel = p.m_passport = p.m_tickets = probability;
 	}
 
-	GameObject PrefabObject(string name)
+	/// <summary>
+	/// An object under the prefab holder.
+	/// </summary>
+	public GameObject Prefab(string name)
 	{
 		GameObject prefab = new GameObject(name);
 		prefab.transform.parent = m_prefabs.transform;
@@ -195,7 +198,7 @@ public class AgencyStage
 	/// </summary>
 	public CharacterManager BuildCharacterManager(int maxCustomers, Customer[] customers, float[] weights, int numPedestrianPrefabs)
 	{
-		GameObject playerObject = PrefabObject("Player");
+		GameObject playerObject = Prefab("Player");
 		playerObject.transform.position = new Vector3(0, -50, 0);
 		Player player = playerObject.AddComponent<Player>();
 		player.m_assignedStationTypes = new Station.StationType[0];
@@ -204,7 +207,7 @@ public class AgencyStage
 		for (int i = 0; i < numPedestrianPrefabs; i++)
 		{
 			pedestrianSpawnInfo[i] = new CharacterManager.CharacterSpawnInfo();
-			pedestrianSpawnInfo[i].m_character = PrefabObject("Pedestrian" + i).AddComponent<Pedestrian>();
+			pedestrianSpawnInfo[i].m_character = Prefab("Pedestrian" + i).AddComponent<Pedestrian>();
 			pedestrianSpawnInfo[i].m_probability = 50;
 		}
 
@@ -256,6 +259,17 @@ public class AgencyStage
 			Host.Frame();
 		}
 		return condition();
+	}
+
+	/// <summary>
+	/// Runs frames until an active customer matches, at most the given seconds; that customer, or
+	/// null.
+	/// </summary>
+	public static Customer RunUntilCustomer(Predicate<Customer> match, float seconds)
+	{
+		Customer found = null;
+		RunUntil(() => (found = CharacterManager.ActiveCustomers.Find(match)) != null, seconds);
+		return found;
 	}
 
 	public static Vector3 ScreenPoint(Vector3 worldPosition)

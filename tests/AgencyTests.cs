@@ -28,19 +28,7 @@ public class AgencyTests
 
 	static Customer RunUntilCustomerAt(Station station, float seconds)
 	{
-		Customer found = null;
-		AgencyStage.RunUntil(() =>
-		{
-			foreach (Customer customer in CharacterManager.ActiveCustomers)
-			{
-				if (customer.CurrentStation == station && customer.BrainController.CurrentState.Name == "AtStation")
-				{
-					found = customer;
-					return true;
-				}
-			}
-			return false;
-		}, seconds);
+		Customer found = AgencyStage.RunUntilCustomer(c => c.CurrentStation == station && c.BrainController.CurrentState.Name == "AtStation", seconds);
 		Assert.NotNull(found);
 		return found;
 	}

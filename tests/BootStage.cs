@@ -29,9 +29,6 @@ public static class BootStage
 	/// </summary>
 	public static void RunUntilScreen(ScreenManager.ScreenType screenType)
 	{
-		for (int i = 0; i < 300 && ScreenManager.Instance.CurrentScreenType != screenType; i++)
-		{
-			Host.Frame();
-		}
+		AgencyStage.RunUntil(() => ScreenManager.Instance.CurrentScreenType == screenType, 10);
 	}
 }

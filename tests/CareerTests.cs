@@ -57,12 +57,8 @@ public class CareerTests
 	/// </summary>
 	static Customer RunUntilCustomerWaits()
 	{
-		Customer found = null;
-		Assert.True(AgencyStage.RunUntil(() =>
-		{
-			found = CharacterManager.ActiveCustomers.Find(c => c.CurrentStation != null && c.CurrentStation.Type == Station.StationType.Waiting && c.BrainController.CurrentState.Name == "AtStation");
-			return found != null;
-		}, 15));
+		Customer found = AgencyStage.RunUntilCustomer(c => c.CurrentStation != null && c.CurrentStation.Type == Station.StationType.Waiting && c.BrainController.CurrentState.Name == "AtStation", 15);
+		Assert.NotNull(found);
 		return found;
 	}
 

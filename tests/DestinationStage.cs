@@ -36,7 +36,7 @@ public class DestinationStage
 		}
 		m_agency.m_customerPrefab.m_patienceControllerPrefab = null;
 
-		m_satisfactionPrefab = Prefab("SatisfactionBar");
+		m_satisfactionPrefab = m_agency.Prefab("SatisfactionBar");
 		SatisfactionController satisfactionController = m_satisfactionPrefab.AddComponent<SatisfactionController>();
 		satisfactionController.m_fillBar = FrontendStage.Child(m_satisfactionPrefab, "Fill").transform;
 
@@ -64,30 +64,32 @@ public class DestinationStage
 	}
 
 	/// <summary>
-	/// The destination type's root, named as the screen shuts it down, with its component made
-	/// inactive so the test can set its fields before Awake.
+	/// A root object carrying T, built inactive so setUp sets its fields before Awake.
 	/// </summary>
-	public T BuildTypeRoot<T>(Action<T> setUp) where T : DestinationTypeRoot
+	static T BuildRoot<T>(string name, Action<T> setUp) where T : Component
 	{
-		GameObject rootObject = new GameObject("DestinationTypeRoot");
+		GameObject rootObject = new GameObject(name);
 		rootObject.active = false;
-		T typeRoot = rootObject.AddComponent<T>();
-		setUp(typeRoot);
+		T component = rootObject.AddComponent<T>();
+		setUp(component);
 		rootObject.active = true;
-		return typeRoot;
+		return component;
+	}
+
+	/// <summary>
+	/// The destination type's root, named as the screen shuts it down.
+	/// </summary>
+	public static T BuildTypeRoot<T>(Action<T> setUp) where T : DestinationTypeRoot
+	{
+		return BuildRoot("DestinationTypeRoot", setUp);
 	}
 
 	/// <summary>
 	/// The stage's game mode, its tuning set before Awake (which registers its states).
 	/// </summary>
-	public T BuildGameMode<T>(Action<T> setUp) where T : GameMode
+	public static T BuildGameMode<T>(Action<T> setUp) where T : GameMode
 	{
-		GameObject modeObject = new GameObject("DestinationStageRoot");
-		modeObject.active = false;
-		T gameMode = modeObject.AddComponent<T>();
-		setUp(gameMode);
-		modeObject.active = true;
-		return gameMode;
+		return BuildRoot("DestinationStageRoot", setUp);
 	}
 
 	/// <summary>
@@ -171,13 +173,6 @@ public class DestinationStage
 		m_agency.BuildCharacterManager(maxCustomers, new Customer[] { m_agency.m_customerPrefab }, new float[] { 100 }, 0);
 		ScreenManager.Instance.ChangeScreen(ScreenManager.ScreenType.Destination);
 		return (DestinationScreen)ScreenManager.Instance.CurrentScreen;
-	}
-
-	public GameObject Prefab(string name)
-	{
-		GameObject prefab = new GameObject(name);
-		prefab.transform.parent = m_agency.m_prefabs.transform;
-		return prefab;
 	}
 
 	/// <summary>

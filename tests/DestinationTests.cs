@@ -62,8 +62,8 @@ public class DestinationTests
 			AgencyStage.BuildStation<PhotographStation>(Station.StationType.Photograph, new Vector3(-100, 100, 0), new Vector3[] { new Vector3(0, -60, 0) }, new Vector3[] { new Vector3(0, 60, 0) }, true),
 			AgencyStage.BuildStation<Station>(Station.StationType.Viewfinder, new Vector3(100, 100, 0), new Vector3[] { new Vector3(0, -60, 0), new Vector3(50, -60, 0) }, new Vector3[] { new Vector3(0, 60, 0) }, true),
 			AgencyStage.BuildStation<InfoStation>(Station.StationType.Info, new Vector3(300, 100, 0), new Vector3[] { new Vector3(0, -60, 0), new Vector3(50, -60, 0) }, new Vector3[] { new Vector3(0, 60, 0) }, true) };
-		stage.BuildTypeRoot<DestinationTypeRoot>(r => { });
-		stage.BuildGameMode<GameModeDestinationSightSeeing>(m => { m.m_satisfactionControllerPrefab = stage.m_satisfactionPrefab; setUp(m); });
+		DestinationStage.BuildTypeRoot<DestinationTypeRoot>(r => { });
+		DestinationStage.BuildGameMode<GameModeDestinationSightSeeing>(m => { m.m_satisfactionControllerPrefab = stage.m_satisfactionPrefab; setUp(m); });
 		return stations;
 	}
 
@@ -193,7 +193,7 @@ public class DestinationTests
 	/// </summary>
 	static GameObject PlatePrefab(DestinationStage stage, string name)
 	{
-		GameObject plate = stage.Prefab(name);
+		GameObject plate = stage.m_agency.Prefab(name);
 		plate.AddComponent<BoxCollider>().size = new Vector3(30, 30, 10);
 		FoodPlateStation station = plate.AddComponent<FoodPlateStation>();
 		station.m_sprite = NamedSprite(plate, PLATE_ANIMATIONS);
@@ -252,8 +252,8 @@ public class DestinationTests
 		scene.m_drinkMaker.m_makingDrinksDuration = 0.5f;
 		drinkObject.active = true;
 
-		stage.BuildTypeRoot<DestinationTypeFoodRoot>(r => r.m_takeOrderTutorial = new GameObject("TakeOrderTutorial"));
-		scene.m_gameMode = stage.BuildGameMode<GameModeDestinationFood>(m => {
+		DestinationStage.BuildTypeRoot<DestinationTypeFoodRoot>(r => r.m_takeOrderTutorial = new GameObject("TakeOrderTutorial"));
+		scene.m_gameMode = DestinationStage.BuildGameMode<GameModeDestinationFood>(m => {
 			m.m_satisfactionControllerPrefab = stage.m_satisfactionPrefab;
 			m.m_requiredRandomFood = new GameModeDestinationFood.FoodInfo[0];
 			m.m_minCustomerDecisionTime = m.m_maxCustomerDecisionTime = 0.5f;
@@ -568,11 +568,11 @@ public class DestinationTests
 
 		scene.m_gesture = DestinationStage.BuildGestureWindow(Vector3.zero, new Vector3(-50, 0, 0), new Vector3(50, 0, 0));
 
-		stage.BuildTypeRoot<DestinationTypeBeachRoot>(r => {
+		DestinationStage.BuildTypeRoot<DestinationTypeBeachRoot>(r => {
 			r.m_microGameSlush = scene.m_slush;
 			r.m_startSlushTutorial = new GameObject("StartSlushTutorial");
 			r.m_microGames = new DestinationTypeRoot.MicroGameInfo[] { new DestinationTypeRoot.MicroGameInfo { m_serviceType = ServicesManager.ServiceType.Flip, m_microGame = scene.m_gesture } }; });
-		stage.BuildGameMode<GameModeDestinationBeach>(m => {
+		DestinationStage.BuildGameMode<GameModeDestinationBeach>(m => {
 			m.m_satisfactionControllerPrefab = stage.m_satisfactionPrefab;
 			m.m_minCustomerDecisionTime = m.m_maxCustomerDecisionTime = 1.0f;
 			setUp(m); });

@@ -61,10 +61,7 @@ public static class FrontendStage
 	/// </summary>
 	public static void RunUntilLoading(ScreenManager.ScreenType screenType)
 	{
-		for (int i = 0; i < 300 && !(ScreenManager.Instance.CurrentScreen is LoadingScreen && ScreenManager.Instance.AfterLoadScreenType == screenType); i++)
-		{
-			Host.Frame();
-		}
+		AgencyStage.RunUntil(() => ScreenManager.Instance.CurrentScreen is LoadingScreen && ScreenManager.Instance.AfterLoadScreenType == screenType, 10);
 	}
 
 	/// <summary>

@@ -83,8 +83,7 @@ public class MicroGameStage
 	{
 		T station = AgencyStage.BuildStation<T>(type, new Vector3(0, 150, 0), new Vector3[0], new Vector3[] { new Vector3(0, 60, 0) }, true);
 		station.transform.parent = m_stageRoot.transform;
-		GameObject drinkPrefab = new GameObject("Drink");
-		drinkPrefab.transform.parent = m_agency.m_prefabs.transform;
+		GameObject drinkPrefab = m_agency.Prefab("Drink");
 		Station.Location[] locations = new Station.Location[] { new Station.Location { m_position = new Vector3(-30, 0, 0) }, new Station.Location { m_position = new Vector3(30, 0, 0) } };
 		if (station is BaristaStation)
 		{
@@ -105,11 +104,7 @@ public class MicroGameStage
 	/// </summary>
 	public T Destination<T>(Action<T> setup) where T : DestinationTypeRoot
 	{
-		GameObject rootObject = new GameObject("DestinationTypeRoot");
-		rootObject.active = false;
-		T root = rootObject.AddComponent<T>();
-		setup(root);
-		rootObject.active = true;
+		T root = DestinationStage.BuildTypeRoot(setup);
 		ScreenManager.Instance.ChangeScreen(ScreenManager.ScreenType.Destination);
 		Host.Frame();
 		return root;

@@ -84,12 +84,8 @@ public class MicroGameTests
 	/// </summary>
 	static Customer ServeDate(MicroGameDate date, Station planning)
 	{
-		Customer customer = null;
-		Assert.True(AgencyStage.RunUntil(() =>
-		{
-			customer = CharacterManager.ActiveCustomers.Find(c => c.CurrentStation != null && c.CurrentStation.Type == Station.StationType.Waiting && c.BrainController.CurrentState.Name == "AtStation");
-			return customer != null;
-		}, 20));
+		Customer customer = AgencyStage.RunUntilCustomer(c => c.CurrentStation != null && c.CurrentStation.Type == Station.StationType.Waiting && c.BrainController.CurrentState.Name == "AtStation", 20);
+		Assert.NotNull(customer);
 		Assert.Equal(ServicesManager.ServiceType.Date, customer.DesiredService);
 		AgencyStage.Drag(AgencyStage.Body(customer), planning.transform.position);
 		Assert.True(customer.WaitingForServiceAtStation);
@@ -291,15 +287,11 @@ public class MicroGameTests
 	static Customer StartDestination<T>(DestinationStage stage, Action<T> setUp, params DestinationTypeRoot.MicroGameInfo[] microGames) where T : GameMode
 	{
 		stage.BuildWaiting(2);
-		stage.BuildTypeRoot<DestinationTypeRoot>(r => r.m_microGames = microGames);
-		stage.BuildGameMode<T>(m => setUp(m));
+		DestinationStage.BuildTypeRoot<DestinationTypeRoot>(r => r.m_microGames = microGames);
+		DestinationStage.BuildGameMode(setUp);
 		stage.Start(1);
-		Customer customer = null;
-		Assert.True(AgencyStage.RunUntil(() =>
-		{
-			customer = CharacterManager.ActiveCustomers.Find(c => c.CurrentStation != null && c.BrainController.CurrentState.Name == "AtStation");
-			return customer != null;
-		}, 20));
+		Customer customer = AgencyStage.RunUntilCustomer(c => c.CurrentStation != null && c.BrainController.CurrentState.Name == "AtStation", 20);
+		Assert.NotNull(customer);
 		return customer;
 	}
 
@@ -456,8 +448,8 @@ public class MicroGameTests
 		DestinationStage stage = new DestinationStage(Global.DestinationType.Dance, Global.FlightDestinationType.Italy, Global.LocationType.Location2, 300.0f);
 		MicroGameDance dance = StartDance(stage, 1, 0.2f, 0.05f);
 		float songStart = Time.time;
-		Customer dancer = null;
-		Assert.True(AgencyStage.RunUntil(() => (dancer = CharacterManager.ActiveCustomers.Find(c => c.CurrentStation != null)) != null, 20));
+		Customer dancer = AgencyStage.RunUntilCustomer(c => c.CurrentStation != null, 20);
+		Assert.NotNull(dancer);
 		SatisfactionController satisfaction = ((GameModeDestinationDanceCustomer)dancer.GameModeCustomer).SatisfactionController;
 
 		// The next two beats that follow a gap, so no earlier beat is missed in between.
