@@ -38,8 +38,7 @@ public class AudioManager : Base
 	public AudioClip m_defaultButtonClickAudioClip;
 	
 	AudioSource m_musicSource;
-	List<AudioSource> m_oneShotSources = new List<AudioSource>();
-	List<AudioSource> m_loopingSources = new List<AudioSource>();
+	List<AudioSource> m_effectSources = new List<AudioSource>();
 	List<AudioSource> m_pausedSources = new List<AudioSource>();
 	
 	float m_musicVolume = 1.0f;
@@ -65,19 +64,11 @@ public class AudioManager : Base
 		
 		m_defaultButtonClickAudioClip = null;
 		m_musicSource = null;
-		m_oneShotSources = null;
-		m_loopingSources = null;
+		m_effectSources = null;
 		m_pausedSources = null;
 		m_instance = null;
 	}
 	#endregion
-	
-	void Update()
-	{
-		// Sounds whose objects were destroyed are dropped.
-		m_oneShotSources.RemoveAll(source => source == null);
-		m_loopingSources.RemoveAll(source => source == null);
-	}
 	
 	#region Music
 	/// <summary>
@@ -121,7 +112,6 @@ public class AudioManager : Base
 		}
 		
 		AudioSource source = CreateSource(clip, emitter, 1.0f, 1.0f, false);
-		m_oneShotSources.Add(source);
 		Destroy(source.gameObject, clip.length);
 	}
 	
@@ -130,9 +120,7 @@ public class AudioManager : Base
 	/// </summary>
 	public AudioSource PlayLooping(AudioClip clip, Transform emitter, float volume, float pitch)
 	{
-		AudioSource source = CreateSource(clip, emitter, volume, pitch, true);
-		m_loopingSources.Add(source);
-		return source;
+		return CreateSource(clip, emitter, volume, pitch, true);
 	}
 	
 	public void PlayDefaultButtonClick()
@@ -140,6 +128,9 @@ public class AudioManager : Base
 		Play(m_defaultButtonClickAudioClip, transform);
 	}
 	
+	/// <summary>
+	/// The new source is kept for Pause; sounds whose objects were destroyed are dropped then.
+	/// </summary>
 	AudioSource CreateSource(AudioClip clip, Transform emitter, float volume, float pitch, bool loop)
 	{
 		GameObject sourceObject = new GameObject(clip != null ? "Audio " + clip.name : "Audio");
@@ -161,6 +152,8 @@ public class AudioManager : Base
 		{
 			source.Play();
 		}
+		m_effectSources.RemoveAll(effectSource => effectSource == null);
+		m_effectSources.Add(source);
 		return source;
 	}
 	#endregion
@@ -178,11 +171,7 @@ public class AudioManager : Base
 		m_isPaused = true;
 		
 		PauseSource(m_musicSource);
-		foreach (AudioSource source in m_oneShotSources)
-		{
-			PauseSource(source);
-		}
-		foreach (AudioSource source in m_loopingSources)
+		foreach (AudioSource source in m_effectSources)
 		{
 			PauseSource(source);
 		}

@@ -4,12 +4,14 @@ using UnityEngine;
 /// Gives every material of the object's renderer a fixed render queue, so it draws in that
 /// order. Applied at Awake and again by whoever rebuilds the materials (BMTextMesh).
 /// </summary>
-public class RenderQueue : MonoBehaviour
+public class RenderQueue : Base
 {
 	public int m_renderQueue = 3000;
 	
-	void Awake()
+	public override void Awake()
 	{
+		base.Awake();
+		
 		SetMaterialRenderQueueOrder();
 	}
 	
@@ -20,9 +22,6 @@ public class RenderQueue : MonoBehaviour
 			return;
 		}
 		
-		foreach (Material material in renderer.materials)
-		{
-			material.renderQueue = m_renderQueue;
-		}
+		SetMaterialRenderQueueOrder(m_renderQueue);
 	}
 }
