@@ -72,7 +72,6 @@ public class MicroGameDance : MicroGame
 
 	private List<PlayingAction> m_activeActions;
 	private List<PlayingAction> m_finishedActions;
-	private List<PackedSprite> m_freeSprites;
 
 	#region Base
 	public override void Awake()
@@ -82,7 +81,6 @@ public class MicroGameDance : MicroGame
 		m_song = new List<SongAction>();
 		m_activeActions = new List<PlayingAction>();
 		m_finishedActions = new List<PlayingAction>();
-		m_freeSprites = new List<PackedSprite>();
 		m_playing = false;
 
 		foreach (UIButton actionButton in m_actionButtons)
@@ -101,7 +99,6 @@ public class MicroGameDance : MicroGame
 		m_songSource = null;
 		m_activeActions = null;
 		m_finishedActions = null;
-		m_freeSprites = null;
 	}
 
 	public override void ShowMicroGame(Station station, Customer customer)
@@ -158,7 +155,7 @@ public class MicroGameDance : MicroGame
 			if (action.m_finishedTimer <= 0.0f)
 			{
 				m_finishedActions.RemoveAt(i);
-				FreeSprite(action.m_sprite);
+				ObjectPoolManager.Instance.DestroyPooled(action.m_sprite.gameObject);
 			}
 		}
 	}
@@ -207,11 +204,11 @@ public class MicroGameDance : MicroGame
 
 		foreach (PlayingAction action in m_activeActions)
 		{
-			FreeSprite(action.m_sprite);
+			ObjectPoolManager.Instance.DestroyPooled(action.m_sprite.gameObject);
 		}
 		foreach (PlayingAction action in m_finishedActions)
 		{
-			FreeSprite(action.m_sprite);
+			ObjectPoolManager.Instance.DestroyPooled(action.m_sprite.gameObject);
 		}
 		m_activeActions.Clear();
 		m_finishedActions.Clear();
@@ -323,28 +320,16 @@ public class MicroGameDance : MicroGame
 		}
 	}
 
+	/// <summary>
+	/// A copy of the action template from the pool (DestroyPooled gives it back), shown in this
+	/// window.
+	/// </summary>
 	private PackedSprite GetSprite()
 	{
-		PackedSprite sprite;
-		if (m_freeSprites.Count > 0)
-		{
-			sprite = m_freeSprites[m_freeSprites.Count - 1];
-			m_freeSprites.RemoveAt(m_freeSprites.Count - 1);
-		}
-		else
-		{
-			GameObject spriteObject = (GameObject)GameObject.Instantiate(m_actionSprite.gameObject);
-			spriteObject.transform.parent = transform;
-			spriteObject.transform.localScale = Vector3.one;
-			sprite = spriteObject.GetComponent<PackedSprite>();
-		}
-		sprite.gameObject.SetActiveRecursively(true);
-		return sprite;
-	}
-
-	private void FreeSprite(PackedSprite sprite)
-	{
-		sprite.gameObject.SetActiveRecursively(false);
-		m_freeSprites.Add(sprite);
+		GameObject spriteObject = ObjectPoolManager.Instance.CreatePooled(m_actionSprite.gameObject);
+		spriteObject.transform.parent = transform;
+		spriteObject.transform.localScale = Vector3.one;
+		spriteObject.SetActiveRecursively(true);
+		return spriteObject.GetComponent<PackedSprite>();
 	}
 }
