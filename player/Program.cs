@@ -25,7 +25,8 @@ public static class Program
 	
 	/// <summary>
 	/// What the boot scene holds: an inactive Game object gets its component and cameras set,
-	/// then becomes active, so Game.Awake sees them as the engine's scene load would.
+	/// then becomes active, so Game.Awake sees them as the engine's scene load would. Both cameras
+	/// are orthographic and sized to the 1024x768 layout: screen pixel (x, y) sees (x - 512, y - 384).
 	/// </summary>
 	public static Game BuildBootScene()
 	{
@@ -37,6 +38,12 @@ public static class Program
 		GameObject guiCameraObject = new GameObject("GUICamera", typeof(Camera), typeof(AspectUtility));
 		game.m_gameCamera = gameCameraObject.camera;
 		game.m_guiCamera = guiCameraObject.camera;
+		foreach (Camera camera in new Camera[] { game.m_gameCamera, game.m_guiCamera })
+		{
+			camera.orthographic = true;
+			camera.orthographicSize = 384;
+			camera.transform.position = new Vector3(0, 0, -1000);
+		}
 		
 		gameObject.active = true;
 		return game;

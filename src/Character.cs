@@ -78,6 +78,8 @@ public class Character : Prop
 	protected Path m_path;
 
 	SteeringBehaviour_FollowRoute.Info m_followRouteInfo;
+	// Where the last MoveTo leads (at first, where the character stands).
+	Vector3 m_moveToPosition;
 	DirectionType m_currentDirection = DirectionType.None;
 	MotionType m_currentMotionType = MotionType.None;
 	bool m_idleActionsEnabled = true;
@@ -94,6 +96,7 @@ public class Character : Prop
 		m_followRouteInfo = new SteeringBehaviour_FollowRoute.Info();
 		m_followRouteInfo.m_closeEnoughDistance = CLOSE_ENOUGH_DISTANCE;
 		m_followRouteInfo.m_predictionTime = PREDICTION_TIME;
+		m_moveToPosition = transform.position;
 
 		new CharacterMotionState_Idle("Idle", m_motionController);
 		new CharacterMotionState_Walk("Walk", m_motionController);
@@ -241,6 +244,7 @@ public class Character : Prop
 	/// </summary>
 	public void MoveTo(Vector3 position)
 	{
+		m_moveToPosition = position;
 		m_followRouteInfo.m_route = new Route(GetRoutePoints(Position, position));
 		m_steeringController.FollowRoute.Start(m_followRouteInfo);
 	}
@@ -254,11 +258,12 @@ public class Character : Prop
 	}
 
 	/// <summary>
-	/// True once the walk started by MoveTo has reached its end, or when no walk is under way.
+	/// True once no walk is under way and the character stands within reach of the last MoveTo's
+	/// position.
 	/// </summary>
 	public bool ArrivedAtMoveToLocation()
 	{
-		return !m_steeringController.FollowRoute.IsOn;
+		return !m_steeringController.FollowRoute.IsOn && (Position - m_moveToPosition).magnitude <= CLOSE_ENOUGH_DISTANCE;
 	}
 
 	/// <summary>

@@ -14,7 +14,10 @@ public class InGameScreen : BaseGameScreen
 	{
 		base.Awake();
 
-		// The in-game interface and the managers go with the screen.
+		// The location's background, the day's stage, the in-game interface and the managers go
+		// with the screen.
+		m_nodesToDestroyOnShutdown.Add("LocationRoot");
+		m_nodesToDestroyOnShutdown.Add("LocationStageRoot");
 		m_nodesToDestroyOnShutdown.Add("InGameRoot");
 		m_nodesToDestroyOnShutdown.Add("InterfaceManager");
 		m_nodesToDestroyOnShutdown.Add("ObjectPoolManager");

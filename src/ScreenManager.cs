@@ -114,7 +114,8 @@ public class ScreenManager : Base
 	}
 	
 	/// <summary>
-	/// Shuts the current screen down and makes a new screen of screenType current.
+	/// Shuts the current screen down, clears every pause and makes a new screen of screenType
+	/// current.
 	/// </summary>
 	public void ChangeScreen(ScreenType screenType)
 	{
@@ -126,6 +127,10 @@ public class ScreenManager : Base
 		{
 			m_loadingIndicator.Show(false);
 		}
+		
+		// A pause that the screen left behind (a tally, the failed screen) ends with it.
+		Game.ForceResumeGame();
+		Game.ForceResumeAudio();
 		
 		m_currentScreenType = screenType;
 		m_currentScreen = CreateScreen(screenType);

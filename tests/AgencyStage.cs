@@ -1,12 +1,14 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
-/// An agency stage as its scene would hold it: the Game with an orthographic game camera, tagged
-/// CustomerPath / PlayerPath / PedestrianPath paths, stations, employees, the CharacterManager with
-/// its customer, player and pedestrian prefabs, the career game mode and the InGameRoot with the
-/// top bar. Screen pixel (x, y) sees world (x - 512, y - 384).
+/// An agency stage as its scenes would hold it, reached from the boot scene through the game's own
+/// loading: under the stage scene's root "LocationStageRoot" the tagged CustomerPath /
+/// PlayerPath / PedestrianPath paths, stations, employees and the CharacterManager with its
+/// customer, player and pedestrian prefabs; the career game mode and the InGameRoot with the top
+/// bar. Screen pixel (x, y) sees world (x - 512, y - 384).
 /// Prefabs are active objects under an inactive holder, so they neither wake nor update, and their
 /// copies come out active, as copies of prefab assets do.
 /// </summary>
@@ -22,38 +24,51 @@ public class AgencyStage
 	public CharacterManager m_characterManager;
 	public GameModeCareer m_gameMode;
 	public InGameRoot m_inGameRoot;
+	// The root of the stage scene being built: paths, stations, employees and the CharacterManager
+	// go under it.
+	public static GameObject s_stageRoot;
 
 	public static readonly Vector3 DOOR = new Vector3(-450, -300, 0);
 
 	/// <summary>
-	/// Resets the world with a fresh save folder and builds the Game (its boot run states off, so
-	/// they do not replace the stage's screen), the paths and the prefab holder.
+	/// Boots a fresh game (save folder, the boot scene) to the title screen and makes the prefab
+	/// holder.
 	/// </summary>
-	public AgencyStage(Global.DifficultyType difficulty)
+	public AgencyStage()
 	{
 		BootStage.ResetWithTempData();
-
-		GameObject gameObject = new GameObject("Game");
-		gameObject.active = false;
-		m_game = gameObject.AddComponent<Game>();
-		Camera gameCamera = new GameObject("GameCamera", typeof(Camera)).camera;
-		gameCamera.orthographic = true;
-		gameCamera.orthographicSize = 384;
-		gameCamera.transform.position = new Vector3(0, 0, -1000);
-		m_game.m_gameCamera = gameCamera;
-		m_game.m_guiCamera = new GameObject("GUICamera", typeof(Camera), typeof(AspectUtility)).camera;
-		gameObject.active = true;
-		m_game.enabled = false;
-		Game.GameModeType = Global.GameModeType.Stickler;
-		ProfileManager.Instance.CurrentPlayerProfile.m_difficulty = difficulty;
-
-		BuildPath("CustomerPath", DOOR, new Vector3(450, -300, 0));
-		BuildPath("PlayerPath", new Vector3(-450, -100, 0), new Vector3(450, -100, 0));
-		BuildPath("PedestrianPath", new Vector3(-500, -380, 0), new Vector3(500, -380, 0));
+		s_stageRoot = null;
+		m_game = Program.BuildBootScene();
+		BootStage.RunUntilScreen(ScreenManager.ScreenType.Frontend);
 
 		m_prefabs = new GameObject("Prefabs");
 		m_prefabs.active = false;
 		m_customerPrefab = BuildCustomerPrefab("Customer");
+	}
+
+	/// <summary>
+	/// Starts loading an in-game screen (InGame, InGameTutorial or Endless; by default
+	/// LoadAndChangeScreen from the current screen) and, as the LoadingScreen loads the stage
+	/// scene, makes its root with the paths. The stations and characters are built under it next.
+	/// </summary>
+	public void LoadStage(ScreenManager.ScreenType screenType = ScreenManager.ScreenType.InGame, Action load = null)
+	{
+		FrontendStage.InFrame(load ?? (() => ScreenManager.Instance.LoadAndChangeScreen(screenType, false)));
+		Assert.Equal(screenType, ScreenManager.Instance.AfterLoadScreenType);
+
+		BuildStageRoot("LocationStageRoot");
+	}
+
+	/// <summary>
+	/// A stage scene's root, named as its screen shuts it down, with the paths.
+	/// </summary>
+	public static GameObject BuildStageRoot(string name)
+	{
+		s_stageRoot = new GameObject(name);
+		BuildPath("CustomerPath", DOOR, new Vector3(450, -300, 0));
+		BuildPath("PlayerPath", new Vector3(-450, -100, 0), new Vector3(450, -100, 0));
+		BuildPath("PedestrianPath", new Vector3(-500, -380, 0), new Vector3(500, -380, 0));
+		return s_stageRoot;
 	}
 
 	/// <summary>
@@ -62,6 +77,7 @@ public class AgencyStage
 	static void BuildPath(string tag, Vector3 from, Vector3 to)
 	{
 		GameObject pathObject = new GameObject(tag);
+		pathObject.transform.parent = s_stageRoot.transform;
 		pathObject.active = false;
 		pathObject.tag = tag;
 		PathNode[] nodes = new PathNode[3];
@@ -106,6 +122,7 @@ public class AgencyStage
 	public static T BuildStation<T>(Station.StationType type, Vector3 position, Vector3[] customerLocations, Vector3[] playerLocations, bool stand) where T : Station
 	{
 		GameObject stationObject = new GameObject(type + "Station");
+		stationObject.transform.parent = s_stageRoot.transform;
 		stationObject.active = false;
 		stationObject.transform.position = position;
 		BoxCollider collider = stationObject.AddComponent<BoxCollider>();
@@ -183,6 +200,7 @@ public class AgencyStage
 	public Employee BuildEmployee(Vector3 position, params Station.StationType[] stationTypes)
 	{
 		GameObject employeeObject = new GameObject("Employee");
+		employeeObject.transform.parent = s_stageRoot.transform;
 		employeeObject.active = false;
 		employeeObject.transform.position = position;
 		Employee employee = employeeObject.AddComponent<Employee>();
@@ -212,6 +230,7 @@ public class AgencyStage
 		}
 
 		GameObject managerObject = new GameObject("CharacterManager");
+		managerObject.transform.parent = s_stageRoot.transform;
 		managerObject.active = false;
 		m_characterManager = managerObject.AddComponent<CharacterManager>();
 		m_characterManager.m_maxCustomers = maxCustomers;
@@ -232,17 +251,34 @@ public class AgencyStage
 	}
 
 	/// <summary>
-	/// The career game mode and the InGameRoot (CareerStage's), then the InGame screen, which starts
-	/// the mode's "Intro" on its first frame. The day lasts the default length.
+	/// The rest of the loading screen's scenes: the stage's game mode T, the InGameRoot and, for
+	/// the tutorial and endless, their roots. Runs until the screen is up and has started its game
+	/// mode. The day lasts the default length unless the test has set another.
 	/// </summary>
-	public void StartDay()
+	public T StartDay<T>() where T : GameMode
 	{
-		DayManager.DayDuration = DayManager.DEFAULT_DAY_DURATION;
-		m_gameMode = new GameObject("GameModeCareer").AddComponent<GameModeCareer>();
-
+		ScreenManager.ScreenType screenType = ScreenManager.Instance.AfterLoadScreenType;
+		T gameMode = new GameObject(typeof(T).Name).AddComponent<T>();
+		m_gameMode = gameMode as GameModeCareer;
 		m_inGameRoot = CareerStage.BuildInGameRoot();
+		if (screenType == ScreenManager.ScreenType.InGameTutorial)
+		{
+			CareerStage.BuildInGameTutorialRoot(2);
+		}
+		else if (screenType == ScreenManager.ScreenType.Endless)
+		{
+			// The endless mode's curves as set in its scene: patience runs 1x to 2x over the day,
+			// wallets from their lowest to their highest.
+			GameModeEndless endless = gameMode as GameModeEndless;
+			endless.m_patienceMultiplierCurve = AnimationCurve.Linear(0, 1, 1, 2);
+			endless.m_walletCurve = AnimationCurve.Linear(0, 0, 1, 1);
+			CareerStage.BuildEndlessRoot();
+		}
 
-		ScreenManager.Instance.ChangeScreen(ScreenManager.ScreenType.InGame);
+		BootStage.RunUntilScreen(screenType);
+		// The screen starts its game mode on its first frame.
+		Host.Frame();
+		return gameMode;
 	}
 
 	/// <summary>

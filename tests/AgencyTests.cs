@@ -14,14 +14,15 @@ public class AgencyTests
 	/// </summary>
 	static AgencyStage StartDay(Global.DifficultyType difficulty, int numWaitingSeats, int maxCustomers, params Station.StationType[] employeeStationTypes)
 	{
-		AgencyStage stage = new AgencyStage(difficulty);
+		AgencyStage stage = CareerStage.Boot(difficulty);
+		stage.LoadStage();
 		stage.BuildStations(numWaitingSeats);
 		if (employeeStationTypes.Length > 0)
 		{
 			stage.BuildEmployee(new Vector3(-200, -50, 0), employeeStationTypes);
 		}
 		stage.BuildCharacterManager(maxCustomers, new Customer[] { stage.m_customerPrefab }, new float[] { 100 }, 0);
-		stage.StartDay();
+		stage.StartDay<GameModeCareer>();
 		Assert.True(AgencyStage.RunUntil(() => CharacterManager.SpawnCustomers, 10));
 		return stage;
 	}
@@ -57,11 +58,12 @@ public class AgencyTests
 	[Fact]
 	public void CustomersSpawnByWeightWhileASeatIsFreeAndWaitWithTheirPatience()
 	{
-		AgencyStage stage = new AgencyStage(Global.DifficultyType.Beginner);
+		AgencyStage stage = CareerStage.Boot(Global.DifficultyType.Beginner);
+		stage.LoadStage();
 		stage.BuildStations(2);
 		Customer rare = stage.BuildCustomerPrefab("Rare");
 		stage.BuildCharacterManager(10, new Customer[] { stage.m_customerPrefab, rare }, new float[] { 100, 0 }, 0);
-		stage.StartDay();
+		stage.StartDay<GameModeCareer>();
 
 		Host.Run(20);
 
@@ -165,7 +167,8 @@ public class AgencyTests
 	[Fact]
 	public void PedestriansWalkPastTheAgency()
 	{
-		AgencyStage stage = new AgencyStage(Global.DifficultyType.Beginner);
+		AgencyStage stage = CareerStage.Boot(Global.DifficultyType.Beginner);
+		AgencyStage.BuildStageRoot("LocationStageRoot");
 		stage.BuildStations(1);
 		stage.BuildCharacterManager(0, new Customer[0], new float[0], 2);
 
@@ -187,7 +190,8 @@ public class AgencyTests
 	[Fact]
 	public void ServicesAreChosenWithinTheWalletWhenAnyChainFitsIt()
 	{
-		AgencyStage stage = new AgencyStage(Global.DifficultyType.Beginner);
+		AgencyStage stage = CareerStage.Boot(Global.DifficultyType.Beginner);
+		AgencyStage.BuildStageRoot("LocationStageRoot");
 		stage.BuildStations(1);
 		AgencyStage.BuildStation<Station>(Station.StationType.Planning, new Vector3(0, 300, 0), new Vector3[] { Vector3.zero }, new Vector3[0], true);
 		AgencyStage.BuildStation<Station>(Station.StationType.Hotel, new Vector3(200, 300, 0), new Vector3[] { Vector3.zero }, new Vector3[0], true);
@@ -222,7 +226,8 @@ public class AgencyTests
 	[Fact]
 	public void OnlyServicesOfStationsOnTheStageAreWanted()
 	{
-		AgencyStage stage = new AgencyStage(Global.DifficultyType.Beginner);
+		AgencyStage stage = CareerStage.Boot(Global.DifficultyType.Beginner);
+		AgencyStage.BuildStageRoot("LocationStageRoot");
 		stage.BuildCharacterManager(1, new Customer[] { stage.m_customerPrefab }, new float[] { 100 }, 0);
 		Customer customer = (Customer)CharacterManager.Instance.SpawnCharacter(stage.m_customerPrefab.gameObject, "Shopper");
 
@@ -261,7 +266,8 @@ public class AgencyTests
 	[Fact]
 	public void AStateRefusingTheChangeKeepsTheMachineInItUnlessForced()
 	{
-		AgencyStage stage = new AgencyStage(Global.DifficultyType.Beginner);
+		AgencyStage stage = CareerStage.Boot(Global.DifficultyType.Beginner);
+		AgencyStage.BuildStageRoot("LocationStageRoot");
 		Employee employee = stage.BuildEmployee(Vector3.zero, Station.StationType.Brochure);
 		MotionController motion = employee.MotionController;
 

@@ -11,14 +11,12 @@ using Xunit;
 public static class CareerStage
 {
 	/// <summary>
-	/// A fresh game (save folder, the agency stage's Game with its run states on) booted to the
-	/// title screen.
+	/// A fresh game booted to the title screen, its profile playing at the difficulty.
 	/// </summary>
 	public static AgencyStage Boot(Global.DifficultyType difficulty)
 	{
-		AgencyStage stage = new AgencyStage(difficulty);
-		stage.m_game.enabled = true;
-		BootStage.RunUntilScreen(ScreenManager.ScreenType.Frontend);
+		AgencyStage stage = new AgencyStage();
+		ProfileManager.Instance.CurrentPlayerProfile.m_difficulty = difficulty;
 		return stage;
 	}
 
@@ -30,32 +28,10 @@ public static class CareerStage
 	/// </summary>
 	public static T LoadDay<T>(AgencyStage stage, ScreenManager.ScreenType screenType, int maxCustomers, Action load = null) where T : GameMode
 	{
-		FrontendStage.InFrame(load ?? (() => ScreenManager.Instance.LoadAndChangeScreen(screenType, false)));
-		Assert.Equal(screenType, ScreenManager.Instance.AfterLoadScreenType);
-
+		stage.LoadStage(screenType, load);
 		stage.BuildStations(1);
 		stage.BuildCharacterManager(maxCustomers, new Customer[] { stage.m_customerPrefab }, new float[] { 100 }, 0);
-		T gameMode = new GameObject(typeof(T).Name).AddComponent<T>();
-		stage.m_gameMode = gameMode as GameModeCareer;
-		stage.m_inGameRoot = BuildInGameRoot();
-		if (screenType == ScreenManager.ScreenType.InGameTutorial)
-		{
-			BuildInGameTutorialRoot(2);
-		}
-		else if (screenType == ScreenManager.ScreenType.Endless)
-		{
-			// The endless mode's curves as set in its scene: patience runs 1x to 2x over the day,
-			// wallets from their lowest to their highest.
-			GameModeEndless endless = gameMode as GameModeEndless;
-			endless.m_patienceMultiplierCurve = AnimationCurve.Linear(0, 1, 1, 2);
-			endless.m_walletCurve = AnimationCurve.Linear(0, 0, 1, 1);
-			BuildEndlessRoot();
-		}
-
-		BootStage.RunUntilScreen(screenType);
-		// The screen starts its game mode on its first frame.
-		Host.Frame();
-		return gameMode;
+		return stage.StartDay<T>();
 	}
 
 	/// <summary>

@@ -100,9 +100,9 @@ public class CareerTests
 
 		Assert.IsType<InGameScreen>(ScreenManager.Instance.CurrentScreen);
 		Assert.Equal(Global.GameModeType.Stickler, Game.GameModeType);
-		// Intro ends as the player has walked in.
+		// Intro ends as the player has walked in to its spot.
 		Assert.True(AgencyStage.RunUntil(() => CareerStage.GameState == "InGame", 10));
-		Assert.True(CharacterManager.Player.ArrivedAtMoveToLocation());
+		Assert.Equal(new Vector3(0, -50, 0), CharacterManager.Player.Position);
 		Assert.True(Root.m_gameStartNotifierWindow.gameObject.active);
 		Assert.True(TopBar.m_clockSprite.gameObject.active);
 		Assert.True(CharacterManager.SpawnCustomers);
@@ -342,7 +342,7 @@ public class CareerTests
 	[InlineData(false, ScreenManager.ScreenType.WorldMap)]
 	public void WithNoLivesLeftTheDayFailsAndTheFailedScreenRetriesOrLeaves(bool yes, ScreenManager.ScreenType nextScreen)
 	{
-		StartCareerDay(Global.DifficultyType.Beginner, 600, 0);
+		AgencyStage stage = StartCareerDay(Global.DifficultyType.Beginner, 600, 0);
 		GameMode gameMode = ScreenManager.Instance.CurrentScreen.GameMode;
 		for (int i = 0; i < 2; i++)
 		{
@@ -363,6 +363,20 @@ public class CareerTests
 		FrontendStage.Tap(yes ? failedScreen.m_yesButton : failedScreen.m_noButton);
 		Assert.IsType<LoadingScreen>(ScreenManager.Instance.CurrentScreen);
 		Assert.Equal(nextScreen, ScreenManager.Instance.AfterLoadScreenType);
+		if (yes)
+		{
+			// The retried day, loaded in its turn, has only its own stage and its clock runs.
+			AgencyStage.BuildStageRoot("LocationStageRoot");
+			stage.BuildStations(1);
+			stage.BuildCharacterManager(0, new Customer[] { stage.m_customerPrefab }, new float[] { 100 }, 0);
+			stage.StartDay<GameModeCareer>();
+			Assert.True(AgencyStage.RunUntil(() => CareerStage.GameState == "InGame", 10));
+			Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(CharacterManager)));
+			Assert.Single(StationManager.Instance.GetStationsOfType(Station.StationType.Brochure));
+			float clock = TopBar.m_clockBar.Value;
+			Host.Run(2);
+			Assert.True(TopBar.m_clockBar.Value < clock);
+		}
 		Assert.Empty(Host.Errors);
 	}
 

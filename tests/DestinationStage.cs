@@ -20,14 +20,23 @@ public class DestinationStage
 	public Station m_waiting;
 
 	/// <summary>
-	/// Every tutorial counts as seen unless a test asks otherwise, so the mode starts at Intro.
+	/// A fresh game at the destination's location that loads it from the title screen. Every
+	/// tutorial counts as seen unless a test asks otherwise, so the mode starts at Intro.
 	/// </summary>
 	public DestinationStage(Global.DestinationType destinationType, Global.FlightDestinationType flightDestination, Global.LocationType location, float dayDuration)
+		: this(Boot(destinationType, flightDestination, location), dayDuration, () => ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.Destination, false))
 	{
-		m_agency = new AgencyStage(Global.DifficultyType.Beginner);
-		Game.CurrentLocation = location;
-		Game.CurrentDestination = destinationType;
-		Game.CurrentFlightDestination = flightDestination;
+	}
+
+	/// <summary>
+	/// The destination that load starts loading (the travel map's Fly, in a running game), its
+	/// scenes built while it loads.
+	/// </summary>
+	public DestinationStage(AgencyStage agency, float dayDuration, Action load)
+	{
+		m_agency = agency;
+		FrontendStage.InFrame(load);
+		AgencyStage.BuildStageRoot("DestinationStageRoot");
 		DayManager.DayDuration = dayDuration;
 		DayManager.ClockCountdownEnabled = false;
 		foreach (Global.TutorialType tutorialType in Enum.GetValues(typeof(Global.TutorialType)))
@@ -41,6 +50,15 @@ public class DestinationStage
 		satisfactionController.m_fillBar = FrontendStage.Child(m_satisfactionPrefab, "Fill").transform;
 
 		BuildDestinationRoot();
+	}
+
+	static AgencyStage Boot(Global.DestinationType destinationType, Global.FlightDestinationType flightDestination, Global.LocationType location)
+	{
+		AgencyStage agency = new AgencyStage();
+		Game.CurrentLocation = location;
+		Game.CurrentDestination = destinationType;
+		Game.CurrentFlightDestination = flightDestination;
+		return agency;
 	}
 
 	void BuildDestinationRoot()
@@ -85,11 +103,14 @@ public class DestinationStage
 	}
 
 	/// <summary>
-	/// The stage's game mode, its tuning set before Awake (which registers its states).
+	/// The stage's game mode under the stage root, its tuning set before Awake (which registers its
+	/// states).
 	/// </summary>
 	public static T BuildGameMode<T>(Action<T> setUp) where T : GameMode
 	{
-		return BuildRoot("DestinationStageRoot", setUp);
+		T gameMode = BuildRoot(typeof(T).Name, setUp);
+		gameMode.transform.parent = AgencyStage.s_stageRoot.transform;
+		return gameMode;
 	}
 
 	/// <summary>
@@ -171,7 +192,7 @@ public class DestinationStage
 	public DestinationScreen Start(int maxCustomers)
 	{
 		m_agency.BuildCharacterManager(maxCustomers, new Customer[] { m_agency.m_customerPrefab }, new float[] { 100 }, 0);
-		ScreenManager.Instance.ChangeScreen(ScreenManager.ScreenType.Destination);
+		BootStage.RunUntilScreen(ScreenManager.ScreenType.Destination);
 		return (DestinationScreen)ScreenManager.Instance.CurrentScreen;
 	}
 

@@ -85,6 +85,24 @@ public class DestinationTests
 		Assert.Equal("2", stage.m_tally.m_customersServedLabel.Text);
 		stage.m_tally.m_continueButton.Tap();
 		Assert.Equal(ScreenManager.ScreenType.WorldMap, ScreenManager.Instance.AfterLoadScreenType);
+
+		// The next flight, Hawaii's full plane: the world map's travel button, the travel map's
+		// next destination and Fly; that destination plays to its tally.
+		ProfileManager.PlayerProfile profile = ProfileManager.Instance.CurrentPlayerProfile;
+		profile.DestinationTravelUnlocked = true;
+		ProfileManager.PlayerProfile.FlightData full = new ProfileManager.PlayerProfile.FlightData();
+		full.m_numPassengers = Global.GetMaxPlaneSeats();
+		profile.AddFlightData(Global.LocationType.Location1, Global.FlightDestinationType.Hawaii, full);
+		WorldMapRoot worldMap = MapsStage.BuildWorldMapScene();
+		BootStage.RunUntilScreen(ScreenManager.ScreenType.WorldMap);
+		TravelMapRoot travelMap = FrontendStage.LoadScreen(ScreenManager.ScreenType.TravelMap, MapsStage.BuildTravelMapScenes, worldMap.m_travelButton.Tap);
+		FrontendStage.Tap(travelMap.m_travelMapInterfaceScreen.m_nextButton);
+		Host.Run(1.2f);
+		stage = new DestinationStage(stage.m_agency, 30.0f, travelMap.m_travelMapInterfaceScreen.m_flyButton.Tap);
+		stations = BuildSightseeing(stage, m => { m.m_maxCustomersForStage = 1; m.m_minCustomerDecisionTime = m.m_maxCustomerDecisionTime = 1.0f; });
+		stage.Start(4);
+		Assert.Equal(Global.FlightDestinationType.Hawaii, Game.CurrentFlightDestination);
+		Assert.True(AgencyStage.RunUntil(() => { DestinationStage.PlayFrame(stations); return stage.m_tally.gameObject.active; }, 60.0f));
 		Assert.Empty(Host.Errors);
 	}
 
@@ -666,6 +684,8 @@ public class DestinationTests
 		DestinationStage stage = new DestinationStage(Global.DestinationType.Beach, Global.FlightDestinationType.Italy, Global.LocationType.Location2, 30.0f);
 		BeachScene scene = BuildBeach(stage, m => { m.m_maxCustomersForStage = 2; m.m_serviceSatisfactionBoost = 0.25f; m.m_satisfactionFillDuration = 1000.0f; });
 		stage.Start(4);
+		// The dice, set so that the two customers ask for both a coconut drink and a turn.
+		UnityEngine.Random.InitState(1);
 
 		Assert.True(AgencyStage.RunUntil(() => { PlayBeach(scene); return stage.m_tally.gameObject.active; }, 150.0f));
 		Assert.Equal(2, stage.m_topBar.CustomersServed);

@@ -80,12 +80,12 @@ public static class FrontendStage
 	}
 
 	/// <summary>
-	/// From the current screen, loads another with its scene built while it loads, and runs the
-	/// screen's first frame.
+	/// From the current screen, loads another (by default LoadAndChangeScreen; else load, a tap
+	/// that loads it) with its scene built while it loads, and runs the screen's first frame.
 	/// </summary>
-	public static T LoadScreen<T>(ScreenManager.ScreenType screenType, Func<T> buildScene)
+	public static T LoadScreen<T>(ScreenManager.ScreenType screenType, Func<T> buildScene, Action load = null)
 	{
-		InFrame(() => ScreenManager.Instance.LoadAndChangeScreen(screenType, false));
+		InFrame(load ?? (() => ScreenManager.Instance.LoadAndChangeScreen(screenType, false)));
 		T root = buildScene();
 		BootStage.RunUntilScreen(screenType);
 		Host.Frame();

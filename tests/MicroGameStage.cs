@@ -4,16 +4,16 @@ using UnityEngine;
 
 /// <summary>
 /// The micro-games' scenes as their scene files would hold them: an AgencyStage (the Game, paths,
-/// customer prefab) whose gui camera looks at the 1024x768 layout (screen pixel (x, y) sees
-/// gui (x - 512, y - 384)), the micro-game windows (buttons, sprites with their frames, the result
-/// badge prefab) hidden in their roots, and the destination roots that hand them to the stations.
+/// customer prefab; the boot scene's gui camera sees gui (x - 512, y - 384) at screen pixel
+/// (x, y)), the micro-game windows (buttons, sprites with their frames, the result badge prefab)
+/// hidden in their roots, and the destination roots that hand them to the stations.
 /// </summary>
 public class MicroGameStage
 {
 	public AgencyStage m_agency;
 	public GameObject m_stageRoot;
 
-	public MicroGameStage() : this(new AgencyStage(Global.DifficultyType.Beginner))
+	public MicroGameStage() : this(CareerStage.Boot(Global.DifficultyType.Beginner))
 	{
 	}
 
@@ -23,11 +23,6 @@ public class MicroGameStage
 	public MicroGameStage(AgencyStage agency)
 	{
 		m_agency = agency;
-		Camera guiCamera = m_agency.m_game.m_guiCamera;
-		guiCamera.orthographic = true;
-		guiCamera.orthographicSize = 384;
-		guiCamera.transform.position = new Vector3(0, 0, -1000);
-		m_stageRoot = new GameObject("DestinationStageRoot");
 	}
 
 	#region Scene pieces
@@ -99,13 +94,15 @@ public class MicroGameStage
 	}
 
 	/// <summary>
-	/// The destination's scenes: its type root (filled by setup before it wakes) and the Destination
-	/// screen. The game mode is built before.
+	/// The Destination screen loaded with its scenes: the stage root and the type root (filled by
+	/// setup before it wakes). The game mode is built before.
 	/// </summary>
 	public T Destination<T>(Action<T> setup) where T : DestinationTypeRoot
 	{
+		FrontendStage.InFrame(() => ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.Destination, false));
+		m_stageRoot = AgencyStage.BuildStageRoot("DestinationStageRoot");
 		T root = DestinationStage.BuildTypeRoot(setup);
-		ScreenManager.Instance.ChangeScreen(ScreenManager.ScreenType.Destination);
+		BootStage.RunUntilScreen(ScreenManager.ScreenType.Destination);
 		Host.Frame();
 		return root;
 	}

@@ -68,12 +68,13 @@ public class MicroGameTests
 	static AgencyStage DateDay(MicroGameStage stage, MicroGameDate date, out Station planning)
 	{
 		AgencyStage agency = stage.m_agency;
+		agency.LoadStage();
 		agency.BuildStations(2);
 		planning = AgencyStage.BuildStation<PlanningStation>(Station.StationType.Planning, new Vector3(-100, 250, 0), new Vector3[] { new Vector3(-30, -60, 0), new Vector3(30, -60, 0) }, new Vector3[] { new Vector3(0, 60, 0) }, true);
 		AgencyStage.SetServiceProbabilities(agency.m_customerPrefab, 0);
 		agency.m_customerPrefab.m_serviceProbabilities.m_date = 100;
 		agency.BuildCharacterManager(2, new Customer[] { agency.m_customerPrefab }, new float[] { 100 }, 0);
-		agency.StartDay();
+		agency.StartDay<GameModeCareer>();
 		agency.m_inGameRoot.m_microGameDate = date;
 		return agency;
 	}
@@ -315,6 +316,8 @@ public class MicroGameTests
 		// A stroke left to right on the left of the window, one top to bottom on its right.
 		MicroGameGestureWindow gestureWindow = DestinationStage.BuildGestureWindow(new Vector3(-100, 0, 0), new Vector3(-50, 0, 0), new Vector3(50, 0, 0),
 			new Vector3(100, 0, 0), new Vector3(0, 50, 0), new Vector3(0, -50, 0));
+		// The dice, set so that the customer asks to be turned twice.
+		UnityEngine.Random.InitState(1);
 		RecordingBeachMatStation mat = AgencyStage.BuildStation<RecordingBeachMatStation>(Station.StationType.BeachMat, new Vector3(200, 100, 0), new Vector3[] { Vector3.zero }, new Vector3[] { new Vector3(0, -60, 0) }, false);
 		Customer customer = StartDestination<GameModeDestinationBeach>(stage, m => { m.m_satisfactionControllerPrefab = stage.m_satisfactionPrefab; m.m_minCustomerDecisionTime = m.m_maxCustomerDecisionTime = 1.0f; },
 			new DestinationTypeRoot.MicroGameInfo { m_serviceType = ServicesManager.ServiceType.Flip, m_microGame = gestureWindow });

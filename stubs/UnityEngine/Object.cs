@@ -63,9 +63,11 @@ namespace UnityEngine
 		}
 
 		#region Static
+		/// <summary>Destroys the object at the end of the current frame, paused or not.</summary>
 		public static void Destroy(Object obj)
 		{
-			Destroy(obj, 0f);
+			if (!IsNull(obj))
+				World.ScheduleDestroy(obj, double.NegativeInfinity);
 		}
 
 		/// <summary>Destroys the object at the end of the frame once t seconds (scaled) have passed.</summary>
@@ -73,7 +75,7 @@ namespace UnityEngine
 		{
 			if (IsNull(obj))
 				return;
-			World.ScheduleDestroy(obj, Time.time + t);
+			World.ScheduleDestroy(obj, Time.s_time + t);
 		}
 
 		public static void DontDestroyOnLoad(Object target)
