@@ -143,6 +143,7 @@ public class GameModeCareerTutorial : GameModeCareer
 	void FinishTutorial()
 	{
 		ProfileManager.Instance.CurrentPlayerProfile.SetHasSeenTutorial(Global.TutorialType.Career, true);
+		ProfileManager.Instance.WriteProfiles();
 
 		if (Game.LoadedTutorialFromHowToPlay)
 		{

@@ -58,6 +58,7 @@ public class InGameTutorialSkipDialog : Window
 				// Set before the screen change, so the flag is already stored when the next screen
 				// loads.
 				profile.SetHasSeenTutorial(Global.TutorialType.Career,true);
+				ProfileManager.Instance.WriteProfiles();
 				
 				// A tutorial entered from How To Play goes back to the frontend; otherwise the
 				// game carries on into normal play.

@@ -110,6 +110,7 @@ public class StoryInterfaceScreen : Base
 								
 								// if coming from the front end story screen then save out flag
 								currentProfile.HasSeenIntroStory = true;
+								ProfileManager.Instance.WriteProfiles();
 								
 								ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.AgencyMap, false);
 							}

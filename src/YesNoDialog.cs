@@ -91,6 +91,7 @@ public class YesNoDialog : Window
 			if (Game.CurrentStoryType == Global.StoryType.Intro)
 			{
 				ProfileManager.Instance.CurrentPlayerProfile.HasSeenIntroStory = true;
+				ProfileManager.Instance.WriteProfiles();
 				ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.AgencyMap, false);
 			}
 			else if (Game.CurrentStoryType == Global.StoryType.Outro)

@@ -270,6 +270,7 @@ public class CareerTests
 		Assert.False(Profile.GetHasSeenTutorial(Global.TutorialType.Career));
 
 		FrontendStage.Tap(steps[1].m_infoWindows[0].m_continueButton);
+		ProfileManager.Instance.ReadProfiles();
 		Assert.True(Profile.GetHasSeenTutorial(Global.TutorialType.Career));
 		BootStage.RunUntilScreen(ScreenManager.ScreenType.Frontend);
 		Assert.Equal(ScreenManager.ScreenType.Frontend, ScreenManager.Instance.CurrentScreenType);
@@ -433,6 +434,8 @@ public class CareerTests
 		Assert.True(skipDialog.gameObject.active);
 		FrontendStage.Tap(yes ? skipDialog.m_yesButton : skipDialog.m_noButton);
 
+		Assert.Equal(yes, Profile.GetHasSeenTutorial(Global.TutorialType.Career));
+		ProfileManager.Instance.ReadProfiles();
 		Assert.Equal(yes, Profile.GetHasSeenTutorial(Global.TutorialType.Career));
 		if (yes)
 		{

@@ -191,7 +191,7 @@ public class FrontendTests
 
 	#region Story
 	[Fact]
-	public void IntroStoryShowsBalloonsWithThePlayersNameAndEndsOnTheAgencyMap()
+	public void IntroStoryShowsBalloonsWithThePlayersNameAndEndsOnTheAgencyMapSeenForGood()
 	{
 		FrontendStage.FrontendScene scene = Boot();
 		FrontendStage.Tap(scene.m_title.m_startButton);
@@ -215,6 +215,10 @@ public class FrontendTests
 		Assert.True(ProfileManager.Instance.CurrentPlayerProfile.HasSeenIntroStory);
 		Assert.Equal(ScreenManager.ScreenType.AgencyMap, ScreenManager.Instance.AfterLoadScreenType);
 		Assert.Empty(Host.Errors);
+
+		// A restart on the same save folder keeps it seen.
+		Host.Reset();
+		Assert.True(ProfileManager.Instance.CurrentPlayerProfile.HasSeenIntroStory);
 	}
 
 	[Fact]
@@ -242,6 +246,8 @@ public class FrontendTests
 		Assert.True(ProfileManager.Instance.CurrentPlayerProfile.HasSeenIntroStory);
 		Assert.Equal(ScreenManager.ScreenType.AgencyMap, ScreenManager.Instance.AfterLoadScreenType);
 		Assert.Empty(Host.Errors);
+		Host.Reset();
+		Assert.True(ProfileManager.Instance.CurrentPlayerProfile.HasSeenIntroStory);
 	}
 
 	[Fact]
