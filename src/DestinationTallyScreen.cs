@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Popup shown at the end of a destination stage. It counts up the satisfaction earned, then the
-/// customers served, advances the flight destination to its next stage in the profile and adds
-/// the satisfaction to the location's.
+/// customers served, advances the flight destination to its next stage in the profile, empties
+/// its plane and adds the satisfaction to the location's.
 /// </summary>
 public class DestinationTallyScreen : Window
 {
@@ -126,6 +126,7 @@ public class DestinationTallyScreen : Window
 			playerProfile.AddFlightData(Game.CurrentLocation, Game.CurrentFlightDestination, flightData);
 		}
 		flightData.m_stageNumber++;
+		flightData.m_numPassengers = 0;
 		RankManager.AddSatisfaction(topInterfaceBar.Satisfaction);
 		ProfileManager.Instance.WriteProfiles();
 

@@ -68,9 +68,12 @@ public class DestinationTests
 	}
 
 	[Fact]
-	public void SightseeingCustomersAreSentToSightsAndServedThenTheTallyCountsThem()
+	public void SightseeingCustomersAreSentToSightsAndServedThenTheTallyCountsThemAndEmptiesThePlane()
 	{
 		DestinationStage stage = new DestinationStage(Global.DestinationType.SightSeeing, Global.FlightDestinationType.NewYork, Global.LocationType.Location1, 30.0f);
+		ProfileManager.PlayerProfile.FlightData full = new ProfileManager.PlayerProfile.FlightData();
+		full.m_numPassengers = Global.GetMaxPlaneSeats();
+		ProfileManager.Instance.CurrentPlayerProfile.AddFlightData(Global.LocationType.Location1, Global.FlightDestinationType.NewYork, full);
 		List<Station> stations = BuildSightseeing(stage, m => { m.m_maxCustomersForStage = 2; m.m_serviceSatisfactionBoost = 0.3f; m.m_satisfactionFillDuration = 1000.0f; m.m_minCustomerDecisionTime = m.m_maxCustomerDecisionTime = 1.0f; });
 		stage.Start(4);
 
@@ -79,6 +82,9 @@ public class DestinationTests
 		Assert.Equal("0", stage.m_topBar.m_customersLostLabel.Text);
 		Assert.Equal(2, stage.m_topBar.Satisfaction);
 		Assert.Equal(1, ProfileManager.Instance.CurrentPlayerProfile.GetFlightDestinationStageNumber(Global.LocationType.Location1, Global.FlightDestinationType.NewYork));
+		// The trip empties its plane, saved.
+		ProfileManager.Instance.ReadProfiles();
+		Assert.Equal(0, ProfileManager.Instance.CurrentPlayerProfile.GetFlightData(Global.LocationType.Location1, Global.FlightDestinationType.NewYork).m_numPassengers);
 
 		Assert.True(AgencyStage.RunUntil(() => stage.m_tally.m_continueButton.gameObject.active, 10.0f));
 		Assert.Equal("2", stage.m_tally.m_satisfactionLabel.Text);
