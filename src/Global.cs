@@ -69,6 +69,7 @@ public static class Global
 	public enum DifficultyType
 	{
 		Beginner,
+		Casual,
 		Expert
 	}
 	

@@ -68,7 +68,7 @@ public class ProfileManager : Base
 		}
 		
 		public string m_name = string.Empty;
-		public Global.DifficultyType m_difficulty = Global.DifficultyType.Beginner;
+		public Global.DifficultyType m_difficulty = Global.DifficultyType.Casual;
 		public bool m_hasSeenIntroStory;
 		public bool m_shoppingUnlocked;
 		public bool m_destinationTravelUnlocked;
@@ -96,6 +96,7 @@ public class ProfileManager : Base
 		public Global.DifficultyType Difficulty
 		{
 			get { return m_difficulty; }
+			set { m_difficulty = value; }
 		}
 		
 		[JsonIgnore]

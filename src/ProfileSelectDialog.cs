@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Picks the player profile (FrontendRoot.m_profileSelectDialog). Each profile has a slot button
 /// labelled with its name; New asks for a name, typed on the keyboard (letters, digits and space;
-/// Backspace deletes, Return or OK creates the profile). Either way the chosen profile becomes the
+/// Backspace deletes, Return or OK creates the profile) and its difficulty picked by a button that
+/// cycles Beginner, Casual and Expert (Casual first). Either way the chosen profile becomes the
 /// current one, the profiles are saved and the title screen shows the new name.
 /// </summary>
 public class ProfileSelectDialog : Window
@@ -17,9 +18,12 @@ public class ProfileSelectDialog : Window
 	public GameObject m_nameEntryGroup;
 	public BMTextMesh m_nameEntryLabel;
 	public UIButton m_nameEntryOkButton;
+	public UIButton m_difficultyButton;
+	public BMTextMesh m_difficultyLabel;
 
 	bool m_enteringName = false;
 	string m_newProfileName = string.Empty;
+	Global.DifficultyType m_newProfileDifficulty = Global.DifficultyType.Casual;
 
 	#region Initialization
 	public override void Awake()
@@ -33,6 +37,7 @@ public class ProfileSelectDialog : Window
 		m_newProfileButton.SetInputDelegate(ButtonInputDelegate);
 		m_closeButton.SetInputDelegate(ButtonInputDelegate);
 		m_nameEntryOkButton.SetInputDelegate(ButtonInputDelegate);
+		m_difficultyButton.SetInputDelegate(ButtonInputDelegate);
 	}
 
 	public override void OnDestroy()
@@ -46,6 +51,8 @@ public class ProfileSelectDialog : Window
 		m_nameEntryGroup = null;
 		m_nameEntryLabel = null;
 		m_nameEntryOkButton = null;
+		m_difficultyButton = null;
+		m_difficultyLabel = null;
 	}
 	#endregion
 
@@ -143,11 +150,18 @@ public class ProfileSelectDialog : Window
 				m_enteringName = true;
 				m_newProfileName = string.Empty;
 				m_nameEntryLabel.Text = m_newProfileName;
+				m_newProfileDifficulty = Global.DifficultyType.Casual;
+				m_difficultyLabel.Text = m_newProfileDifficulty.ToString();
 				m_nameEntryGroup.SetActiveRecursively(true);
 			}
 			else if (pointerInfo.targetObj == m_nameEntryOkButton)
 			{
 				CreateProfile();
+			}
+			else if (pointerInfo.targetObj == m_difficultyButton)
+			{
+				m_newProfileDifficulty = (m_newProfileDifficulty == Global.DifficultyType.Expert) ? Global.DifficultyType.Beginner : m_newProfileDifficulty + 1;
+				m_difficultyLabel.Text = m_newProfileDifficulty.ToString();
 			}
 			else
 			{
@@ -176,7 +190,7 @@ public class ProfileSelectDialog : Window
 		}
 
 		// The new profile becomes the current one.
-		ProfileManager.Instance.CreatePlayerProfile(name);
+		ProfileManager.Instance.CreatePlayerProfile(name).Difficulty = m_newProfileDifficulty;
 		ProfileChosen();
 	}
 

@@ -246,6 +246,33 @@ public class CareerTests
 	}
 
 	[Fact]
+	public void TheDifficultyChosenForANewProfileDrainsPatienceAndSurvivesARestart()
+	{
+		DayManager.DayDuration = 600;
+		AgencyStage stage = CareerStage.Boot(Global.DifficultyType.Beginner);
+		FrontendStage.FrontendScene scene = MapsStage.Load(ScreenManager.ScreenType.Frontend, FrontendStage.BuildFrontendScene);
+		ProfileSelectDialog dialog = scene.m_profileDialog;
+		FrontendStage.Tap(scene.m_title.m_profileSelectButton);
+		FrontendStage.Tap(dialog.m_newProfileButton);
+		Assert.Equal("Casual", dialog.m_difficultyLabel.Text);
+		FrontendStage.PressKey(KeyCode.A);
+		FrontendStage.Tap(dialog.m_difficultyButton);
+		Assert.Equal("Expert", dialog.m_difficultyLabel.Text);
+		FrontendStage.Tap(dialog.m_nameEntryOkButton);
+
+		CareerStage.LoadDay<GameModeCareer>(stage, ScreenManager.ScreenType.InGame, 1);
+		Customer customer = RunUntilCustomerWaits();
+		int hearts = customer.PatienceController.HeartsRemaining;
+		Host.Run(27);
+		Assert.True(customer.PatienceController.HeartsRemaining < hearts);
+		Assert.Empty(Host.Errors);
+
+		Host.Reset();
+		Assert.Equal("a", Profile.Name);
+		Assert.Equal(Global.DifficultyType.Expert, Profile.Difficulty);
+	}
+
+	[Fact]
 	public void TheTutorialFromHowToPlayGoesThroughItsStepsWithScriptedCustomersAndBack()
 	{
 		InGameTutorialRoot tutorialRoot = LoadTutorial(Global.DifficultyType.Expert, true);

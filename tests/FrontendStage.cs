@@ -147,6 +147,8 @@ public static class FrontendStage
 		profiles.m_nameEntryGroup = Child(profiles.gameObject, "NameEntry");
 		profiles.m_nameEntryLabel = Label(profiles.m_nameEntryGroup, "Name", "");
 		profiles.m_nameEntryOkButton = Button(profiles.m_nameEntryGroup, "OK");
+		profiles.m_difficultyButton = Button(profiles.m_nameEntryGroup, "Difficulty");
+		profiles.m_difficultyLabel = Label(profiles.m_difficultyButton.gameObject, "Level", "");
 		CareerStage.FillParts(profiles);
 		root.m_profileSelectDialog = profiles;
 
