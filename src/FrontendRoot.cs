@@ -15,6 +15,7 @@ public class FrontendRoot : Base
 	public InGameOptionsDialogPC m_optionsDialogPC;
 	public Window m_profileSelectDialog;
 	public YesNoDialog m_quitDialog;
+	public FrontendCreditsDialog m_creditsDialog;
 	
 	public override void OnDestroy()
 	{
@@ -25,6 +26,7 @@ public class FrontendRoot : Base
 		m_optionsDialogPC = null;
 		m_profileSelectDialog = null;
 		m_quitDialog = null;
+		m_creditsDialog = null;
 	}
 	
 	/// <summary>

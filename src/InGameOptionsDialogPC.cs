@@ -4,7 +4,8 @@ using UnityEngine;
 /// Music and sound volumes (down/up buttons in steps of a tenth, shown as a percentage) and full
 /// screen (a toggle button with a check mark). Changes apply at once through the AudioManager and
 /// Game.FullScreen; the volumes are saved to the profiles file when the dialog closes. The game is
-/// paused while it is shown.
+/// paused while it is shown. Where the scene gives it a credits button (the frontend's), that
+/// button closes it and opens the credits over the title.
 /// </summary>
 public class InGameOptionsDialogPC : Window
 {
@@ -16,6 +17,7 @@ public class InGameOptionsDialogPC : Window
 	public UIButton m_soundVolumeUpButton;
 	public UIButton m_fullScreenButton;
 	public UIButton m_closeButton;
+	public UIButton m_creditsButton;
 
 	public BMTextMesh m_musicVolumeLabel;
 	public BMTextMesh m_soundVolumeLabel;
@@ -32,6 +34,10 @@ public class InGameOptionsDialogPC : Window
 		m_soundVolumeUpButton.SetInputDelegate(ButtonInputDelegate);
 		m_fullScreenButton.SetInputDelegate(ButtonInputDelegate);
 		m_closeButton.SetInputDelegate(ButtonInputDelegate);
+		if (m_creditsButton != null)
+		{
+			m_creditsButton.SetInputDelegate(ButtonInputDelegate);
+		}
 	}
 
 	public override void OnDestroy()
@@ -44,6 +50,7 @@ public class InGameOptionsDialogPC : Window
 		m_soundVolumeUpButton = null;
 		m_fullScreenButton = null;
 		m_closeButton = null;
+		m_creditsButton = null;
 		m_musicVolumeLabel = null;
 		m_soundVolumeLabel = null;
 		m_fullScreenCheckMark = null;
@@ -83,6 +90,12 @@ public class InGameOptionsDialogPC : Window
 			if (pointerInfo.targetObj == m_closeButton)
 			{
 				CloseWindow();
+				return;
+			}
+			else if (pointerInfo.targetObj == m_creditsButton)
+			{
+				CloseWindow();
+				(ScreenManager.Instance.CurrentScreen as FrontendScreen).FrontendRoot.m_creditsDialog.ShowWindow(true);
 				return;
 			}
 			else if (pointerInfo.targetObj == m_musicVolumeDownButton)

@@ -184,6 +184,9 @@ public static class CareerStage
 
 		InGameMainMenu mainMenu = AddWindow<InGameMainMenu>(rootObject, "InGameMainMenu", true);
 		mainMenu.m_optionsDialogPC = AddWindow<InGameOptionsDialogPC>(rootObject, "InGameOptionsDialogPC");
+		// The in-game options dialog has no credits button.
+		UnityEngine.Object.Destroy(mainMenu.m_optionsDialogPC.m_creditsButton.gameObject);
+		mainMenu.m_optionsDialogPC.m_creditsButton = null;
 		mainMenu.m_mainMenuYesNoPrompt = AddYesNoDialog(rootObject, "MainMenuYesNoPrompt", YesNoDialog.YesAction.MainMenu);
 		mainMenu.m_worldMapYesNoPrompt = AddYesNoDialog(rootObject, "WorldMapYesNoPrompt", YesNoDialog.YesAction.WorldMap);
 		root.m_inGameMainMenu = mainMenu;

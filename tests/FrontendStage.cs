@@ -154,7 +154,7 @@ public static class FrontendStage
 
 		root.m_quitDialog = CareerStage.AddYesNoDialog(rootObject, "QuitDialog", YesNoDialog.YesAction.Quit);
 
-		FrontendCreditsDialog credits = scene.m_creditsDialog = CareerStage.AddWindow<FrontendCreditsDialog>(rootObject, "CreditsDialog");
+		FrontendCreditsDialog credits = root.m_creditsDialog = scene.m_creditsDialog = CareerStage.AddWindow<FrontendCreditsDialog>(rootObject, "CreditsDialog");
 		credits.m_defaultYPosition = -100f;
 		credits.m_startYPosition = -300f;
 		credits.m_endYPosition = 300f;

@@ -163,17 +163,20 @@ public class FrontendTests
 	}
 
 	[Fact]
-	public void CreditsScrollAndContinueClosesAndDemoInfoCloseCloses()
+	public void OptionsOpenTheCreditsWhichScrollAndContinueClosesAndDemoInfoCloseCloses()
 	{
 		FrontendStage.FrontendScene scene = Boot();
 		FrontendCreditsDialog credits = scene.m_creditsDialog;
 
-		credits.ShowWindow(true);
+		FrontendStage.Tap(scene.m_title.m_optionsButton);
+		FrontendStage.Tap(scene.m_root.m_optionsDialogPC.m_creditsButton);
+		Assert.True(InterfaceManager.Instance.HasTopFocus(credits.gameObject));
 		Assert.False(credits.m_iosGroup.active);
 		Assert.Equal(-100f, credits.m_scrollContainer.transform.localPosition.y, 3);
 		Host.Run(2.0f);
 		// One second of delay, then 100 units a second.
 		Assert.InRange(credits.m_scrollContainer.transform.localPosition.y, -10f, 10f);
+		Assert.False(scene.m_root.m_optionsDialogPC.gameObject.active);
 		FrontendStage.Tap(credits.m_continueButton);
 		Host.Run(CLOSE_TIME);
 		Assert.False(credits.gameObject.active);
