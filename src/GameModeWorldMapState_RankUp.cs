@@ -2,14 +2,18 @@ using UnityEngine;
 
 /// <summary>
 /// The location's service rank goes up one: the new rank is saved on entry and the gathered
-/// satisfaction and excitement start again, then the location's rank-up sequence for the new rank
-/// plays, one action after another (a dialog waits until it has closed). Then the dialogs.
+/// satisfaction and excitement start again. The world map's bars drain to empty while the drain
+/// loop plays; then the badge sounds play, the star effect starts and the location's rank-up
+/// sequence for the new rank plays, one action after another (a dialog waits until it has closed).
+/// Then the dialogs.
 /// </summary>
 public class GameModeWorldMapState_RankUp : GameModeWorldMapState
 {
 	private GameModeWorldMap.RankUpSequence m_rankUpSequence;
 	private int m_actionIndex;
 	private WorldMapRankUpDialog m_currentDialog;
+	private WorldMapRoot m_worldMapRoot;
+	private AudioSource m_barDrainLoopAudioSource;
 	
 	public GameModeWorldMapState_RankUp(string name, GameStateController gameStateController) :
 		base(name, gameStateController)
@@ -28,19 +32,43 @@ public class GameModeWorldMapState_RankUp : GameModeWorldMapState
 		m_actionIndex = -1;
 		m_currentDialog = null;
 		
-		StartNextAction();
+		m_worldMapRoot = ((WorldMapScreen)ScreenManager.Instance.CurrentScreen).WorldMapRoot;
+		m_worldMapRoot.m_appealBar.SetValue(0.0f, 0.0f, true);
+		m_worldMapRoot.m_satisfactionBar.SetValue(0.0f, 0.0f, true);
+		m_worldMapRoot.m_excitementBar.SetValue(0.0f, 0.0f, true);
+		m_barDrainLoopAudioSource = AudioManager.Instance.PlayLooping(((GameModeWorldMap)m_gameMode).m_barDrainLoopAudioClip, m_worldMapRoot.transform, 1.0f, 1.0f);
 	}
 
 	public override void Exit()
 	{
 		m_rankUpSequence = null;
 		m_currentDialog = null;
+		m_worldMapRoot = null;
 	}
 
 	public override void Update()
 	{
+		// The sequence starts once the bars have drained.
+		if (m_barDrainLoopAudioSource != null)
+		{
+			if (m_worldMapRoot.m_appealBar.DisplayedValue <= 0.0f && m_worldMapRoot.m_satisfactionBar.DisplayedValue <= 0.0f && m_worldMapRoot.m_excitementBar.DisplayedValue <= 0.0f)
+			{
+				m_barDrainLoopAudioSource.Stop();
+				Object.Destroy(m_barDrainLoopAudioSource.gameObject);
+				m_barDrainLoopAudioSource = null;
+				
+				GameModeWorldMap worldMap = (GameModeWorldMap)m_gameMode;
+				AudioManager.Instance.Play(worldMap.m_badgeSpawnAudioClip, m_worldMapRoot.transform);
+				AudioManager.Instance.Play(worldMap.m_badgeLandAudioClip, m_worldMapRoot.transform);
+				AudioManager.Instance.Play(worldMap.m_badgeFlipAudioClip, m_worldMapRoot.transform);
+				AudioManager.Instance.Play(worldMap.m_badgeBuildAudioClip, m_worldMapRoot.transform);
+				ParticleSystemManager.Instance.StartSystem(worldMap.m_rankUpStarAddEffect, Vector3.zero, Quaternion.identity, m_worldMapRoot.transform);
+				
+				StartNextAction();
+			}
+		}
 		// A closed dialog is hidden once its close transition ends.
-		if (m_currentDialog != null && !m_currentDialog.gameObject.active)
+		else if (m_currentDialog != null && !m_currentDialog.gameObject.active)
 		{
 			StartNextAction();
 		}

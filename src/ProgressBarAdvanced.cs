@@ -82,5 +82,13 @@ public class ProgressBarAdvanced : Base
 	{
 		get { return m_value; }
 	}
+
+	/// <summary>
+	/// The fill shown, which runs behind Value while the bar animates.
+	/// </summary>
+	public float DisplayedValue
+	{
+		get { return m_displayedValue; }
+	}
 	#endregion
 }

@@ -58,9 +58,10 @@ public static class MapsStage
 	}
 
 	/// <summary>
-	/// The world map: one tutorial group (an info window and an arrow) per stage, and for each
-	/// location a rank-up sequence to Rank2 of two dialog actions (the first with an image, the
-	/// second without), shown by two dialogs.
+	/// The world map: its bars and money label, one tutorial group (an info window and an arrow)
+	/// per stage, and for each location a rank-up sequence to Rank2 of two dialog actions (the
+	/// first with an image, the second without), shown by two dialogs; the rank-up's sounds and
+	/// star effect prefab.
 	/// </summary>
 	public static WorldMapRoot BuildWorldMapScene()
 	{
@@ -69,6 +70,7 @@ public static class MapsStage
 		root.m_agencyButton = FrontendStage.Button(rootObject, "Agency");
 		root.m_shopButton = FrontendStage.Button(rootObject, "Shop");
 		root.m_travelButton = FrontendStage.Button(rootObject, "Travel");
+		CareerStage.FillParts(root);
 
 		root.m_tutorialGroups = new InGameTutorialGroup[8];
 		for (int i = 0; i < root.m_tutorialGroups.Length; i++)
@@ -88,6 +90,10 @@ public static class MapsStage
 		}
 
 		GameModeWorldMap gameMode = FrontendStage.Child(rootObject, "GameModeWorldMap").AddComponent<GameModeWorldMap>();
+		gameMode.m_barDrainLoopAudioClip = gameMode.m_badgeSpawnAudioClip = gameMode.m_badgeLandAudioClip = gameMode.m_badgeFlipAudioClip = gameMode.m_badgeBuildAudioClip = new AudioClip();
+		GameObject prefabs = FrontendStage.Child(rootObject, "Prefabs");
+		prefabs.active = false;
+		gameMode.m_rankUpStarAddEffect = FrontendStage.Child(prefabs, "StarAddEffect");
 		gameMode.m_rankUpLocations = new GameModeWorldMap.RankUpLocation[3];
 		for (int i = 0; i < gameMode.m_rankUpLocations.Length; i++)
 		{

@@ -72,7 +72,17 @@ public class MapsTests
 		Assert.Equal(0.0f, RankManager.GetSatisfactionProgress());
 		Assert.Equal(0.0f, RankManager.GetExcitementProgress());
 
-		WorldMapRankUpDialog first = (WorldMapRankUpDialog)GameObject.Find("RankUpDialog0").GetComponent<WorldMapRankUpDialog>();
+		// The full bars drain while the drain loop plays; then the star effect and the dialogs.
+		AudioClip drainClip = ((GameModeWorldMap)ScreenManager.Instance.CurrentScreen.GameMode).m_barDrainLoopAudioClip;
+		AudioSource drainLoop = (AudioSource)System.Array.Find(Object.FindObjectsOfType(typeof(AudioSource)), s => ((AudioSource)s).clip == drainClip);
+		Assert.True(drainLoop.isPlaying && drainLoop.loop);
+		Assert.InRange(worldMap.m_excitementBar.DisplayedValue, 0.5f, 1.0f);
+		WorldMapRankUpDialog first = worldMap.transform.Find("RankUpDialog0").GetComponent<WorldMapRankUpDialog>();
+		Assert.False(first.gameObject.active);
+		Assert.True(AgencyStage.RunUntil(() => first.gameObject.active, 1));
+		Assert.Equal(0.0f, worldMap.m_appealBar.DisplayedValue);
+		Assert.False(drainLoop.isPlaying);
+		Assert.NotNull(GameObject.Find("StarAddEffect(Clone)"));
 		Assert.Equal("New York", first.m_headerLabel.Text);
 		Assert.Equal("Rank 2", first.m_body1Label.Text);
 		Assert.Equal(2, first.m_imageSprite.CurrentFrame);
@@ -257,10 +267,14 @@ public class MapsTests
 		ProfileManager.PlayerProfile profile = MapsStage.Boot(Global.LocationType.Location1);
 		profile.SetHasSeenTutorial(Global.TutorialType.WorldMap, true);
 
-		// Satisfaction one short.
+		// Satisfaction one short, as the bars show, with the money.
 		FillBars(profile, RankManager.ServiceRank.Rank1, 100, 99, 100);
-		MapsStage.Load(ScreenManager.ScreenType.WorldMap, MapsStage.BuildWorldMapScene);
+		profile.GetLocationData(Global.LocationType.Location1).m_money = 1234;
+		WorldMapRoot worldMap = MapsStage.Load(ScreenManager.ScreenType.WorldMap, MapsStage.BuildWorldMapScene);
 		Assert.Equal("Idle", CareerStage.GameState);
+		Assert.Equal(0.99f, worldMap.m_satisfactionBar.DisplayedValue, 3);
+		Assert.Equal(1.0f, worldMap.m_appealBar.DisplayedValue);
+		Assert.Equal("$1,234", worldMap.m_moneyLabel.Text);
 		Assert.Equal(RankManager.ServiceRank.Rank1, profile.GetServiceRank(Global.LocationType.Location1));
 
 		// All full at the last rank.
@@ -272,6 +286,7 @@ public class MapsTests
 		// All full at Rank2, whose rank-up (to Rank3) has no sequence: the rank still rises.
 		FillBars(profile, RankManager.ServiceRank.Rank2, 250, 250, 250);
 		MapsStage.Load(ScreenManager.ScreenType.WorldMap, MapsStage.BuildWorldMapScene);
+		Host.Run(MapsStage.TRANSITION_TIME);
 		Assert.Equal("Idle", CareerStage.GameState);
 		Assert.Equal(RankManager.ServiceRank.Rank3, profile.GetServiceRank(Global.LocationType.Location1));
 		Assert.Empty(Host.Errors);
