@@ -5,7 +5,7 @@ using UnityEngine;
 /// satisfaction and excitement start again. The world map's bars drain to empty while the drain
 /// loop plays; then the badge sounds play, the star effect starts and the location's rank-up
 /// sequence for the new rank plays, one action after another (a dialog waits until it has closed).
-/// Then the dialogs.
+/// Then the dialogs, or, once the last location has reached the last rank, the outro story.
 /// </summary>
 public class GameModeWorldMapState_RankUp : GameModeWorldMapState
 {
@@ -84,6 +84,13 @@ public class GameModeWorldMapState_RankUp : GameModeWorldMapState
 		
 		if (m_rankUpSequence == null || m_actionIndex >= m_rankUpSequence.m_actions.Length)
 		{
+			// The last location at the last rank ends the game with the outro.
+			if (Game.CurrentLocation == Global.LocationType.Location3 && ProfileManager.Instance.CurrentPlayerProfile.GetServiceRank(Game.CurrentLocation) == RankManager.ServiceRank.Worst)
+			{
+				Game.CurrentStoryType = Global.StoryType.Outro;
+				ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.Story, false);
+				return;
+			}
 			m_gameMode.GameStateController.ChangeState("ShowDialogs", null, null);
 			return;
 		}

@@ -254,11 +254,20 @@ public class FrontendTests
 	}
 
 	[Fact]
-	public void OutroEndsOnTheTitleScreen()
+	public void TheLastLocationsLastRankUpLeadsToTheOutroWhichEndsOnTheTitleScreen()
 	{
-		Boot();
-		Game.CurrentStoryType = Global.StoryType.Outro;
-		StoryRoot root = FrontendStage.LoadScreen(ScreenManager.ScreenType.Story, () => FrontendStage.BuildStoryScene("The end"));
+		ProfileManager.PlayerProfile profile = MapsStage.Boot(Global.LocationType.Location3);
+		profile.SetHasSeenTutorial(Global.TutorialType.WorldMap, true);
+		ProfileManager.PlayerProfile.LocationData locationData = profile.GetLocationData(Global.LocationType.Location3);
+		locationData.m_serviceRank = RankManager.ServiceRank.Rank3;
+		locationData.m_appeal = locationData.m_satisfaction = locationData.m_excitement = 500;
+		MapsStage.Load(ScreenManager.ScreenType.WorldMap, MapsStage.BuildWorldMapScene);
+		Assert.Equal("RankUp", CareerStage.GameState);
+		FrontendStage.RunUntilLoading(ScreenManager.ScreenType.Story);
+		Assert.Equal(Global.StoryType.Outro, Game.CurrentStoryType);
+		StoryRoot root = FrontendStage.BuildStoryScene("The end");
+		BootStage.RunUntilScreen(ScreenManager.ScreenType.Story);
+		Host.Frame();
 
 		FrontendStage.Tap(root.m_storyInterfaceScreen.m_balloons[0].m_continueButton);
 		FrontendStage.RunUntilLoading(ScreenManager.ScreenType.Frontend);
