@@ -15,6 +15,7 @@ using Xunit;
 public class AgencyStage
 {
 	public Game m_game;
+	public FrontendStage.FrontendScene m_frontend;
 	public GameObject m_prefabs;
 	public Station m_waiting;
 	public Station m_brochure;
@@ -31,15 +32,14 @@ public class AgencyStage
 	public static readonly Vector3 DOOR = new Vector3(-450, -300, 0);
 
 	/// <summary>
-	/// Boots a fresh game (save folder, the boot scene) to the title screen and makes the prefab
-	/// holder.
+	/// Boots a fresh game (save folder, the boot scene) to the title screen with its scene and
+	/// makes the prefab holder.
 	/// </summary>
 	public AgencyStage()
 	{
-		BootStage.ResetWithTempData();
 		s_stageRoot = null;
-		m_game = Program.BuildBootScene();
-		BootStage.RunUntilScreen(ScreenManager.ScreenType.Frontend);
+		m_frontend = FrontendStage.BootToFrontend();
+		m_game = Game.Instance;
 
 		m_prefabs = new GameObject("Prefabs");
 		m_prefabs.active = false;

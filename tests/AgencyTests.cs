@@ -249,8 +249,9 @@ public class AgencyTests
 
 	[Theory]
 	[InlineData(Global.DifficultyType.Beginner, 3)]
+	[InlineData(Global.DifficultyType.Casual, 2)]
 	[InlineData(Global.DifficultyType.Expert, 1)]
-	public void PatienceDrainsByDifficulty(Global.DifficultyType difficulty, int heartsAfter27Seconds)
+	public void PatienceDrainsByTheDifficultyChosenForTheProfileWhichSurvivesARestart(Global.DifficultyType difficulty, int heartsAfter27Seconds)
 	{
 		AgencyStage stage = StartDay(difficulty, 1, 1);
 		Customer customer = RunUntilCustomerAt(stage.m_waiting, 10);
@@ -261,6 +262,9 @@ public class AgencyTests
 
 		Assert.Equal(heartsAfter27Seconds, customer.PatienceController.HeartsRemaining);
 		AssertNoErrors();
+
+		Host.Reset();
+		Assert.Equal(difficulty, ProfileManager.Instance.CurrentPlayerProfile.Difficulty);
 	}
 
 	[Fact]

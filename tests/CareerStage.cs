@@ -11,12 +11,22 @@ using Xunit;
 public static class CareerStage
 {
 	/// <summary>
-	/// A fresh game booted to the title screen, its profile playing at the difficulty.
+	/// A fresh game booted to the title screen, where the player makes a new profile ("a") at the
+	/// difficulty with the profile dialog.
 	/// </summary>
 	public static AgencyStage Boot(Global.DifficultyType difficulty)
 	{
 		AgencyStage stage = new AgencyStage();
-		ProfileManager.Instance.CurrentPlayerProfile.m_difficulty = difficulty;
+		ProfileSelectDialog dialog = stage.m_frontend.m_profileDialog;
+		FrontendStage.Tap(stage.m_frontend.m_title.m_profileSelectButton);
+		FrontendStage.Tap(dialog.m_newProfileButton);
+		FrontendStage.PressKey(KeyCode.A);
+		while (dialog.m_difficultyLabel.Text != difficulty.ToString())
+		{
+			FrontendStage.Tap(dialog.m_difficultyButton);
+		}
+		FrontendStage.Tap(dialog.m_nameEntryOkButton);
+		Assert.Equal(difficulty, ProfileManager.Instance.CurrentPlayerProfile.Difficulty);
 		return stage;
 	}
 
@@ -160,6 +170,9 @@ public static class CareerStage
 
 		InGameMainMenu mainMenu = AddWindow<InGameMainMenu>(rootObject, "InGameMainMenu", true);
 		mainMenu.m_optionsDialogPC = AddWindow<InGameOptionsDialogPC>(rootObject, "InGameOptionsDialogPC");
+		// The in-game options dialog has no credits button.
+		UnityEngine.Object.Destroy(mainMenu.m_optionsDialogPC.m_creditsButton.gameObject);
+		mainMenu.m_optionsDialogPC.m_creditsButton = null;
 		mainMenu.m_mainMenuYesNoPrompt = AddYesNoDialog(rootObject, "MainMenuYesNoPrompt", YesNoDialog.YesAction.MainMenu);
 		mainMenu.m_worldMapYesNoPrompt = AddYesNoDialog(rootObject, "WorldMapYesNoPrompt", YesNoDialog.YesAction.WorldMap);
 		root.m_inGameMainMenu = mainMenu;

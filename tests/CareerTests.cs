@@ -210,7 +210,7 @@ public class CareerTests
 	[Fact]
 	public void PayingCustomersScoreOnTheBarWithFloatingTextAndALostCustomerCostsALife()
 	{
-		StartCareerDay(Global.DifficultyType.Beginner, 600, 1);
+		StartCareerDay(Global.DifficultyType.Casual, 600, 1);
 		// The flight seats its passenger on the first plane not yet full.
 		ProfileManager.PlayerProfile.FlightData full = new ProfileManager.PlayerProfile.FlightData();
 		full.m_numPassengers = Global.GetMaxPlaneSeats();
@@ -233,9 +233,8 @@ public class CareerTests
 		Assert.Same(customer.transform.parent, floatingText.transform.parent);
 
 		// The next customer runs out of patience.
-		Profile.m_difficulty = Global.DifficultyType.Expert;
 		Customer lostCustomer = RunUntilCustomerWaits();
-		Assert.True(AgencyStage.RunUntil(() => TopBar.NumLivesRemaining == 2, 60));
+		Assert.True(AgencyStage.RunUntil(() => TopBar.NumLivesRemaining == 2, 90));
 		Assert.Equal("LeaveAgency", lostCustomer.BrainController.CurrentState.Name);
 		Assert.False(TopBar.m_lifeSprites[0].gameObject.active);
 		Host.Run(3);
@@ -270,6 +269,7 @@ public class CareerTests
 		Assert.False(Profile.GetHasSeenTutorial(Global.TutorialType.Career));
 
 		FrontendStage.Tap(steps[1].m_infoWindows[0].m_continueButton);
+		ProfileManager.Instance.ReadProfiles();
 		Assert.True(Profile.GetHasSeenTutorial(Global.TutorialType.Career));
 		BootStage.RunUntilScreen(ScreenManager.ScreenType.Frontend);
 		Assert.Equal(ScreenManager.ScreenType.Frontend, ScreenManager.Instance.CurrentScreenType);
@@ -447,6 +447,8 @@ public class CareerTests
 		Assert.True(skipDialog.gameObject.active);
 		FrontendStage.Tap(yes ? skipDialog.m_yesButton : skipDialog.m_noButton);
 
+		Assert.Equal(yes, Profile.GetHasSeenTutorial(Global.TutorialType.Career));
+		ProfileManager.Instance.ReadProfiles();
 		Assert.Equal(yes, Profile.GetHasSeenTutorial(Global.TutorialType.Career));
 		if (yes)
 		{

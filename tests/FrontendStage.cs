@@ -147,12 +147,14 @@ public static class FrontendStage
 		profiles.m_nameEntryGroup = Child(profiles.gameObject, "NameEntry");
 		profiles.m_nameEntryLabel = Label(profiles.m_nameEntryGroup, "Name", "");
 		profiles.m_nameEntryOkButton = Button(profiles.m_nameEntryGroup, "OK");
+		profiles.m_difficultyButton = Button(profiles.m_nameEntryGroup, "Difficulty");
+		profiles.m_difficultyLabel = Label(profiles.m_difficultyButton.gameObject, "Level", "");
 		CareerStage.FillParts(profiles);
 		root.m_profileSelectDialog = profiles;
 
 		root.m_quitDialog = CareerStage.AddYesNoDialog(rootObject, "QuitDialog", YesNoDialog.YesAction.Quit);
 
-		FrontendCreditsDialog credits = scene.m_creditsDialog = CareerStage.AddWindow<FrontendCreditsDialog>(rootObject, "CreditsDialog");
+		FrontendCreditsDialog credits = root.m_creditsDialog = scene.m_creditsDialog = CareerStage.AddWindow<FrontendCreditsDialog>(rootObject, "CreditsDialog");
 		credits.m_defaultYPosition = -100f;
 		credits.m_startYPosition = -300f;
 		credits.m_endYPosition = 300f;

@@ -100,6 +100,7 @@ public class FrontendTests
 		Host.Run(CLOSE_TIME);
 		Assert.False(dialog.gameObject.active);
 		Assert.Equal("Ann2", ProfileManager.Instance.CurrentPlayerProfile.Name);
+		Assert.Equal(Global.DifficultyType.Casual, ProfileManager.Instance.CurrentPlayerProfile.Difficulty);
 		Assert.Equal("Ann2", scene.m_title.m_currentProfilePlayerName.Text);
 
 		FrontendStage.Tap(scene.m_title.m_profileSelectButton);
@@ -163,17 +164,20 @@ public class FrontendTests
 	}
 
 	[Fact]
-	public void CreditsScrollAndContinueClosesAndDemoInfoCloseCloses()
+	public void OptionsOpenTheCreditsWhichScrollAndContinueClosesAndDemoInfoCloseCloses()
 	{
 		FrontendStage.FrontendScene scene = Boot();
 		FrontendCreditsDialog credits = scene.m_creditsDialog;
 
-		credits.ShowWindow(true);
+		FrontendStage.Tap(scene.m_title.m_optionsButton);
+		FrontendStage.Tap(scene.m_root.m_optionsDialogPC.m_creditsButton);
+		Assert.True(InterfaceManager.Instance.HasTopFocus(credits.gameObject));
 		Assert.False(credits.m_iosGroup.active);
 		Assert.Equal(-100f, credits.m_scrollContainer.transform.localPosition.y, 3);
 		Host.Run(2.0f);
 		// One second of delay, then 100 units a second.
 		Assert.InRange(credits.m_scrollContainer.transform.localPosition.y, -10f, 10f);
+		Assert.False(scene.m_root.m_optionsDialogPC.gameObject.active);
 		FrontendStage.Tap(credits.m_continueButton);
 		Host.Run(CLOSE_TIME);
 		Assert.False(credits.gameObject.active);
@@ -191,7 +195,7 @@ public class FrontendTests
 
 	#region Story
 	[Fact]
-	public void IntroStoryShowsBalloonsWithThePlayersNameAndEndsOnTheAgencyMap()
+	public void IntroStoryShowsBalloonsWithThePlayersNameAndEndsOnTheAgencyMapSeenForGood()
 	{
 		FrontendStage.FrontendScene scene = Boot();
 		FrontendStage.Tap(scene.m_title.m_startButton);
@@ -215,6 +219,10 @@ public class FrontendTests
 		Assert.True(ProfileManager.Instance.CurrentPlayerProfile.HasSeenIntroStory);
 		Assert.Equal(ScreenManager.ScreenType.AgencyMap, ScreenManager.Instance.AfterLoadScreenType);
 		Assert.Empty(Host.Errors);
+
+		// A restart on the same save folder keeps it seen.
+		Host.Reset();
+		Assert.True(ProfileManager.Instance.CurrentPlayerProfile.HasSeenIntroStory);
 	}
 
 	[Fact]
@@ -242,14 +250,25 @@ public class FrontendTests
 		Assert.True(ProfileManager.Instance.CurrentPlayerProfile.HasSeenIntroStory);
 		Assert.Equal(ScreenManager.ScreenType.AgencyMap, ScreenManager.Instance.AfterLoadScreenType);
 		Assert.Empty(Host.Errors);
+		Host.Reset();
+		Assert.True(ProfileManager.Instance.CurrentPlayerProfile.HasSeenIntroStory);
 	}
 
 	[Fact]
-	public void OutroEndsOnTheTitleScreen()
+	public void TheLastLocationsLastRankUpLeadsToTheOutroWhichEndsOnTheTitleScreen()
 	{
-		Boot();
-		Game.CurrentStoryType = Global.StoryType.Outro;
-		StoryRoot root = FrontendStage.LoadScreen(ScreenManager.ScreenType.Story, () => FrontendStage.BuildStoryScene("The end"));
+		ProfileManager.PlayerProfile profile = MapsStage.Boot(Global.LocationType.Location3);
+		profile.SetHasSeenTutorial(Global.TutorialType.WorldMap, true);
+		ProfileManager.PlayerProfile.LocationData locationData = profile.GetLocationData(Global.LocationType.Location3);
+		locationData.m_serviceRank = RankManager.ServiceRank.Rank3;
+		locationData.m_appeal = locationData.m_satisfaction = locationData.m_excitement = 500;
+		MapsStage.Load(ScreenManager.ScreenType.WorldMap, MapsStage.BuildWorldMapScene);
+		Assert.Equal("RankUp", CareerStage.GameState);
+		FrontendStage.RunUntilLoading(ScreenManager.ScreenType.Story);
+		Assert.Equal(Global.StoryType.Outro, Game.CurrentStoryType);
+		StoryRoot root = FrontendStage.BuildStoryScene("The end");
+		BootStage.RunUntilScreen(ScreenManager.ScreenType.Story);
+		Host.Frame();
 
 		FrontendStage.Tap(root.m_storyInterfaceScreen.m_balloons[0].m_continueButton);
 		FrontendStage.RunUntilLoading(ScreenManager.ScreenType.Frontend);
