@@ -307,7 +307,7 @@ public class BMTextMesh : Base
                 lastWordLength                  = -1;
             }
 
-            if (glyph.m_w != 0 && glyph.m_h != 0)
+            if ((glyph.m_w != 0 && glyph.m_h != 0) || c == ' ')
             {
                 GlyphBuildData bd               = new GlyphBuildData();
                 bd.m_charCode                   = c;
@@ -320,7 +320,7 @@ public class BMTextMesh : Base
             }
 
             if (c == ' ')
-                lastWordLength                  = glyphIndex;
+                lastWordLength                  = glyphData.Count - 1;
             glyphIndex++;
         }
 

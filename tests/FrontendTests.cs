@@ -3,7 +3,8 @@ using Xunit;
 
 /// <summary>
 /// The title screen and its dialogs, the story and how to play, each from its start through the
-/// game's own classes; then the window focus stack, notifiers and profile names.
+/// game's own classes; then the window focus stack, notifiers, profile names and a label's word
+/// wrap.
 /// </summary>
 public class FrontendTests
 {
@@ -367,6 +368,35 @@ public class FrontendTests
 		Game.CurrentStoryType = Global.StoryType.Intro;
 		StoryRoot root = FrontendStage.LoadScreen(ScreenManager.ScreenType.Story, () => FrontendStage.BuildStoryScene("Hi <PLAYER>!"));
 		Assert.Equal("Hi !", root.m_storyInterfaceScreen.m_balloons[0].m_label.Text);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void ALabelWrapsAtTheLastSpaceThatFits()
+	{
+		Host.Reset();
+		// A font whose space has an advance but no size, as bitmap fonts store it; a glyph's
+		// first uv holds its character.
+		BMFont font = new GameObject("Font").AddComponent<BMFont>();
+		font.m_size = 10;
+		font.m_materials = new Material[] { new Material((Shader)null) };
+		font.m_glyphs = System.Array.ConvertAll(" ABC".ToCharArray(), c => new BMFont.Glyph { m_id = c, m_w = c == ' ' ? 0 : 8, m_h = c == ' ' ? 0 : 10, m_advanceWidth = 10, m_uv0 = new Vector2(c, 0) });
+		GameObject labelObject = new GameObject("Label", typeof(MeshFilter), typeof(MeshRenderer));
+		labelObject.active = false;
+		BMTextMesh label = labelObject.AddComponent<BMTextMesh>();
+		label.m_bmFont = font;
+		label.m_textAreaWidth = 95;
+		label.m_text = "AB\nAAAA BBBB CCCC";
+		labelObject.active = true;
+
+		// The glyphs laid out, a bar between lines.
+		Mesh mesh = labelObject.GetComponent<MeshFilter>().mesh;
+		string lines = "";
+		for (int i = 0; i < mesh.vertices.Length; i += 4)
+		{
+			lines += (i > 0 && mesh.vertices[i].y != mesh.vertices[i - 4].y ? "|" : "") + (char)mesh.uv[i].x;
+		}
+		Assert.Equal("AB|AAAA BBBB|CCCC", lines);
 		Assert.Empty(Host.Errors);
 	}
 	#endregion
