@@ -615,7 +615,7 @@ public class MicroGameDate : MicroGame
         m_draggingConflictOffset.z = 0.0f;
 
         m_draggingConflictState = DraggingConflictState.Static;
-        m_draggingConflictStaticPosition = m_draggingConflict.transform.position;
+        m_draggingConflictStaticPosition = m_draggingConflict.transform.localPosition;
 
         AudioManager.Instance.Play(m_pickUpConflictAudioClip, this.transform);
     }

@@ -11,6 +11,7 @@ public class MicroGameTests
 {
 	const int LIKE = 2;
 	const int DISLIKE = 0;
+	const int PLANNER_X = 100;
 
 	#region Date
 	static MicroGameDate.CalendarEntryInfo Entry(int day, int length, MicroGameDate.EntryType type)
@@ -25,13 +26,15 @@ public class MicroGameTests
 	}
 
 	/// <summary>
-	/// The date planner of the career's scene: calendar item sprites (blocked and vacation spans
-	/// of 1 to 7 days), conflict sprites (normal and highlighted), the tutorial with one panel.
+	/// The date planner of the career's scene, placed right of the screen's centre: calendar item
+	/// sprites (blocked and vacation spans of 1 to 7 days), conflict sprites (normal and
+	/// highlighted), the tutorial with one panel.
 	/// </summary>
 	static MicroGameDate DateWindow(MicroGameStage stage, params MicroGameDate.CalendarInfo[] calendars)
 	{
 		return stage.Window<MicroGameDate>("MicroGameDate", g =>
 		{
+			g.transform.localPosition = new Vector3(PLANNER_X, 0, 0);
 			g.m_calendarInfo = calendars;
 			g.m_calendarItemSprite = MicroGameStage.Sprite("CalendarItem", g.transform, 7, 7);
 			g.m_calendarConflictSprite = MicroGameStage.Sprite("CalendarConflict", g.transform, 14);
@@ -47,7 +50,7 @@ public class MicroGameTests
 	/// </summary>
 	static Vector3 Cell(int day, int week)
 	{
-		return new Vector3(-196 + 56 * day + 28, 90 - 56 * week - 28, 0);
+		return new Vector3(PLANNER_X - 196 + 56 * day + 28, 90 - 56 * week - 28, 0);
 	}
 
 	static MicroGameDateConflict ConflictAt(MicroGameDate date, int day, int week)
@@ -130,6 +133,7 @@ public class MicroGameTests
 		hearts = second.PatienceController.HeartsRemaining;
 		MicroGameStage.Drag(Cell(4, 0), Cell(5, 0), 2);
 		Host.Run(0.2f);
+		Assert.NotNull(ConflictAt(date, 5, 0));
 		Assert.True(date.m_confirmButton.gameObject.active);
 		FrontendStage.Tap(date.m_confirmButton);
 		Assert.Equal(1, MicroGameStage.BadgeFrame(date));
