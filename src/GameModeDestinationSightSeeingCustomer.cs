@@ -123,8 +123,8 @@ public class GameModeDestinationSightSeeingCustomer : GameModeCustomer
     }
 
     /// <summary>
-    /// Sets the customer's state on arrival. The photo, viewfinder and info cases open a request and
-    /// wait for the player; the waiting case counts as idle and starts a decision timer.
+    /// Sets the customer's state on arrival. The photo and info cases open a request and wait for
+    /// the player; the waiting and viewfinder cases count as idle and start a decision timer.
     /// </summary>
     public override void JustArrivedAtStation(Station station)
     {
@@ -163,15 +163,20 @@ public class GameModeDestinationSightSeeingCustomer : GameModeCustomer
         {
             if (m_customer.BalloonController != null)
             {
-                m_customer.BalloonController.ShowBalloon(BalloonController.BalloonType.Request_Viewfinder, false);
+                m_customer.BalloonController.HideBalloon();
             }
+            // A viewfinder request is met simply by arriving, so the desired service goes back to
+            // None.
+            m_customer.ClearDesiredServices();
+            m_customer.AddDesiredService(ServicesManager.ServiceType.None);
             if (m_satisfactionController != null)
             {
                 m_satisfactionController.Show();
             }
             m_customer.WaitingToMoveToAnotherStation = false;
-            m_customer.WaitingForServiceAtStation = true;
-            m_state = State.Waiting;
+            m_customer.WaitingForServiceAtStation = false;
+            m_state = State.Satisfied;
+            m_satisfiedTimer = UnityEngine.Random.Range(m_minCustomerDecisionTime, m_maxCustomerDecisionTime);
         }
         else if (m_customer.DesiredService == ServicesManager.ServiceType.Info && station.Type == Station.StationType.Info)
         {

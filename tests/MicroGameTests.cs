@@ -379,11 +379,12 @@ public class MicroGameTests
 			m.m_maxPictureRequests = m.m_maxInfoRequests = 0;
 		});
 
-		// The customer asks to see the sights and, taken to the viewfinder, waits there to be
-		// served; then it asks again there.
+		// The customer asks to see the sights; taken to the viewfinder, arriving contents it,
+		// then it asks there to be served, and again after the first view.
 		Assert.True(AgencyStage.RunUntil(() => customer.WaitingToMoveToAnotherStation, 5));
 		AgencyStage.Drag(AgencyStage.Body(customer), viewfinder.transform.position);
-		Assert.True(customer.WaitingForServiceAtStation);
+		Assert.False(customer.WaitingForServiceAtStation);
+		Assert.Equal(ServicesManager.ServiceType.None, customer.DesiredService);
 		foreach (int wanted in new int[] { LIKE, DISLIKE })
 		{
 			Serve(customer, ServicesManager.ServiceType.Sightseeing, panorama);
