@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Scene object of the destination screen holding its windows, top bar and tally music for the
-/// destination game modes to find through DestinationScreen.
+/// Scene object of the destination screen holding its windows, top bar, main menu and tally music
+/// for the destination game modes to find through DestinationScreen.
 /// </summary>
 public class DestinationRoot : Base
 {
@@ -18,6 +18,8 @@ public class DestinationRoot : Base
 	public Window m_destinationFailedScreen;
 
 	public DestinationTopInterfaceBar m_destinationTopInterfaceBar;
+
+	public InGameMainMenu m_inGameMainMenu;
 
 	public AudioClip m_tallyMusicTrack;
 
@@ -35,6 +37,7 @@ public class DestinationRoot : Base
 		m_destinationTallyScreen = null;
 		m_destinationFailedScreen = null;
 		m_destinationTopInterfaceBar = null;
+		m_inGameMainMenu = null;
 		m_tallyMusicTrack = null;
 	}
 	#endregion

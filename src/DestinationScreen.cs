@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Screen of a destination stage (beach, sightseeing, food or dance). It finds the DestinationRoot
-/// of the "Destination" scene and the DestinationTypeRoot of the destination type's scene, hands out
-/// the type's micro-games and starts its game mode; picking and presses come from BaseGameScreen.
+/// of the "Destination" scene and the DestinationTypeRoot of the destination type's scene, makes the
+/// root's main menu its Escape menu, hands out the type's micro-games and starts its game mode;
+/// picking and presses come from BaseGameScreen.
 /// </summary>
 public class DestinationScreen : BaseGameScreen
 {
@@ -40,6 +41,8 @@ public class DestinationScreen : BaseGameScreen
 	public override void Start()
 	{
 		base.Start();
+
+		m_menuWindow = DestinationRoot.m_inGameMainMenu;
 
 		ProfileManager.PlayerProfile playerProfile = ProfileManager.Instance.CurrentPlayerProfile;
 

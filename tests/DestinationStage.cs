@@ -60,6 +60,12 @@ public class DestinationStage
 		m_root.m_destinationTopInterfaceBar = m_topBar = CareerStage.AddWindow<DestinationTopInterfaceBar>(rootObject, "DestinationTopInterfaceBar", true);
 		m_topBar.m_clockHand = FrontendStage.Child(m_topBar.gameObject, "ClockHand").transform;
 
+		InGameMainMenu mainMenu = CareerStage.AddWindow<InGameMainMenu>(rootObject, "InGameMainMenu");
+		mainMenu.m_optionsDialogPC = CareerStage.AddWindow<InGameOptionsDialogPC>(rootObject, "InGameOptionsDialogPC");
+		mainMenu.m_mainMenuYesNoPrompt = CareerStage.AddYesNoDialog(rootObject, "MainMenuYesNoPrompt", YesNoDialog.YesAction.MainMenu);
+		mainMenu.m_worldMapYesNoPrompt = CareerStage.AddYesNoDialog(rootObject, "WorldMapYesNoPrompt", YesNoDialog.YesAction.WorldMap);
+		m_root.m_inGameMainMenu = mainMenu;
+
 		rootObject.active = true;
 	}
 

@@ -42,6 +42,24 @@ public class DestinationTests
 		Assert.Empty(Host.Errors);
 	}
 
+	[Fact]
+	public void EscapeAtADestinationOpensTheMenuWhoseWorldMapPromptLeaves()
+	{
+		DestinationStage stage = new DestinationStage(Global.DestinationType.SightSeeing, Global.FlightDestinationType.NewYork, Global.LocationType.Location1, 60.0f);
+		BuildSightseeing(stage, m => { });
+		stage.Start(4);
+		Host.Frame();
+		InGameMainMenu menu = stage.m_root.m_inGameMainMenu;
+
+		FrontendStage.PressKey(KeyCode.Escape);
+		Host.Frame();
+		Assert.True(menu.gameObject.active);
+		FrontendStage.Tap(menu.m_worldMapButton);
+		FrontendStage.Tap(((YesNoDialog)menu.m_worldMapYesNoPrompt).m_yesButton);
+		Assert.Equal(ScreenManager.ScreenType.WorldMap, ScreenManager.Instance.AfterLoadScreenType);
+		Assert.Empty(Host.Errors);
+	}
+
 	/// <summary>
 	/// Three customers lost take the three lives: the mode fails and shows the failed window.
 	/// </summary>

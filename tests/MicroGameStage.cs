@@ -99,12 +99,14 @@ public class MicroGameStage
 	}
 
 	/// <summary>
-	/// The destination's scenes: its type root (filled by setup before it wakes) and the Destination
-	/// screen. The game mode is built before.
+	/// The destination's scenes: its type root (filled by setup before it wakes), the "Destination"
+	/// scene's root (no window of it is used here) and the Destination screen. The game mode is
+	/// built before.
 	/// </summary>
 	public T Destination<T>(Action<T> setup) where T : DestinationTypeRoot
 	{
 		T root = DestinationStage.BuildTypeRoot(setup);
+		new GameObject("DestinationRoot").AddComponent<DestinationRoot>();
 		ScreenManager.Instance.ChangeScreen(ScreenManager.ScreenType.Destination);
 		Host.Frame();
 		return root;
