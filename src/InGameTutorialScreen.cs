@@ -18,6 +18,15 @@ public class InGameTutorialScreen : InGameScreen
 		
 		m_inGameTutorialRoot = null;
 	}
+
+	public override void Start()
+	{
+		base.Start();
+
+		// The skip button joins the top bar's panel, so a window with the focus blocks it as it
+		// blocks the bar's own buttons.
+		InterfaceManager.Instance.AddButton(InGameRoot.m_inGameTopInterfaceBar.gameObject, InGameTutorialRoot.m_skipButton);
+	}
 	#endregion
 	
 	public InGameTutorialRoot InGameTutorialRoot

@@ -426,10 +426,13 @@ public class CareerTests
 	public void TheSkipDialogsYesMarksTheTutorialSeenAndLeavesAndNoClosesIt(bool fromHowToPlay, bool yes, ScreenManager.ScreenType nextScreen)
 	{
 		InGameTutorialRoot tutorialRoot = LoadTutorial(Global.DifficultyType.Beginner, fromHowToPlay);
+		InGameTutorialSkipDialog skipDialog = tutorialRoot.m_skipDialog;
+		// Skip is not taken while the start dialog has the focus.
+		FrontendStage.Tap(tutorialRoot.m_skipButton);
+		Assert.False(skipDialog.gameObject.active);
 		FrontendStage.Tap(tutorialRoot.m_startDialog.m_continueButton);
 
 		FrontendStage.Tap(tutorialRoot.m_skipButton);
-		InGameTutorialSkipDialog skipDialog = tutorialRoot.m_skipDialog;
 		Assert.True(skipDialog.gameObject.active);
 		FrontendStage.Tap(yes ? skipDialog.m_yesButton : skipDialog.m_noButton);
 
