@@ -94,14 +94,16 @@ public class MicroGameStage
 	}
 
 	/// <summary>
-	/// The Destination screen loaded with its scenes: the stage root and the type root (filled by
-	/// setup before it wakes). The game mode is built before.
+	/// The Destination screen loaded with its scenes: the stage root, the type root (filled by
+	/// setup before it wakes) and the "Destination" scene's root (no window of it is used here).
+	/// The game mode is built before.
 	/// </summary>
 	public T Destination<T>(Action<T> setup) where T : DestinationTypeRoot
 	{
 		FrontendStage.InFrame(() => ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.Destination, false));
 		m_stageRoot = AgencyStage.BuildStageRoot("DestinationStageRoot");
 		T root = DestinationStage.BuildTypeRoot(setup);
+		new GameObject("DestinationRoot").AddComponent<DestinationRoot>();
 		BootStage.RunUntilScreen(ScreenManager.ScreenType.Destination);
 		Host.Frame();
 		return root;

@@ -11,6 +11,7 @@ public class MicroGameTests
 {
 	const int LIKE = 2;
 	const int DISLIKE = 0;
+	const int PLANNER_X = 100;
 
 	#region Date
 	static MicroGameDate.CalendarEntryInfo Entry(int day, int length, MicroGameDate.EntryType type)
@@ -25,13 +26,15 @@ public class MicroGameTests
 	}
 
 	/// <summary>
-	/// The date planner of the career's scene: calendar item sprites (blocked and vacation spans
-	/// of 1 to 7 days), conflict sprites (normal and highlighted), the tutorial with one panel.
+	/// The date planner of the career's scene, placed right of the screen's centre: calendar item
+	/// sprites (blocked and vacation spans of 1 to 7 days), conflict sprites (normal and
+	/// highlighted), the tutorial with one panel.
 	/// </summary>
 	static MicroGameDate DateWindow(MicroGameStage stage, params MicroGameDate.CalendarInfo[] calendars)
 	{
 		return stage.Window<MicroGameDate>("MicroGameDate", g =>
 		{
+			g.transform.localPosition = new Vector3(PLANNER_X, 0, 0);
 			g.m_calendarInfo = calendars;
 			g.m_calendarItemSprite = MicroGameStage.Sprite("CalendarItem", g.transform, 7, 7);
 			g.m_calendarConflictSprite = MicroGameStage.Sprite("CalendarConflict", g.transform, 14);
@@ -47,7 +50,7 @@ public class MicroGameTests
 	/// </summary>
 	static Vector3 Cell(int day, int week)
 	{
-		return new Vector3(-196 + 56 * day + 28, 90 - 56 * week - 28, 0);
+		return new Vector3(PLANNER_X - 196 + 56 * day + 28, 90 - 56 * week - 28, 0);
 	}
 
 	static MicroGameDateConflict ConflictAt(MicroGameDate date, int day, int week)
@@ -131,6 +134,7 @@ public class MicroGameTests
 		hearts = second.PatienceController.HeartsRemaining;
 		MicroGameStage.Drag(Cell(4, 0), Cell(5, 0), 2);
 		Host.Run(0.2f);
+		Assert.NotNull(ConflictAt(date, 5, 0));
 		Assert.True(date.m_confirmButton.gameObject.active);
 		FrontendStage.Tap(date.m_confirmButton);
 		Assert.Equal(1, MicroGameStage.BadgeFrame(date));
@@ -378,11 +382,12 @@ public class MicroGameTests
 			m.m_maxPictureRequests = m.m_maxInfoRequests = 0;
 		});
 
-		// The customer asks to see the sights and, taken to the viewfinder, waits there to be
-		// served; then it asks again there.
+		// The customer asks to see the sights; taken to the viewfinder, arriving contents it,
+		// then it asks there to be served, and again after the first view.
 		Assert.True(AgencyStage.RunUntil(() => customer.WaitingToMoveToAnotherStation, 5));
 		AgencyStage.Drag(AgencyStage.Body(customer), viewfinder.transform.position);
-		Assert.True(customer.WaitingForServiceAtStation);
+		Assert.False(customer.WaitingForServiceAtStation);
+		Assert.Equal(ServicesManager.ServiceType.None, customer.DesiredService);
 		foreach (int wanted in new int[] { LIKE, DISLIKE })
 		{
 			Serve(customer, ServicesManager.ServiceType.Sightseeing, panorama);
