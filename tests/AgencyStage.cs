@@ -14,7 +14,6 @@ using Xunit;
 /// </summary>
 public class AgencyStage
 {
-	public Game m_game;
 	public FrontendStage.FrontendScene m_frontend;
 	public GameObject m_prefabs;
 	public Station m_waiting;
@@ -39,7 +38,6 @@ public class AgencyStage
 	{
 		s_stageRoot = null;
 		m_frontend = FrontendStage.BootToFrontend();
-		m_game = Game.Instance;
 
 		m_prefabs = new GameObject("Prefabs");
 		m_prefabs.active = false;
@@ -253,7 +251,7 @@ public class AgencyStage
 	/// <summary>
 	/// The rest of the loading screen's scenes: the stage's game mode T, the InGameRoot and, for
 	/// the tutorial and endless, their roots. Runs until the screen is up and has started its game
-	/// mode. The day lasts the default length unless the test has set another.
+	/// mode. The day lasts the default length unless the test has set another since booting.
 	/// </summary>
 	public T StartDay<T>() where T : GameMode
 	{

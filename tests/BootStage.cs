@@ -9,7 +9,8 @@ using UnityEngine;
 public static class BootStage
 {
 	/// <summary>
-	/// Resets the world and points the persistent data path at an emptied temp folder.
+	/// Resets the world and the day's length, as a new run of the program has them, and points the
+	/// persistent data path at an emptied temp folder.
 	/// </summary>
 	public static string ResetWithTempData()
 	{
@@ -21,6 +22,7 @@ public static class BootStage
 		Directory.CreateDirectory(folder);
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", folder);
 		Host.Reset();
+		DayManager.DayDuration = DayManager.DEFAULT_DAY_DURATION;
 		return folder;
 	}
 	

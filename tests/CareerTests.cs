@@ -28,8 +28,8 @@ public class CareerTests
 	/// </summary>
 	static AgencyStage StartCareerDay(Global.DifficultyType difficulty, float dayDuration, int maxCustomers)
 	{
-		DayManager.DayDuration = dayDuration;
 		AgencyStage stage = CareerStage.Boot(difficulty);
+		DayManager.DayDuration = dayDuration;
 		CareerStage.LoadDay<GameModeCareer>(stage, ScreenManager.ScreenType.InGame, maxCustomers);
 		Assert.True(AgencyStage.RunUntil(() => CareerStage.GameState == "InGame", 10));
 		return stage;
@@ -94,8 +94,8 @@ public class CareerTests
 	[Fact]
 	public void ACareerDayGoesFromIntroThroughTheTallyToTheWorldMap()
 	{
-		DayManager.DayDuration = 5;
 		AgencyStage stage = CareerStage.Boot(Global.DifficultyType.Beginner);
+		DayManager.DayDuration = 5;
 		CareerStage.LoadDay<GameModeCareer>(stage, ScreenManager.ScreenType.InGame, 0);
 
 		Assert.IsType<InGameScreen>(ScreenManager.Instance.CurrentScreen);
@@ -493,8 +493,8 @@ public class CareerTests
 	[Fact]
 	public void EndlessPatienceAndWalletsFollowTheirCurvesOverTheDay()
 	{
-		DayManager.DayDuration = 10;
 		AgencyStage stage = CareerStage.Boot(Global.DifficultyType.Beginner);
+		DayManager.DayDuration = 10;
 		GameModeEndless endless = CareerStage.LoadDay<GameModeEndless>(stage, ScreenManager.ScreenType.Endless, 0);
 		Assert.True(AgencyStage.RunUntil(() => CareerStage.GameState == "InGame", 10));
 		Host.Frame();
