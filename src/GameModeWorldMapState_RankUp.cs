@@ -37,6 +37,8 @@ public class GameModeWorldMapState_RankUp : GameModeWorldMapState
 		m_worldMapRoot.m_satisfactionBar.SetValue(0.0f, 0.0f, true);
 		m_worldMapRoot.m_excitementBar.SetValue(0.0f, 0.0f, true);
 		m_barDrainLoopAudioSource = AudioManager.Instance.PlayLooping(((GameModeWorldMap)m_gameMode).m_barDrainLoopAudioClip, m_worldMapRoot.transform, 1.0f, 1.0f);
+		// The loop goes with the world map when it is left during the drain.
+		m_barDrainLoopAudioSource.transform.parent = m_worldMapRoot.transform;
 	}
 
 	public override void Exit()

@@ -64,6 +64,7 @@ public class MapsTests
 	{
 		ProfileManager.PlayerProfile profile = MapsStage.Boot(Global.LocationType.Location2);
 		profile.SetHasSeenTutorial(Global.TutorialType.WorldMap, true);
+		profile.ShoppingUnlocked = true;
 		FillBars(profile, RankManager.ServiceRank.Rank1, 100, 100, 120);
 
 		WorldMapRoot worldMap = MapsStage.Load(ScreenManager.ScreenType.WorldMap, MapsStage.BuildWorldMapScene);
@@ -105,6 +106,15 @@ public class MapsTests
 		ProfileManager.Instance.ReadProfiles();
 		Assert.Equal(RankManager.ServiceRank.Rank2, ProfileManager.Instance.CurrentPlayerProfile.GetServiceRank(Global.LocationType.Location2));
 		Assert.Equal(0, ProfileManager.Instance.CurrentPlayerProfile.GetLocationData(Global.LocationType.Location2).m_excitement);
+
+		// Leaving for the shop during the drain keeps the new rank, and the drain loop goes with the world map.
+		FillBars(ProfileManager.Instance.CurrentPlayerProfile, RankManager.ServiceRank.Rank1, 100, 100, 120);
+		worldMap = MapsStage.Load(ScreenManager.ScreenType.WorldMap, MapsStage.BuildWorldMapScene);
+		Assert.True(worldMap.m_excitementBar.DisplayedValue > 0.0f);
+		drainClip = ((GameModeWorldMap)ScreenManager.Instance.CurrentScreen.GameMode).m_barDrainLoopAudioClip;
+		FrontendStage.LoadScreen(ScreenManager.ScreenType.Shop, () => MapsStage.BuildShopScene(), () => worldMap.m_shopButton.Tap());
+		Assert.Equal(RankManager.ServiceRank.Rank2, ProfileManager.Instance.CurrentPlayerProfile.GetServiceRank(Global.LocationType.Location2));
+		Assert.DoesNotContain(Object.FindObjectsOfType(typeof(AudioSource)), s => ((AudioSource)s).clip == drainClip);
 		Assert.Empty(Host.Errors);
 	}
 
