@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -184,9 +185,10 @@ public class BMTextMesh : Base
         {
             int firstColon                  = m_displayText.IndexOf(":");
             int firstParen                  = m_displayText.IndexOf(")}");
-            float scale                     = Convert.ToSingle(m_displayText.Substring(firstColon+1, firstParen-firstColon-1));
+            float scale                     = Convert.ToSingle(m_displayText.Substring(firstColon+1, firstParen-firstColon-1), CultureInfo.InvariantCulture);
             transform.localScale            = new Vector3(m_defaultScale.x*scale, m_defaultScale.y*scale, m_defaultScale.z*scale);
             m_displayText                   = m_displayText.Substring(firstParen+2);
+            m_buildText                     = m_displayText;
         }
         else
             transform.localScale            = m_defaultScale;
@@ -237,6 +239,7 @@ public class BMTextMesh : Base
 
                 glyphData.Add(bd);
                 lineWidth                       = 0;
+                lastWordLength                  = -1;
                 continue;
             }
             else if (c == '{' && i < length-1 && m_displayText[i+1] == '{')                    // color all following text until we find a '}' followed by another '}'
@@ -252,16 +255,16 @@ public class BMTextMesh : Base
                         string[] colorValues    = tmp.Split(',');
                         if (colorValues.Length >= 4)
                         {
-                            currentColor.r          = Convert.ToSingle(colorValues[0]);
-                            currentColor.g          = Convert.ToSingle(colorValues[1]);
-                            currentColor.b          = Convert.ToSingle(colorValues[2]);
-                            currentColor.a          = Convert.ToSingle(colorValues[3]);
+                            currentColor.r          = Convert.ToSingle(colorValues[0], CultureInfo.InvariantCulture);
+                            currentColor.g          = Convert.ToSingle(colorValues[1], CultureInfo.InvariantCulture);
+                            currentColor.b          = Convert.ToSingle(colorValues[2], CultureInfo.InvariantCulture);
+                            currentColor.a          = Convert.ToSingle(colorValues[3], CultureInfo.InvariantCulture);
                         }
                         else if (colorValues.Length >= 3)
                         {
-                            currentColor.r          = Convert.ToSingle(colorValues[0]);
-                            currentColor.g          = Convert.ToSingle(colorValues[1]);
-                            currentColor.b          = Convert.ToSingle(colorValues[2]);
+                            currentColor.r          = Convert.ToSingle(colorValues[0], CultureInfo.InvariantCulture);
+                            currentColor.g          = Convert.ToSingle(colorValues[1], CultureInfo.InvariantCulture);
+                            currentColor.b          = Convert.ToSingle(colorValues[2], CultureInfo.InvariantCulture);
                         }
                         i = endParen;
                     }

@@ -366,6 +366,7 @@ public class CharacterManager: Base
 				else
 				{
 					spawnData.m_previousSpawnStack.Clear();
+					spawnData.m_previousSpawnStack.Add(template.GetHashCode());
 				}
 			}
 			else
@@ -379,6 +380,10 @@ public class CharacterManager: Base
 			if(spawnData.m_spawnedOfTypeDictionary.TryGetValue(template.GetHashCode(), out value))
 			{
 				value++;
+			}
+			else
+			{
+				value = 1;
 			}
 
 			// Remove then Add overwrites the existing count.

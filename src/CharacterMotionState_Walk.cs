@@ -135,6 +135,7 @@ public class CharacterMotionState_Walk : CharacterMotionState
 			// The walk animation restarts only when facing changes, not every frame.
 			if(newDirection != m_currentDirection)	// if we have a new direction, handle the them/anim
 			{
+				m_currentDirection = newDirection;
 				m_character.ChangeDirection(newDirection);
 				m_character.ChangeMotion(Character.MotionType.Walk);
 			}

@@ -36,7 +36,7 @@ public class CustomerBrainState_AtStation : CustomerBrainState
 		Station.Location reservedLocation = m_station.GetReservedLocation(m_character);
 		if(reservedLocation != null)
 		{
-			m_previousReservedLocationPosition = reservedLocation.Position;
+			m_previousReservedLocationPosition = m_station.TransformPointNoScale(reservedLocation.Position);
 		}
 		
 		if(m_station.ShouldStandAtStation)

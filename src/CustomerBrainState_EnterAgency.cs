@@ -33,6 +33,10 @@ public class CustomerBrainState_EnterAgency : CustomerBrainState
 	
 	public override void Update ()
 	{
+		if(m_moveToStation == null)
+		{
+			m_moveToStation = StationManager.Instance.FindClosestAvailableStationOfTypeForCharacter(Station.StationType.Waiting, m_customer);
+		}
 		if(m_moveToStation != null)
 		{
 			m_character.BrainController.ChangeState("MoveToStation", m_moveToStation);

@@ -115,9 +115,8 @@ public class Employee : Character
                     {
                         closestStationDistanceSq = distanceSq;
                         closestStation = station;
-                        // Both flags may end true if a closer station of the other kind replaced
-                        // an earlier pick; callers test performService first.
                         performAction = true;
+                        performService = false;
                     }
                 }
                 else if (station.CanPerformServiceOnCustomerAtStation(this))
@@ -129,6 +128,7 @@ public class Employee : Character
                         closestStationDistanceSq = distanceSq;
                         closestStation = station;
                         performService = true;
+                        performAction = false;
                     }
                 }
             }

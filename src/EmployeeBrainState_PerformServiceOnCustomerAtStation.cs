@@ -39,9 +39,11 @@ public class EmployeeBrainState_PerformServiceOnCustomerAtStation : EmployeeBrai
     {
         m_station = (Station)param1;
 
-        // No null check on location here, unlike the other station states.
         Station.Location location = m_station.GetAvailableLocation(m_employee);
-        m_employee.MoveTo(m_station.TransformPointNoScale(location.Position));
+        if (location != null)
+        {
+            m_employee.MoveTo(m_station.TransformPointNoScale(location.Position));
+        }
         m_subState = SubState.MovingToStation;
         m_currentCustomerBeingServed = null;
         m_numCustomersServed = 0;
@@ -84,9 +86,8 @@ public class EmployeeBrainState_PerformServiceOnCustomerAtStation : EmployeeBrai
                         {
                             Customer customer = (Customer)character;
 
-                            // The service type comes from the first Customer occupant even if a
-                            // later one is the one found servable; it selects every motion for
-                            // this visit.
+                            // The service type comes from the first Customer occupant, or from the
+                            // one found servable; it selects every motion for this visit.
                             if (m_currentServiceType == ServicesManager.ServiceType.None)
                             {
                                 m_currentServiceType = customer.DesiredService;
@@ -94,6 +95,7 @@ public class EmployeeBrainState_PerformServiceOnCustomerAtStation : EmployeeBrai
 
                             if (customer.CanCharacterPerformThisServiceAtThisTime(m_employee, customer.DesiredService, m_station))
                             {
+                                m_currentServiceType = customer.DesiredService;
                                 foundCustomerWantingService = true;
                                 break;
                             }

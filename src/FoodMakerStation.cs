@@ -97,9 +97,9 @@ public class FoodMakerStation : Station
 	public void StartMakingFood()
 	{
 		this.m_foodState = FoodMakerStation.FoodState.MakingFood;
-		FoodPlateStation.FoodType foodType = FoodPlateStation.FoodType.None;
-		// Picks the first configured type not already on the counter; if all types are present the
-		// type stays None.
+		FoodPlateStation.FoodType foodType = this.m_foodTypeToSpawn[0];
+		// Picks the first configured type not already on the counter; if all types are present it
+		// makes the first type again.
 		for (int i = 0; i < this.m_foodTypeToSpawn.Length; i++)
 		{
 			bool flag = false;

@@ -110,8 +110,13 @@ public class FrontendTitleScreen : Base
 				AudioManager.Instance.Play(m_playButtonAudioClip, Game.Instance.transform);
 				ProfileManager.PlayerProfile currentProfile = ProfileManager.Instance.CurrentPlayerProfile;
 				
+				// Without a profile the player picks or makes one first
+				if (currentProfile == null)
+				{
+					(ScreenManager.Instance.CurrentScreen as FrontendScreen).FrontendRoot.m_profileSelectDialog.ShowWindow(true);
+				}
 				// Play the intro story on profiles that haven't seen it
-				if (!currentProfile.HasSeenIntroStory)
+				else if (!currentProfile.HasSeenIntroStory)
 				{
 					Game.CurrentStoryType = Global.StoryType.Intro;
 					ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.Story, false);

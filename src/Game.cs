@@ -14,8 +14,7 @@ public class Game : Base
 		get
 		{
 			// Lazy lookup. If there is no Game in the scene, one is created on a new object. A
-			// Game made this way has no cameras assigned, so Awake cannot read the aspect utility
-			// from the gui camera.
+			// Game made this way has no cameras assigned, so it has no aspect utility.
 			if (m_instance == null)
 			{
 				m_instance = GameObject.FindObjectOfType(typeof(Game)) as Game;
@@ -115,7 +114,10 @@ public class Game : Base
 		m_deltaTime = 0.0f;
 		
 		// Get the aspect utility attached to the gui camera
-		m_aspectUtility = m_guiCamera.GetComponent<AspectUtility>() as AspectUtility;
+		if (m_guiCamera != null)
+		{
+			m_aspectUtility = m_guiCamera.GetComponent<AspectUtility>() as AspectUtility;
+		}
 		
 		// Par for the course for some states that control game functionality
 		m_isGamePausedStack = 0;

@@ -111,8 +111,8 @@ public class GameModeDestinationSightSeeingCustomer : GameModeCustomer
     }
 
     /// <summary>
-    /// Called again each time a pooled customer is reused, so the satisfaction bar does not carry
-    /// state from its last use.
+    /// Called again each time a pooled customer is reused, so neither the customer nor its
+    /// satisfaction bar carries state from its last use.
     /// </summary>
     public void ObjectPoolReset()
     {
@@ -120,6 +120,12 @@ public class GameModeDestinationSightSeeingCustomer : GameModeCustomer
         {
             m_satisfactionController.ObjectPoolReset();
         }
+
+        m_state = State.None;
+        m_numPicturesTaken = 0;
+        m_numSightsSeen = 0;
+        m_numSightsSeenAtThisStation = 0;
+        m_numTimesInfoReceived = 0;
     }
 
     /// <summary>

@@ -155,14 +155,12 @@ public class GameModeEndlessState_GameOver : GameModeEndlessState
 		{
 			m_endNotifierWindow = inGameRoot.m_gameEndNotifierWindow;
 			m_endNotifierWindow.ShowWindow(true);
+			AudioManager.Instance.ChangeMusicTrack(inGameRoot.m_tallyMusicTrack, true);
 		}
 	
 		// The sub-state is reset on every entry so the sequence begins again from the end
 		// notifier.
 		m_subState = SubState.ShowingEndNotifier;
-		
-		// This runs even when inGameRoot is null, so that case fails here.
-		AudioManager.Instance.ChangeMusicTrack(inGameRoot.m_tallyMusicTrack, true);
 		
 		// don't allow input any more
 		Screen screen = ScreenManager.Instance.CurrentScreen;

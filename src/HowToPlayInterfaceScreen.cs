@@ -536,7 +536,12 @@ public class HowToPlayInterfaceScreen : Base
                 {
                     if (container.gameObject.active == false)
                     {
+                        // Only the group's first page shows, as when swipe mode starts.
                         container.gameObject.SetActiveRecursively(true);
+                        for (int j = 1; j < m_tabGroups[i].m_pages.Length; j++)
+                        {
+                            m_tabGroups[i].m_pages[j].SetActiveRecursively(false);
+                        }
                     }
                 }
             }

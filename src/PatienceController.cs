@@ -103,6 +103,10 @@ public class PatienceController : Base
 		m_state = State.FadedOut;
 		m_fadeT = 0f;
 		m_color = m_startColor;
+		if (m_showingWarning) {
+			m_customer.BalloonController.WarningSprite.transform.localScale = m_defaultLocalScale;
+			transform.localScale = m_defaultLocalScale;
+		}
 		m_showingWarning = false;
 		m_addedInitialExcitement = false;
 		

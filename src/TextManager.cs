@@ -186,9 +186,9 @@ public class TextManager : Base
 		
 		if(File.Exists(filepath))
 		{
-			// The file content is used exactly as read, including any trailing newline, and must
-			// match a header as written apart from case.
-			string local = File.ReadAllText(filepath);
+			// The file content is used without surrounding white space, and must match a header as
+			// written apart from case.
+			string local = File.ReadAllText(filepath).Trim();
 			return local;
 		}
 

@@ -69,6 +69,12 @@ public class BootTests
 	[Fact]
 	public void PauseAndAudioCountersNestAndForceResumeClearsThem()
 	{
+		// Pausing before any Game is in the scene makes one, without cameras, that wakes up whole.
+		BootStage.ResetWithTempData();
+		Game.PauseGame();
+		Game.ResumeGame();
+		Assert.Empty(Host.Errors);
+		
 		BootStage.ResetWithTempData();
 		Program.BuildBootScene();
 		BootStage.RunUntilScreen(ScreenManager.ScreenType.Frontend);
@@ -199,6 +205,19 @@ public class BootTests
 		Host.Reset();
 		Host.SystemLanguage = SystemLanguage.Italian;
 		Assert.Equal("Egypt", TextManager.Instance.GetText("STR_FLIGHTDESTINATION_EGYPT"));
+		
+		// A locale file beside the program, ending in a line break, names the language instead.
+		string locale = System.IO.Path.Combine(Application.dataPath, "locale.txt");
+		File.WriteAllText(locale, "German\n");
+		try
+		{
+			Host.Reset();
+			Assert.Equal("Ägypten", TextManager.Instance.GetText("STR_FLIGHTDESTINATION_EGYPT"));
+		}
+		finally
+		{
+			File.Delete(locale);
+		}
 	}
 	#endregion
 }

@@ -187,6 +187,31 @@ public class DestinationTests
 	}
 
 	[Fact]
+	public void ASightseeingCustomerReusedFromThePoolAsksForInfoAgain()
+	{
+		DestinationStage stage = new DestinationStage(Global.DestinationType.SightSeeing, Global.FlightDestinationType.NewYork, Global.LocationType.Location1, 60.0f);
+		List<Station> stations = BuildSightseeing(stage, m => {
+			m.m_maxCustomersForStage = 2;
+			m.m_maxSightseeingRequests = 0;
+			m.m_serviceSatisfactionBoost = 1.0f;
+			m.m_minCustomerDecisionTime = m.m_maxCustomerDecisionTime = 1.0f;
+			m.m_minCustomerSpawnTime = m.m_maxCustomerSpawnTime = 30.0f;
+			m.m_satisfactionFillDuration = m.m_satisfactionDrainDuration = 1000.0f; });
+		stage.Start(4);
+
+		// The first customer is given its info and leaves served; the second is the same object.
+		Customer first = null;
+		Assert.True(AgencyStage.RunUntil(() => {
+			DestinationStage.PlayFrame(stations);
+			first = first ?? (CharacterManager.NumActiveCustomers > 0 ? CharacterManager.ActiveCustomers[0] : null);
+			return stage.m_topBar.CustomersServed == 1 && CharacterManager.NumActiveCustomers == 0; }, 40.0f));
+		Assert.True(AgencyStage.RunUntil(() => CharacterManager.NumActiveCustomers == 1, 20.0f));
+		Assert.Same(first, CharacterManager.ActiveCustomers[0]);
+		Assert.True(AgencyStage.RunUntil(() => { DestinationStage.PlayFrame(stations); return stage.m_topBar.CustomersServed == 2; }, 40.0f));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void SightseeingRequestsOfAKindAreCappedAcrossTheStage()
 	{
 		DestinationStage stage = new DestinationStage(Global.DestinationType.SightSeeing, Global.FlightDestinationType.NewYork, Global.LocationType.Location1, 60.0f);
@@ -498,9 +523,13 @@ public class DestinationTests
 			m.m_maxCustomersForStage = 4;
 			m.m_minCustomerSpawnTime = m.m_maxCustomerSpawnTime = 0.5f;
 			m.m_satisfactionDrainDuration = 3.0f; });
+		// A counter with more slots than dishes fills them all with its first dish.
+		FoodMakerStation maker = (FoodMakerStation)Object.FindObjectOfType(typeof(FoodMakerStation));
+		maker.m_foodLocations = System.Array.ConvertAll(new float[] { -60, 60, 180 }, x => new Station.Location { m_position = new Vector3(x, 0, 0) });
 		stage.Start(4);
 
 		AssertThreeLostFailTheStage(stage);
+		Assert.Equal(3, System.Array.FindAll(Object.FindObjectsOfType(typeof(FoodPlateStation)), p => ((FoodPlateStation)p).FoodPlateType == FoodPlateStation.FoodType.Soup && ((FoodPlateStation)p).IsHighlightable).Length);
 		stage.m_failed.m_noButton.Tap();
 		Assert.Equal(ScreenManager.ScreenType.WorldMap, ScreenManager.Instance.AfterLoadScreenType);
 		Assert.Empty(Host.Errors);

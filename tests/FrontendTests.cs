@@ -25,6 +25,13 @@ public class FrontendTests
 		FrontendStage.FrontendScene scene = Boot();
 		Assert.Equal("Player", scene.m_title.m_currentProfilePlayerName.Text);
 
+		// With no profile selected, Play opens the profile dialog first.
+		ProfileManager.Instance.SelectPlayerProfile(null);
+		FrontendStage.Tap(scene.m_title.m_startButton);
+		Assert.True(InterfaceManager.Instance.HasTopFocus(scene.m_profileDialog.gameObject));
+		FrontendStage.Tap(scene.m_profileDialog.m_profileButtons[0]);
+		Host.Run(CLOSE_TIME);
+
 		FrontendStage.Tap(scene.m_title.m_startButton);
 		Assert.Equal(Global.StoryType.Intro, Game.CurrentStoryType);
 		BootStage.RunUntilScreen(ScreenManager.ScreenType.Story);
@@ -410,12 +417,33 @@ public class FrontendTests
 
 		// The glyphs laid out, a bar between lines.
 		Mesh mesh = labelObject.GetComponent<MeshFilter>().mesh;
-		string lines = "";
-		for (int i = 0; i < mesh.vertices.Length; i += 4)
+		System.Func<string> lines = () => {
+			string laidOut = "";
+			for (int i = 0; i < mesh.vertices.Length; i += 4)
+			{
+				laidOut += (i > 0 && mesh.vertices[i].y != mesh.vertices[i - 4].y ? "|" : "") + (char)mesh.uv[i].x;
+			}
+			return laidOut; };
+		Assert.Equal("AB|AAAA BBBB|CCCC", lines());
+
+		// A line break ends the line's word gaps: a long word after it wraps at its own space.
+		label.Text = "A B\nAAAAAAAAAAA BBBB";
+		Assert.Equal("A B|AAAAAAAAAAA|BBBB", lines());
+
+		// Scale and colour values are read with a point whatever the system's number format.
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
 		{
-			lines += (i > 0 && mesh.vertices[i].y != mesh.vertices[i - 4].y ? "|" : "") + (char)mesh.uv[i].x;
+			label.Text = "{(scale:1.5)}{{(0.5,1,1)A}}B";
 		}
-		Assert.Equal("AB|AAAA BBBB|CCCC", lines);
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+		Assert.Equal(1.5f, labelObject.transform.localScale.x);
+		Assert.Equal(0.5f, mesh.colors[0].r);
+		Assert.Equal(1.0f, mesh.colors[4].r);
 		Assert.Empty(Host.Errors);
 	}
 	#endregion
