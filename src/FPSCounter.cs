@@ -26,13 +26,13 @@ public class FPSCounter : Base
 		this.m_frames++;
 		if (this.m_timeleft <= 0f)
 		{
-			float num = this.m_accum / (float)this.m_frames;
+			float fps = this.m_accum / this.m_frames;
 			// Above 30 shows green, above 10 yellow, otherwise red.
-			if (num > 30f)
+			if (fps > 30f)
 			{
 				this.m_bmTextMesh.m_color = Color.green;
 			}
-			else if (num > 10f)
+			else if (fps > 10f)
 			{
 				this.m_bmTextMesh.m_color = Color.yellow;
 			}
@@ -40,7 +40,7 @@ public class FPSCounter : Base
 			{
 				this.m_bmTextMesh.m_color = Color.red;
 			}
-			this.m_bmTextMesh.Text = string.Format("{0:F2} FPS", num);
+			this.m_bmTextMesh.Text = string.Format("{0:F2} FPS", fps);
 			// Resetting all three together keeps each readout an average over one interval only.
 			this.m_timeleft = this.m_updateInterval;
 			this.m_accum = 0f;

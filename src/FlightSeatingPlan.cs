@@ -132,18 +132,16 @@ public class FlightSeatingPlan : Base
 	/// </summary>
 	private void SetupSeatRows()
 	{
-		int num = this.m_currentNumFullSeats;
-		PackedSprite[] seatsRowSprite = this.m_seatsRowSprite;
-		for (int i = 0; i < seatsRowSprite.Length; i++)
+		int seatsLeftToShow = this.m_currentNumFullSeats;
+		foreach (PackedSprite packedSprite in this.m_seatsRowSprite)
 		{
-			PackedSprite packedSprite = seatsRowSprite[i];
-			if (num > 0)
+			if (seatsLeftToShow > 0)
 			{
 				if (!packedSprite.gameObject.active)
 				{
 					packedSprite.gameObject.SetActiveRecursively(true);
 				}
-				if (num == 1)
+				if (seatsLeftToShow == 1)
 				{
 					packedSprite.PlayAnim(0, 0);
 				}
@@ -157,7 +155,7 @@ public class FlightSeatingPlan : Base
 			{
 				packedSprite.gameObject.SetActiveRecursively(false);
 			}
-			num -= 2;
+			seatsLeftToShow -= 2;
 		}
 	}
 

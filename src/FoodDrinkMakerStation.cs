@@ -30,22 +30,21 @@ public class FoodDrinkMakerStation : Station
 	public override void Update()
 	{
 		base.Update();
-		FoodDrinkMakerStation.DrinkState drinkState = this.m_drinkState;
-		if (drinkState == FoodDrinkMakerStation.DrinkState.MakingDrinks)
+		if (this.m_drinkState == FoodDrinkMakerStation.DrinkState.MakingDrinks)
 		{
 			this.m_makingDrinksTimer -= Time.deltaTime;
 			// Progress maps the remaining time to a frame index: with 10 frames and 30% of the
 			// time left, frame 7 is shown. The clamp below keeps a finished timer on the last
 			// frame rather than one past it.
-			int num = (int)((float)this.m_numTimerFrames * (1f - Mathf.Clamp01(this.m_makingDrinksTimer / this.m_makingDrinksDuration)));
-			if (num > this.m_numTimerFrames - 1)
+			int timerFrame = (int)(this.m_numTimerFrames * (1f - Mathf.Clamp01(this.m_makingDrinksTimer / this.m_makingDrinksDuration)));
+			if (timerFrame > this.m_numTimerFrames - 1)
 			{
-				num = this.m_numTimerFrames - 1;
+				timerFrame = this.m_numTimerFrames - 1;
 			}
 			// The sprite is only replayed when the frame index changes, not every tick.
-			if (num != this.m_currentTimerFrame)
+			if (timerFrame != this.m_currentTimerFrame)
 			{
-				this.m_currentTimerFrame = num;
+				this.m_currentTimerFrame = timerFrame;
 				this.m_timerSprite.PlayAnim(0, this.m_currentTimerFrame);
 				this.m_timerSprite.PauseAnim();
 			}
@@ -131,14 +130,14 @@ public class FoodDrinkMakerStation : Station
 		}));
 		this.Highlight(false);
 		this.m_isHighlightable = false;
-		float num = 0f;
+		float spawnDelay = 0f;
 		// Every drink location gets one drink, spawned 0.25 s apart; the station returns to Idle
 		// only after the same number of pickups.
 		this.m_numActiveDrinks = this.m_drinkLocations.Length;
 		for (int i = 0; i < this.m_numActiveDrinks; i++)
 		{
-			base.StartCoroutine(this.SpawnDrink(this.m_drinkPrefabToDispense, this.m_drinkLocations[i].m_position, num));
-			num += 0.25f;
+			base.StartCoroutine(this.SpawnDrink(this.m_drinkPrefabToDispense, this.m_drinkLocations[i].m_position, spawnDelay));
+			spawnDelay += 0.25f;
 		}
 	}
 
@@ -203,10 +202,8 @@ public class FoodDrinkMakerStation : Station
 	{
 		if (this.m_drinkLocations != null)
 		{
-			Station.Location[] drinkLocations = this.m_drinkLocations;
-			for (int i = 0; i < drinkLocations.Length; i++)
+			foreach (Station.Location location in this.m_drinkLocations)
 			{
-				Station.Location location = drinkLocations[i];
 				Gizmos.color = Color.cyan;
 				Gizmos.DrawSphere(base.transform.TransformPoint(location.m_position), 5f);
 				Gizmos.DrawLine(base.transform.position, base.transform.TransformPoint(location.m_position));

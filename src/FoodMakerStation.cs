@@ -102,19 +102,16 @@ public class FoodMakerStation : Station
 		// makes the first type again.
 		for (int i = 0; i < this.m_foodTypeToSpawn.Length; i++)
 		{
-			bool flag = false;
-			using (List<FoodPlateStation>.Enumerator enumerator = this.m_availableFoodPlates.GetEnumerator())
+			bool alreadyOnCounter = false;
+			foreach (FoodPlateStation foodPlate in this.m_availableFoodPlates)
 			{
-				while (enumerator.MoveNext())
+				if (this.m_foodTypeToSpawn[i] == foodPlate.FoodPlateType)
 				{
-					if (this.m_foodTypeToSpawn[i] == enumerator.Current.FoodPlateType)
-					{
-						flag = true;
-						break;
-					}
+					alreadyOnCounter = true;
+					break;
 				}
 			}
-			if (!flag)
+			if (!alreadyOnCounter)
 			{
 				foodType = this.m_foodTypeToSpawn[i];
 				break;
@@ -136,12 +133,12 @@ public class FoodMakerStation : Station
 
 	private void SpawnFood(GameObject templateGameObject, FoodPlateStation.FoodType foodType, Vector3 moveToPosition)
 	{
-		GameObject gameObject = ObjectPoolManager.Instance.CreatePooled(templateGameObject.gameObject);
-		gameObject.transform.parent = base.transform.parent.transform;
-		gameObject.transform.position = this.m_foodSpawnFromLocation + base.transform.position;
+		GameObject spawnedGO = ObjectPoolManager.Instance.CreatePooled(templateGameObject.gameObject);
+		spawnedGO.transform.parent = base.transform.parent.transform;
+		spawnedGO.transform.position = this.m_foodSpawnFromLocation + base.transform.position;
 		Vector3 position = base.transform.position;
 		Vector3 localScale = base.transform.localScale;
-		iTween.MoveTo(gameObject, iTween.Hash(new object[]
+		iTween.MoveTo(spawnedGO, iTween.Hash(new object[]
 		{
 			"x",
 			position.x + moveToPosition.x * localScale.x,
@@ -158,10 +155,10 @@ public class FoodMakerStation : Station
 		{
 			AudioManager.Instance.Play(this.m_dispenceFoodAudioClip, base.transform);
 		}
-		FoodPlateStation foodPlateStation = gameObject.GetComponent<FoodPlateStation>();
+		FoodPlateStation foodPlateStation = spawnedGO.GetComponent<FoodPlateStation>();
 		if (foodPlateStation != null)
 		{
-			gameObject.transform.localScale = foodPlateStation.DefaultLocalScale;
+			spawnedGO.transform.localScale = foodPlateStation.DefaultLocalScale;
 			foodPlateStation.FoodPlateType = foodType;
 			foodPlateStation.SpawnedIn(base.gameObject);
 			this.m_availableFoodPlates.Add(foodPlateStation);
@@ -175,33 +172,33 @@ public class FoodMakerStation : Station
 
 	public void PlayerPickedUpFoodPlate(FoodPlateStation plate)
 	{
-		int num = -1;
+		int plateIndex = -1;
 		for (int i = 0; i < this.m_availableFoodPlates.Count; i++)
 		{
 			if (this.m_availableFoodPlates[i] == plate)
 			{
-				num = i;
+				plateIndex = i;
 				break;
 			}
 		}
 		// After removing a plate, every later plate slides down one slot so list index and slot
 		// index keep matching.
-		if (num != -1)
+		if (plateIndex != -1)
 		{
-			this.m_availableFoodPlates.RemoveAt(num);
+			this.m_availableFoodPlates.RemoveAt(plateIndex);
 			Vector3 position = base.transform.position;
 			Vector3 localScale = base.transform.localScale;
-			for (int j = num; j < this.m_availableFoodPlates.Count; j++)
+			for (int j = plateIndex; j < this.m_availableFoodPlates.Count; j++)
 			{
-				Vector3 position2 = this.m_foodLocations[j].m_position;
+				Vector3 slotPosition = this.m_foodLocations[j].m_position;
 				iTween.MoveTo(this.m_availableFoodPlates[j].gameObject, iTween.Hash(new object[]
 				{
 					"x",
-					position.x + position2.x * localScale.x,
+					position.x + slotPosition.x * localScale.x,
 					"y",
-					position.y + position2.y * localScale.y,
+					position.y + slotPosition.y * localScale.y,
 					"z",
-					position.z + position2.z * localScale.z,
+					position.z + slotPosition.z * localScale.z,
 					"time",
 					0.5f,
 					"easetype",
@@ -215,10 +212,8 @@ public class FoodMakerStation : Station
 	{
 		if (this.m_foodLocations != null)
 		{
-			Station.Location[] foodLocations = this.m_foodLocations;
-			for (int i = 0; i < foodLocations.Length; i++)
+			foreach (Station.Location location in this.m_foodLocations)
 			{
-				Station.Location location = foodLocations[i];
 				Gizmos.color = Color.cyan;
 				Gizmos.DrawSphere(base.transform.TransformPoint(location.m_position), 5f);
 				Gizmos.DrawLine(base.transform.position, base.transform.TransformPoint(location.m_position));

@@ -49,7 +49,7 @@ public class FrontendCreditsDialog : Window
 		{
 			this.m_scrollDelayTimer = 0f;
 			// The scroll advances by m_scrollSpeed units per second once the delay has run out.
-			this.m_scrollContainerPosition.y = this.m_scrollContainerPosition.y + this.m_scrollSpeed * Time.deltaTime;
+			this.m_scrollContainerPosition.y += this.m_scrollSpeed * Time.deltaTime;
 		}
 		// Past the end position the credits wrap to the start position, so they loop while open.
 		if (this.m_scrollContainerPosition.y > this.m_endYPosition)
