@@ -41,8 +41,8 @@ public class FrontendScreen : Screen
 	{
 		base.Start();
 		
-		// The title shows the name of the profile selected when the game was last left. (The
-		// start program runs without scenes, so there may be no root.)
+		// The title shows the name of the profile selected when the game was last left. Without
+		// a loaded frontend scene there is no root.
 		if (FrontendRoot != null)
 		{
 			FrontendRoot.m_frontendTitleScreen.PlayerProfileChanged();

@@ -30,13 +30,13 @@ public class GameModeCareerState_Intro : GameModeCareerState
 		
 		List<Employee> employees = CharacterManager.ActiveEmployees;
 		
-		// Each employee gets the next column index in list order, 0, 1, 2 and so on, so they line
-		// up at separate spots.
-		float col = 0.0f;
+		// Each employee gets the next enter delay in list order, 0, 1, 2 seconds and so on, so they
+		// walk in one after another.
+		float enterDelay = 0.0f;
 		foreach (Employee employee in employees)
 		{
-			employee.BrainController.ChangeState("EnterAgency", col);
-			col += 1.0f;
+			employee.BrainController.ChangeState("EnterAgency", enterDelay);
+			enterDelay += 1.0f;
 		}
 	}
 	
@@ -92,8 +92,7 @@ public class GameModeCareerState_InGame : GameModeCareerState
 		int livesRemaining = inGameRoot.m_inGameTopInterfaceBar.NumLivesRemaining;
 		
 		// Check end of day conditions
-		bool endCondition1 = DayManager.EndOfDay;
-		if (endCondition1)
+		if (DayManager.EndOfDay)
 		{
 			// Once the day ends, spawning stops, but customers already in the agency are still
 			// served.
@@ -120,8 +119,8 @@ public class GameModeCareerState_InGame : GameModeCareerState
 			// F1 enables scoring mode that fills up potential plane seats
 			if (Input.GetKeyDown(KeyCode.F1))
 			{
-				Global.FlightDestinationType[] availableLocations = Global.GetAvailableFlightDestinationTypeArray();
-				foreach (Global.FlightDestinationType flightDestinationType in availableLocations)
+				Global.FlightDestinationType[] availableFlightDestinations = Global.GetAvailableFlightDestinationTypeArray();
+				foreach (Global.FlightDestinationType flightDestinationType in availableFlightDestinations)
 				{
 					// Puts 10 passengers on every available flight destination, adds 10000 score,
 					// and ends the day.
@@ -136,8 +135,8 @@ public class GameModeCareerState_InGame : GameModeCareerState
 			// F2 fills up plane seats and enables excitement mode
 			if (Input.GetKeyDown(KeyCode.F2))
 			{
-				Global.FlightDestinationType[] availableLocations = Global.GetAvailableFlightDestinationTypeArray();
-				foreach (Global.FlightDestinationType flightDestinationType in availableLocations)
+				Global.FlightDestinationType[] availableFlightDestinations = Global.GetAvailableFlightDestinationTypeArray();
+				foreach (Global.FlightDestinationType flightDestinationType in availableFlightDestinations)
 				{
 					inGameRoot.m_inGameFlightDestinationTallyScreen.AddPassengerToFlightDestination(flightDestinationType, Global.GetMaxPlaneSeats());
 				}
