@@ -38,7 +38,7 @@ public class AspectUtility : MonoBehaviour
 		m_lastScreenWidth = UnityEngine.Screen.width;
 		m_lastScreenHeight = UnityEngine.Screen.height;
 		
-		float screenAspect = (float)m_lastScreenWidth / (float)m_lastScreenHeight;
+		float screenAspect = (float)m_lastScreenWidth / m_lastScreenHeight;
 		float heightFraction = screenAspect / m_wantedAspectRatio;
 		if (heightFraction < 1.0f)
 		{

@@ -251,8 +251,8 @@ public class BMTextMesh : Base
                     int endParen                = m_displayText.IndexOf(")", startParen);
                     if (endParen != -1)
                     {
-                        string tmp              = m_displayText.Substring(startParen+1, endParen-startParen-1);
-                        string[] colorValues    = tmp.Split(',');
+                        string colorText        = m_displayText.Substring(startParen+1, endParen-startParen-1);
+                        string[] colorValues    = colorText.Split(',');
                         if (colorValues.Length >= 4)
                         {
                             currentColor.r          = Convert.ToSingle(colorValues[0], CultureInfo.InvariantCulture);
@@ -306,7 +306,7 @@ public class BMTextMesh : Base
             {
                 //we've gone to wide, go back to the last word gap and put a line break
                 glyphData[lastWordLength].m_charCode = '\n';
-                lineWidth                       = lineWidth - glyphData[lastWordLength].m_lineWidth;
+                lineWidth                       -= glyphData[lastWordLength].m_lineWidth;
                 lastWordLength                  = -1;
             }
 

@@ -186,8 +186,8 @@ public class BaseGameScreen : Screen
 		{
 			if (hitInfo.transform.parent != null)
 			{
-				Customer customer = (Customer)hitInfo.transform.parent.GetComponent(typeof(Customer));
-				if (customer != null && customer.CurrentStation != null)
+				Customer parentCustomer = (Customer)hitInfo.transform.parent.GetComponent(typeof(Customer));
+				if (parentCustomer != null && parentCustomer.CurrentStation != null)
 				{
 					retTransform = hitInfo.transform.parent;
 					retHit = hitInfo;
@@ -195,8 +195,8 @@ public class BaseGameScreen : Screen
 				}
 			}
 
-			Customer customer2 = (Customer)hitInfo.transform.GetComponent(typeof(Customer));
-			if (customer2 != null && customer2.CurrentStation != null)
+			Customer customer = (Customer)hitInfo.transform.GetComponent(typeof(Customer));
+			if (customer != null && customer.CurrentStation != null)
 			{
 				retTransform = hitInfo.transform;
 				retHit = hitInfo;
@@ -229,7 +229,7 @@ public class BaseGameScreen : Screen
 			Vector3 distance = endPosition - startPosition;
 			float totalDistance = distance.magnitude;
 			float distanceBetweenPoints = totalDistance / (numPoints - 1);
-			distance = distance / totalDistance;
+			distance /= totalDistance;
 
 			Vector3[] path = new Vector3[numPoints];
 
@@ -311,9 +311,9 @@ public class BaseGameScreen : Screen
 		ParticleSystemManager.Instance.StopSystem(particleSystem);
 	}
 
-	public void SetActiveRecursivelyWithDelay(GameObject gameObject, float startDelay, bool active)
+	public void SetActiveRecursivelyWithDelay(GameObject go, float startDelay, bool active)
 	{
-		StartCoroutine(SetActiveRecursivelyCoroutine(gameObject, startDelay, active));
+		StartCoroutine(SetActiveRecursivelyCoroutine(go, startDelay, active));
 	}
 
 	IEnumerator SetActiveRecursivelyCoroutine(GameObject go, float startDelay, bool active)

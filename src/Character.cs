@@ -233,7 +233,7 @@ public class Character : Prop
 
 	public void Move(Vector3 move)
 	{
-		transform.position = transform.position + move;
+		transform.position += move;
 	}
 	#endregion
 

@@ -150,12 +150,12 @@ public class CharacterManager: Base
 				// pregrab microgame portraits (for customers)
 				if(character is Customer)
 				{
-					Customer customerPrefab = character as Customer;
+					Customer customer = character as Customer;
 					// The portrait is pooled and released at once, only to warm its pool for later
 					// use.
-					GameObject mgpGamObj = ObjectPoolManager.Instance.CreatePooled(customerPrefab.m_microGamePortraitPrefab);
-					MicroGamePortrait mgp = mgpGamObj.GetComponent<MicroGamePortrait>();
-					ObjectPoolManager.Instance.DestroyPooled(mgp.gameObject);
+					GameObject portraitObject = ObjectPoolManager.Instance.CreatePooled(customer.m_microGamePortraitPrefab);
+					MicroGamePortrait portrait = portraitObject.GetComponent<MicroGamePortrait>();
+					ObjectPoolManager.Instance.DestroyPooled(portrait.gameObject);
 				}
 			}
 			
@@ -405,8 +405,8 @@ public class CharacterManager: Base
 		int idx = 0;
 		// Zero means nothing is avoided; a hash code that happens to be zero would also match and
 		// be skipped.
-		int avoidIndex = 0;
-		float totalProbablility = 0;
+		int avoidHashCode = 0;
+		float totalProbability = 0;
 		
 		Character template = null;
 		
@@ -417,17 +417,17 @@ public class CharacterManager: Base
 			// find no candidate.
 			if(spawnData.m_spawnInfo.Length > 1)	// Make sure there's more than just this customer to spawn
 			{
-				avoidIndex = spawnData.m_previousSpawnStack[0];	
+				avoidHashCode = spawnData.m_previousSpawnStack[0];	
 			}
 			spawnData.m_previousSpawnStack.Clear();
 		}
 		
-		totalProbablility = 0;
+		totalProbability = 0;
 		for(idx = 0; idx < spawnData.m_spawnInfo.Length; idx++)
 		{
-			if(spawnData.m_spawnInfo[idx].m_character.GetHashCode() != avoidIndex)
+			if(spawnData.m_spawnInfo[idx].m_character.GetHashCode() != avoidHashCode)
 			{
-				totalProbablility += spawnData.m_spawnInfo[idx].m_probability;
+				totalProbability += spawnData.m_spawnInfo[idx].m_probability;
 			}
 		}
 
@@ -435,10 +435,10 @@ public class CharacterManager: Base
 		while(spawnData.m_spawnInfo.Length > 0)
 		{
 			// A zero total makes every choice 0, so the first non-avoided entry is taken at once.
-			float choice = UnityEngine.Random.Range(0.0f, totalProbablility);		
+			float choice = UnityEngine.Random.Range(0.0f, totalProbability);		
 			for(idx = 0; idx < spawnData.m_spawnInfo.Length; idx++)
 			{	
-				if(spawnData.m_spawnInfo[idx].m_character.GetHashCode() != avoidIndex)
+				if(spawnData.m_spawnInfo[idx].m_character.GetHashCode() != avoidHashCode)
 				{	
 					choice -= spawnData.m_spawnInfo[idx].m_probability;
 					if(choice <= 0.0f)

@@ -356,9 +356,9 @@ public class Customer : Character
 						bool addService = true;
 						// Only services not yet had become desired, so the plan holds just the
 						// remaining steps.
-						foreach(HadService hadService2 in hadServices)
+						foreach(HadService earlierService in hadServices)
 						{
-							if(hadService2.m_serviceType == hadService.m_serviceType)
+							if(earlierService.m_serviceType == hadService.m_serviceType)
 							{
 								addService = false;
 								break;
@@ -382,9 +382,9 @@ public class Customer : Character
 					foreach(HadService hadService in m_hadServices)
 					{
 						bool addService = true;
-						foreach(HadService hadService2 in hadServices)
+						foreach(HadService earlierService in hadServices)
 						{
-							if(hadService2.m_serviceType == hadService.m_serviceType)
+							if(earlierService.m_serviceType == hadService.m_serviceType)
 							{
 								addService = false;
 								break;
@@ -455,9 +455,7 @@ public class Customer : Character
 			}
 		}
 		
-		int payment = GetPaymentValue();
-		
-		return payment;
+		return GetPaymentValue();
 	}
 	
 	public ServicesManager.ServiceType ChooseNextServiceFromStation(Station.StationType stationType)
@@ -759,12 +757,12 @@ public class Customer : Character
 				BaseGameScreen baseGameScreen = (BaseGameScreen)ScreenManager.Instance.CurrentScreen;
 				// Text is offset upward 40 units per customer already served here so the texts
 				// stack.
-				baseGameScreen.AddFloatingMoneyText(this, setMoney, (float)station.NumCustomersServed * new Vector3(0, 40f, 0));
+				baseGameScreen.AddFloatingMoneyText(this, setMoney, station.NumCustomersServed * new Vector3(0, 40f, 0));
 			}
 			inGameRoot.m_inGameTopInterfaceBar.AddCustomerServed();
 
 			//Patience Streak
-			if(m_patienceController != null && m_patienceController.HeartsRemaining >= 5)
+			if(m_patienceController != null && m_patienceController.HeartsRemaining >= PatienceController.MAX_HEARTS)
 			{
 				CharacterManager.Player.PerformServiceDelay = 0.5f;
 				m_brainController.ChangeState("LeaveAgency", station, 0.5f);

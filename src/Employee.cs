@@ -102,15 +102,15 @@ public class Employee : Character
         performAction = false;
         stationToPerformServiceAt = null;
 
-        for(int type = 0; type < m_assignedStationTypes.Length; ++type)
+        foreach (Station.StationType stationType in m_assignedStationTypes)
         {
-            List<Station> stations = StationManager.Instance.GetStationsOfType(m_assignedStationTypes[type]);
+            List<Station> stations = StationManager.Instance.GetStationsOfType(stationType);
             foreach (Station station in stations)
             {
                 if (station.CanPerformActionAtEmptyStation(this))
                 {
-                    Vector3 aheadOfAgency = station.transform.position - transform.position;
-                    float distanceSq = aheadOfAgency.sqrMagnitude;
+                    Vector3 toStation = station.transform.position - transform.position;
+                    float distanceSq = toStation.sqrMagnitude;
                     if (distanceSq < closestStationDistanceSq)
                     {
                         closestStationDistanceSq = distanceSq;
@@ -121,8 +121,8 @@ public class Employee : Character
                 }
                 else if (station.CanPerformServiceOnCustomerAtStation(this))
                 {
-                    Vector3 aheadOfAgency = station.transform.position - transform.position;
-                    float distanceSq = aheadOfAgency.sqrMagnitude;
+                    Vector3 toStation = station.transform.position - transform.position;
+                    float distanceSq = toStation.sqrMagnitude;
                     if (distanceSq < closestStationDistanceSq)
                     {
                         closestStationDistanceSq = distanceSq;
@@ -146,9 +146,9 @@ public class Employee : Character
     public bool IsLookingAfterStation(Station station)
     {
         // True when the station's type is one of this employee's assigned types.
-        for (int type = 0; type < m_assignedStationTypes.Length; ++type)
+        foreach (Station.StationType stationType in m_assignedStationTypes)
         {
-            if (m_assignedStationTypes[type] == station.Type)
+            if (stationType == station.Type)
             {
                 return true;
             }

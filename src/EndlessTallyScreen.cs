@@ -93,21 +93,21 @@ public class EndlessTallyScreen : Window
         m_lastRealTime = Time.realtimeSinceStartup;
 
         ProfileManager.PlayerProfile playerProfile = ProfileManager.Instance.CurrentPlayerProfile;
-        EndlessRoot endlessScreen = ((EndlessScreen) ScreenManager.Instance.CurrentScreen).EndlessRoot;
-		ProfileManager.PlayerProfile.LocationData data = playerProfile.GetLocationData(Game.CurrentLocation);
+        EndlessRoot endlessRoot = ((EndlessScreen) ScreenManager.Instance.CurrentScreen).EndlessRoot;
+		ProfileManager.PlayerProfile.LocationData locationData = playerProfile.GetLocationData(Game.CurrentLocation);
 
-        m_currentSeconds = endlessScreen.m_endlessTopInterfaceBar.TimeInSeconds;
+        m_currentSeconds = endlessRoot.m_endlessTopInterfaceBar.TimeInSeconds;
         // 100 points per second, with the fraction dropped: 12.345 s gives 1234.
         m_timeScore = (int) (m_currentSeconds * 100.0f);
-        m_cashBonus = endlessScreen.m_endlessTopInterfaceBar.MoneyEarned;
+        m_cashBonus = endlessRoot.m_endlessTopInterfaceBar.MoneyEarned;
         m_totalScore = m_timeScore + m_cashBonus;
         // The old best is kept so a new record can be detected later. The stored best only ever
         // goes up, and a tie leaves it unchanged.
-        m_previousHighScore = m_highScore = data.m_endlessModeHighScore;
+        m_previousHighScore = m_highScore = locationData.m_endlessModeHighScore;
         if (m_totalScore > m_highScore)
         {
             m_highScore = m_totalScore;
-            data.m_endlessModeHighScore = m_highScore;
+            locationData.m_endlessModeHighScore = m_highScore;
         }
 
         // Both tallies run for 3 seconds whatever their end value.

@@ -116,7 +116,7 @@ public class Game : Base
 		// Get the aspect utility attached to the gui camera
 		if (m_guiCamera != null)
 		{
-			m_aspectUtility = m_guiCamera.GetComponent<AspectUtility>() as AspectUtility;
+			m_aspectUtility = m_guiCamera.GetComponent<AspectUtility>();
 		}
 		
 		// Par for the course for some states that control game functionality

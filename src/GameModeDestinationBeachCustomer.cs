@@ -127,7 +127,7 @@ public class GameModeDestinationBeachCustomer : GameModeCustomer
 		else if (m_state == State.Waiting)
 		{
 			// Being brought to a spot is what the customer asked for.
-			m_satisfactionController.Satisfaction = m_satisfactionController.Satisfaction + m_serviceSatisfactionBoost;
+			m_satisfactionController.Satisfaction += m_serviceSatisfactionBoost;
 		}
 
 		BecomeSatisfied(decisionTime);
@@ -153,7 +153,7 @@ public class GameModeDestinationBeachCustomer : GameModeCustomer
 			m_sunTanFlipState = (m_sunTanFlipState == SunTanFlipStates.Normal) ? SunTanFlipStates.Flipped : SunTanFlipStates.Normal;
 		}
 
-		m_satisfactionController.Satisfaction = m_satisfactionController.Satisfaction + m_serviceSatisfactionBoost;
+		m_satisfactionController.Satisfaction += m_serviceSatisfactionBoost;
 
 		BecomeSatisfied(Random.Range(m_minCustomerDecisionTime, m_maxCustomerDecisionTime));
 	}

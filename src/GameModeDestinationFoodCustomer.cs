@@ -298,7 +298,7 @@ public class GameModeDestinationFoodCustomer : GameModeCustomer
 			m_hasSeenMenu = true;
 			
 			// No clamping here; values at or past 1 are caught by the leave check in Update.
-			m_satisfactionController.Satisfaction = m_satisfactionController.Satisfaction + m_serviceSatisfactionBoost;
+			m_satisfactionController.Satisfaction += m_serviceSatisfactionBoost;
 			
 			if(m_customer.BalloonController != null) 
 				m_customer.BalloonController.HideBalloon();
@@ -399,7 +399,7 @@ public class GameModeDestinationFoodCustomer : GameModeCustomer
 				}
 			}
 			
-			m_satisfactionController.Satisfaction = m_satisfactionController.Satisfaction + m_serviceSatisfactionBoost;
+			m_satisfactionController.Satisfaction += m_serviceSatisfactionBoost;
 			
 			if(m_customer.BalloonController != null) 
 				m_customer.BalloonController.HideBalloon();

@@ -218,7 +218,7 @@ public class GameModeDestinationSightSeeingCustomer : GameModeCustomer
         }
 
         // There is no clamp here; the leave check in Update treats any value of 1 or more as full.
-        m_satisfactionController.Satisfaction = m_satisfactionController.Satisfaction + m_serviceSatisfactionBoost;
+        m_satisfactionController.Satisfaction += m_serviceSatisfactionBoost;
 
         if (m_customer.BalloonController != null)
         {

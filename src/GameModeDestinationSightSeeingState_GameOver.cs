@@ -29,9 +29,9 @@ public class GameModeDestinationSightSeeingState_GameOver : GameModeDestinationS
             m_endNotifierWindow = destinationRoot.m_gameEndNotifierWindow;
             m_endNotifierWindow.ShowWindow(false);
         }
-        foreach (Customer character in CharacterManager.ActiveCustomers)
+        foreach (Customer customer in CharacterManager.ActiveCustomers)
         {
-            character.BrainController.ForceChangeState("LeaveAgency", character.CurrentStation, null);
+            customer.BrainController.ForceChangeState("LeaveAgency", customer.CurrentStation, null);
         }
 
         m_subState = SubState.ShowingEndNotifier;

@@ -24,7 +24,7 @@ public class GameModeWorldMapState_RankUp : GameModeWorldMapState
 	{
 		ProfileManager.PlayerProfile.LocationData locationData = ProfileManager.Instance.CurrentPlayerProfile.GetLocationData(Game.CurrentLocation);
 		// The rank is earned on entry, so leaving during the sequence keeps it.
-		locationData.m_serviceRank = locationData.m_serviceRank + 1;
+		locationData.m_serviceRank++;
 		RankManager.ResetProgress();
 		ProfileManager.Instance.WriteProfiles();
 		

@@ -522,10 +522,10 @@ public class HowToPlayInterfaceScreen : Base
             {
                 GameObject container = m_tabGroups[i].m_pages[0].transform.parent.gameObject;
             
-                Vector3 v = container.transform.localPosition + newPos;
+                Vector3 columnPosition = container.transform.localPosition + newPos;
                 // Columns more than one page spacing beyond ±512 are deactivated to cut rendering;
                 // activation is only toggled on change.
-                if (v.x + m_pageSpacing < -512.0f || v.x - m_pageSpacing > 512.0f)
+                if (columnPosition.x + m_pageSpacing < -512.0f || columnPosition.x - m_pageSpacing > 512.0f)
                 {
                     if (container.gameObject.active == true)
                     {

@@ -59,13 +59,13 @@ public class MemoryManager : Base
 		Object[] objects = Resources.FindObjectsOfTypeAll(typeof(Object));
 
 		SnapShot snapShot = new SnapShot();
-		foreach(Object o in objects)
+		foreach(Object loadedObject in objects)
 		{
 			AllocInfo info = new AllocInfo();
-			info.m_allocString = o.ToString() + "    (" + o.name + ")";
+			info.m_allocString = loadedObject.ToString() + "    (" + loadedObject.name + ")";
 			
 			// Add throws when two objects share a hash code.
-			snapShot.m_allocations.Add(o.GetHashCode(), info);
+			snapShot.m_allocations.Add(loadedObject.GetHashCode(), info);
 		}
 		
 		return snapShot;

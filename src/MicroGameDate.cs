@@ -199,8 +199,8 @@ public class MicroGameDate : MicroGame
 
     /// <summary>
     /// Builds the board from one calendar. Objects are pooled: the pools only grow, and surplus
-    /// entries are hidden, so both passes must walk the weeks in the same order for the o and p
-    /// indices to line up with the counts.
+    /// entries are hidden, so both passes must walk the weeks in the same order for the item and
+    /// conflict indices to line up with the counts.
     /// </summary>
     public void SetupCalendarItems(CalendarInfo calendarInfo)
     {
@@ -217,7 +217,7 @@ public class MicroGameDate : MicroGame
         m_activeVacationItems.Clear();
 
         // Count the number of calendar items and conflict items we need
-        CalendarEntryInfo[] _calendarEntryInfo = null;
+        CalendarEntryInfo[] weekEntries = null;
         int numCalendarEntries = 0;
         int numConflictEntries = 0;
         // Each week array must be non-null. The week index i becomes the grid row.
@@ -227,23 +227,23 @@ public class MicroGameDate : MicroGame
             {
             default:
             case 0:
-                _calendarEntryInfo = calendarInfo.m_week1;
+                weekEntries = calendarInfo.m_week1;
                 break;
             case 1:
-                _calendarEntryInfo = calendarInfo.m_week2;
+                weekEntries = calendarInfo.m_week2;
                 break;
             case 2:
-                _calendarEntryInfo = calendarInfo.m_week3;
+                weekEntries = calendarInfo.m_week3;
                 break;
             case 3:
-                _calendarEntryInfo = calendarInfo.m_week4;
+                weekEntries = calendarInfo.m_week4;
                 break;
             case 4:
-                _calendarEntryInfo = calendarInfo.m_week5;
+                weekEntries = calendarInfo.m_week5;
                 break;
             }
 
-            foreach (CalendarEntryInfo entryInfo in _calendarEntryInfo)
+            foreach (CalendarEntryInfo entryInfo in weekEntries)
             {
                 if (entryInfo.m_type == EntryType.Conflict)
                 {
@@ -257,17 +257,16 @@ public class MicroGameDate : MicroGame
         }
 
         // Make sure we have an object for each calendar and conflict item
-        int o;
         // Creates only the objects beyond the current pool size, so replaying reuses earlier
         // instances.
-        for (o = m_calendarItems.Count; o < numCalendarEntries; o++)
+        for (int i = m_calendarItems.Count; i < numCalendarEntries; i++)
         {
             GameObject newItem = (GameObject)GameObject.Instantiate(m_calendarItemSprite.gameObject);
             PackedSprite newItemSprite = newItem.GetComponent<PackedSprite>();
             newItemSprite.gameObject.transform.parent = this.transform;
             m_calendarItems.Add(newItemSprite);
         }
-        for (o = m_calendarConflicts.Count; o < numConflictEntries; o++)
+        for (int i = m_calendarConflicts.Count; i < numConflictEntries; i++)
         {
             GameObject newConflictItem = (GameObject)GameObject.Instantiate(m_calendarConflictSprite.gameObject);
             newConflictItem.transform.parent = this.transform;
@@ -283,55 +282,55 @@ public class MicroGameDate : MicroGame
         }
 
         // Setup these calendar and conflict items
-        o = 0;
-        int p = 0;
+        int itemIndex = 0;
+        int conflictIndex = 0;
         for (int i = 0; i < 5; i++)
         {
             switch (i)
             {
             default:
             case 0:
-                _calendarEntryInfo = calendarInfo.m_week1;
+                weekEntries = calendarInfo.m_week1;
                 break;
             case 1:
-                _calendarEntryInfo = calendarInfo.m_week2;
+                weekEntries = calendarInfo.m_week2;
                 break;
             case 2:
-                _calendarEntryInfo = calendarInfo.m_week3;
+                weekEntries = calendarInfo.m_week3;
                 break;
             case 3:
-                _calendarEntryInfo = calendarInfo.m_week4;
+                weekEntries = calendarInfo.m_week4;
                 break;
             case 4:
-                _calendarEntryInfo = calendarInfo.m_week5;
+                weekEntries = calendarInfo.m_week5;
                 break;
             }
 
-            foreach (CalendarEntryInfo entryInfo in _calendarEntryInfo)
+            foreach (CalendarEntryInfo entryInfo in weekEntries)
             {
                 if (entryInfo.m_type == EntryType.Conflict)
                 {
-                    SetupCalendarConflict(m_calendarConflicts[p], entryInfo.m_day, i, entryInfo.m_length);
-                    p++;
+                    SetupCalendarConflict(m_calendarConflicts[conflictIndex], entryInfo.m_day, i, entryInfo.m_length);
+                    conflictIndex++;
                 }
                 else
                 {
-                    SetupCalendarItem(m_calendarItems[o], entryInfo.m_day, i, entryInfo.m_length, entryInfo.m_type);
-                    o++;
+                    SetupCalendarItem(m_calendarItems[itemIndex], entryInfo.m_day, i, entryInfo.m_length, entryInfo.m_type);
+                    itemIndex++;
                 }
             }
         }
 
         /// Hide any unused calendar or conflict items
         /// We're assuming that these objects are at the end of the list
-        for (int i = o; i < m_calendarItems.Count; i++)
+        for (int i = itemIndex; i < m_calendarItems.Count; i++)
         {
             if (m_calendarItems[i].gameObject.active)
             {
                 m_calendarItems[i].gameObject.SetActiveRecursively(false);
             }
         }
-        for (int i = p; i < m_calendarConflicts.Count; i++)
+        for (int i = conflictIndex; i < m_calendarConflicts.Count; i++)
         {
             if (m_calendarConflicts[i].gameObject.active)
             {
@@ -350,21 +349,21 @@ public class MicroGameDate : MicroGame
     /// </summary>
     private void SetupCalendarItem(PackedSprite item, int day, int week, int length, EntryType entryType)
     {
-        float _width = MicroGameDate.GRID_CELL_WIDTH_IN_PIXELS * length;
-        float _height = MicroGameDate.GRID_CELL_WIDTH_IN_PIXELS;
+        float width = MicroGameDate.GRID_CELL_WIDTH_IN_PIXELS * length;
+        float height = MicroGameDate.GRID_CELL_WIDTH_IN_PIXELS;
 
-        int animFrame = 0;
+        int animIndex = 0;
         switch (entryType)
         {
         case EntryType.Blocked:
-            animFrame = 0;
+            animIndex = 0;
             for (int i = 0; i < length; i++)
             {
                 m_gridState[day + i, week] = true;
             }
             break;
         case EntryType.Vacation:
-            animFrame = 1;
+            animIndex = 1;
             VacationItem vacationItem = new VacationItem();
             vacationItem.m_gridX = day;
             vacationItem.m_gridY = week;
@@ -377,34 +376,34 @@ public class MicroGameDate : MicroGame
 
         // The frame index length - 1 selects the artwork for that span length, and pausing holds
         // that frame.
-        item.PlayAnim(animFrame, length - 1);
+        item.PlayAnim(animIndex, length - 1);
         item.PauseAnim();
 
-        item.SetSize(_width, _height);
+        item.SetSize(width, height);
         item.transform.localScale = Vector3.one;
 
     }
 
     private void SetupCalendarConflict(MicroGameDateConflict conflict, int day, int week, int length)
     {
-        float _width = MicroGameDate.GRID_CELL_WIDTH_IN_PIXELS * length;
-        float _height = MicroGameDate.GRID_CELL_WIDTH_IN_PIXELS;
+        float width = MicroGameDate.GRID_CELL_WIDTH_IN_PIXELS * length;
+        float height = MicroGameDate.GRID_CELL_WIDTH_IN_PIXELS;
 
-        int animFrame = 0;
+        int animIndex = 0;
 
         conflict.m_sprite.gameObject.transform.localPosition = GetGridPosition(day, week);
         conflict.m_sprite.gameObject.transform.localScale = Vector3.one;
 
-        conflict.m_sprite.PlayAnim(animFrame, length - 1);
+        conflict.m_sprite.PlayAnim(animIndex, length - 1);
         conflict.m_sprite.PauseAnim();
 
-        conflict.m_sprite.SetSize(_width, _height);
+        conflict.m_sprite.SetSize(width, height);
 
         BoxCollider collider = conflict.gameObject.GetComponent<BoxCollider>();
-        collider.size = new Vector3(_width, _height, 20.0f);
+        collider.size = new Vector3(width, height, 20.0f);
         // The box is offset down and right by half its size so it covers the sprite, which extends
         // right and down from its position. The depth of 20 gives the pick ray something to hit.
-        collider.center = new Vector3(_width / 2.0f, -_height / 2.0f, 0.0f);
+        collider.center = new Vector3(width / 2.0f, -height / 2.0f, 0.0f);
 
         conflict.m_normalFrame = (length - 1);
         // Highlight frames sit 7 after the normal ones, e.g. length 3 uses frame 2 normally and 9
@@ -435,10 +434,10 @@ public class MicroGameDate : MicroGame
             {
                 // 32768 is 1 << 15, the layer that conflict objects are put on at creation, so
                 // only they are picked.
-                RaycastHit[] raycastHit = gameScreen.Pick(Game.Instance.GUICamera, mousePosition, 32768);
-                if (raycastHit.Length > 0 && !UIManager.instance.MouseOverUIControl)
+                RaycastHit[] raycastHits = gameScreen.Pick(Game.Instance.GUICamera, mousePosition, 32768);
+                if (raycastHits.Length > 0 && !UIManager.instance.MouseOverUIControl)
                 {
-                    newMouseOverGameObject = raycastHit[0].transform.gameObject;
+                    newMouseOverGameObject = raycastHits[0].transform.gameObject;
                 }
 
                 // Handle the enter/exit events
@@ -475,9 +474,9 @@ public class MicroGameDate : MicroGame
         }
     }
 
-    private void MouseEnterGameObject(GameObject gameObject)
+    private void MouseEnterGameObject(GameObject hoveredObject)
     {
-        MicroGameDateConflict conflict = gameObject.GetComponent<MicroGameDateConflict>();
+        MicroGameDateConflict conflict = hoveredObject.GetComponent<MicroGameDateConflict>();
         if (conflict != null)
         {
             conflict.m_sprite.PlayAnim(0, conflict.m_highlightFrame);
@@ -485,9 +484,9 @@ public class MicroGameDate : MicroGame
         }
     }
 
-    private void MouseExitGameObject(GameObject gameObject)
+    private void MouseExitGameObject(GameObject hoveredObject)
     {
-        MicroGameDateConflict conflict = gameObject.GetComponent<MicroGameDateConflict>();
+        MicroGameDateConflict conflict = hoveredObject.GetComponent<MicroGameDateConflict>();
         if (conflict != null)
         {
             conflict.m_sprite.PlayAnim(0, conflict.m_normalFrame);
@@ -670,7 +669,7 @@ public class MicroGameDate : MicroGame
     {
         // Cell (0,0) sits at (-196, 90) and each step moves 56 right or down, so cell (3,2) is at
         // (-28, -22); y falls as the row index rises.
-        return new Vector3((float)(-3.5f * MicroGameDate.GRID_CELL_WIDTH_IN_PIXELS) + (x * MicroGameDate.GRID_CELL_WIDTH_IN_PIXELS), (float)(2.5f * MicroGameDate.GRID_CELL_WIDTH_IN_PIXELS) - (y * MicroGameDate.GRID_CELL_WIDTH_IN_PIXELS) - 50.0f, 0.0f);
+        return new Vector3((-3.5f * MicroGameDate.GRID_CELL_WIDTH_IN_PIXELS) + (x * MicroGameDate.GRID_CELL_WIDTH_IN_PIXELS), (2.5f * MicroGameDate.GRID_CELL_WIDTH_IN_PIXELS) - (y * MicroGameDate.GRID_CELL_WIDTH_IN_PIXELS) - 50.0f, 0.0f);
     }
 
     /// <summary>

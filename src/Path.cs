@@ -110,11 +110,11 @@ public class Path : Base
 		float closestSqrdDistance = 99999.0f;
 		PathSegment closestSegment = null;
 		Vector3 node0Dir, node1Dir;
-		float d;
+		float distanceAlongSegment;
 		
 		Vector3 closestPositionOnSegment;
 		foreach (PathSegment segment in m_segments) {
-			sqrdDistance = GetSquaredDistanceFromPositionToSegment(position, segment.Node0.Position, segment.Node1.Position, segment, out closestPositionOnSegment, out d);
+			sqrdDistance = GetSquaredDistanceFromPositionToSegment(position, segment.Node0.Position, segment.Node1.Position, segment, out closestPositionOnSegment, out distanceAlongSegment);
 			if (sqrdDistance < closestSqrdDistance) {
 				closestSqrdDistance = sqrdDistance;
 				closestSegment = segment;
@@ -174,7 +174,7 @@ public class Path : Base
 		// nearestPosition = start + dist * (end - start)/magnitude(end - start)
 		//		           = start + dist * normal
 		Vector3 pos = segment.Normal * dist;
-		pos = pos + start;
+		pos += start;
 		
 		positionOnSegment = pos;
 		distanceAlongSegment = dist;

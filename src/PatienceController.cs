@@ -239,12 +239,12 @@ public class PatienceController : Base
 		if (m_showingWarning) {
 			// Both the warning sprite and this object pulse between their default x scale and that
 			// plus 0.25, using the shared phase so all customers pulse together.
-			float f = (Mathf.Abs(Mathf.Sin(CharacterManager.WarningScalePhase * Mathf.PI) * 0.5f));
-			float f2 = m_defaultLocalScale.x + (f * 0.5f);
-			m_customer.BalloonController.WarningSprite.transform.localScale = new Vector3(f2, f2, f2);
+			float pulse = (Mathf.Abs(Mathf.Sin(CharacterManager.WarningScalePhase * Mathf.PI) * 0.5f));
+			float scale = m_defaultLocalScale.x + (pulse * 0.5f);
+			m_customer.BalloonController.WarningSprite.transform.localScale = new Vector3(scale, scale, scale);
 			
-			f2 = m_defaultLocalScale.x + (f * 0.5f);
-			transform.localScale = new Vector3(f2, f2, f2);
+			scale = m_defaultLocalScale.x + (pulse * 0.5f);
+			transform.localScale = new Vector3(scale, scale, scale);
 		}
 	}
 	

@@ -42,7 +42,7 @@ public abstract class SteeringBehaviour
 		// it zero and the force is zero.
 		force = target - m_character.Position;
 		force.Normalize();
-		force = force * forceStrength;
+		force *= forceStrength;
 		
 		return true;
 	}

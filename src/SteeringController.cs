@@ -96,7 +96,7 @@ public class SteeringController
 		
 		if ( magnitudeToAccumulate < magnitudeLeft) 
 		{
-			accumulatedForce = accumulatedForce + forceToAccumulate;
+			accumulatedForce += forceToAccumulate;
 		}
 		else
 		{
@@ -104,7 +104,7 @@ public class SteeringController
 			// the division never divides by zero.
 			Vector3 unitForceToAccumulate = forceToAccumulate / magnitudeToAccumulate;
 			Vector3 force = unitForceToAccumulate * magnitudeLeft;
-			accumulatedForce = accumulatedForce + force;
+			accumulatedForce += force;
 			return false;
 		}
 		
