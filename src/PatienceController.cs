@@ -242,8 +242,6 @@ public class PatienceController : Base
 			float pulse = (Mathf.Abs(Mathf.Sin(CharacterManager.WarningScalePhase * Mathf.PI) * 0.5f));
 			float scale = m_defaultLocalScale.x + (pulse * 0.5f);
 			m_customer.BalloonController.WarningSprite.transform.localScale = new Vector3(scale, scale, scale);
-			
-			scale = m_defaultLocalScale.x + (pulse * 0.5f);
 			transform.localScale = new Vector3(scale, scale, scale);
 		}
 	}
